@@ -1,0 +1,13 @@
+namespace IXTEVIO
+{
+    class Appliance
+    {
+        bool gsm;
+        bool wcdma;
+        bool lte;
+        public Appliance()
+        {
+
+        }
+    }
+}
