@@ -130,6 +130,12 @@ namespace IXTEVIO
 
             dstWb = xApp.Workbooks.Open(dstWlanSheet);
 
+            // A revision workbook still holds the blocks of sensors the revision configuration had.
+            if (!string.IsNullOrEmpty(revisionConf))
+            {
+                ProcessRemoved(dstWb, revisionConf, wlanPower);
+            }
+
             for (int i = 0; i < 8; i++)
             {
                 if (wlanPower.SensorList[i].bActive == false)

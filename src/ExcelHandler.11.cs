@@ -1,4 +1,5 @@
 using System;
+using System.Xml;
 using Excel = Microsoft.Office.Interop.Excel;
 
 namespace IXTEVIO
@@ -23,7 +24,7 @@ namespace IXTEVIO
             int col = 0;
             int row = 0;
 
-            int[] interval = WLANWorksheet.bandOffset;
+            int interval = WLANWorksheet.bandOffset;
             switch (case1)
             {
                 #region Conventional Header
@@ -207,7 +208,7 @@ namespace IXTEVIO
                 case 2:
                     if ((wlanConf.appliance & 0x80) > 0)
                     {
-                        int[] bandOffset = WLANWorksheet.bandOffset;
+                        int bandOffset = WLANWorksheet.bandOffset;
 
                         dstWorksheet = dstWb.Worksheets["Ant+"];
 
@@ -336,8 +337,43 @@ namespace IXTEVIO
         #endregion
 
         #region ProcessRemoved
+        /// <summary>
+        /// Clears, on all four sheets, the slots of every sensor that the revision configuration
+        /// had (its element Root/WLAN/Sensor/&lt;SENSOR_TYPE name&gt; exists in revisionConfFile)
+        /// and Conf no longer has active, like the sensor pass of NrAddRemoved.
+        /// </summary>
         public void ProcessRemoved(Excel.Workbook dstWb, string revisionConfFile, WLAN_Conf Conf)
         {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(revisionConfFile);
+
+            // Blocks per sheet as ProcessWLAN writes them: three antennas on 2.4 GHz, three band
+            // groups of three antennas on 5 GHz, two Bluetooth sections and one Ant+ section. The
+            // WLAN writers fill B:K, WriteBTValue B:H.
+            string[] sheetNames = { "WLAN 2.4GHz", "WLAN 5GHz", "Bluetooth", "Ant+" };
+            int[] blockCounts = { 3, 9, 2, 1 };
+            string[] lastCols = { "K", "K", "H", "H" };
+
+            for (int s = 0; s < 8; s++)
+            {
+                XmlNode node = doc.SelectSingleNode("Root/WLAN/Sensor/" + ((SENSOR_TYPE)s).ToString());
+                if (node == null || Conf.SensorList[s].bActive)
+                {
+                    continue;
+                }
+
+                mainWindow.DisplayStatus("[WLAN] Clear " + ((SENSOR_TYPE)s).ToString());
+                for (int n = 0; n < sheetNames.Length; n++)
+                {
+                    Excel._Worksheet dst_sheet = dstWb.Worksheets[sheetNames[n]];
+                    for (int block = 0; block < blockCounts[n]; block++)
+                    {
+                        // The sensor's 18 rows; its title row above them stays.
+                        int row = block * WLANWorksheet.bandOffset + WLANWorksheet.Body.Row[s];
+                        dst_sheet.Range["B" + row, lastCols[n] + (row + 17)].ClearContents();
+                    }
+                }
+            }
         }
         #endregion
     }

@@ -47,6 +47,7 @@ namespace IXTEVIO
             for (int i = 0; i < 3; i++)
             {
                 data[i] = new WLANData();
+                data[i].Distance = wlanConf.distance;
             }
 
 

@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Windows;
-using Microsoft.Office.Core;
 using Excel = Microsoft.Office.Interop.Excel;
 using System.Drawing;
 using System.Windows.Controls;
@@ -42,7 +41,7 @@ namespace IXTEVIO
                     values2[i, 8] = lowMidHigh[idxes[i]].tuneupPower;
                 }
                 // This is a 3 x 9 block, B to J, over rows bandRow to bandRow + 2.
-                rng = dst_sheet[String.Format("B{0}", bandRow), String.Format("J{0}", bandRow + 2)];
+                rng = dst_sheet.Range[String.Format("B{0}", bandRow), String.Format("J{0}", bandRow + 2)];
                 rng.Value = values2;
             }
             //Body Part
@@ -61,7 +60,7 @@ namespace IXTEVIO
                 values[i, 8] = dst_sheet.Cells[bodyRow, "J"].Value;
                 values[i, 9] = lowMidHigh[idxes[i]].tuneupPower;
             }
-            rng = dst_sheet[String.Format("B{0}", bodyRow), String.Format("K{0}", bodyRow + 2)];
+            rng = dst_sheet.Range[String.Format("B{0}", bodyRow), String.Format("K{0}", bodyRow + 2)];
             rng.Value = values;
 
             // Only sensor type 0 can take grip distances, and only when sensor 1 is active.
@@ -78,7 +77,7 @@ namespace IXTEVIO
                         gdColumn[0, 0] = wlanConf.GripDistance[d] - 1;
                         gdColumn[1, 0] = wlanConf.GripDistance[d] - 1;
                         gdColumn[2, 0] = wlanConf.GripDistance[d] - 1;
-                        rng = dst_sheet[String.Format("H{0}", bodyRow + d * 3), String.Format("H{0}", bodyRow + d * 3 + 2)];
+                        rng = dst_sheet.Range[String.Format("H{0}", bodyRow + d * 3), String.Format("H{0}", bodyRow + d * 3 + 2)];
                         rng.Value = gdColumn;
                     }
                 }
@@ -89,7 +88,7 @@ namespace IXTEVIO
                     HColumn[1, 0] = lowMidHigh[0].Distance;
                     HColumn[2, 0] = lowMidHigh[0].Distance;
 
-                    rng = dst_sheet[String.Format("H{0}", bodyRow), String.Format("H{0}", bodyRow + 2)];
+                    rng = dst_sheet.Range[String.Format("H{0}", bodyRow), String.Format("H{0}", bodyRow + 2)];
                     rng.Value = HColumn;
                 }
             }
@@ -100,7 +99,7 @@ namespace IXTEVIO
                 HColumn[1, 0] = lowMidHigh[0].Distance;
                 HColumn[2, 0] = lowMidHigh[0].Distance;
 
-                rng = dst_sheet[String.Format("H{0}", bodyRow), String.Format("H{0}", bodyRow + 2)];
+                rng = dst_sheet.Range[String.Format("H{0}", bodyRow), String.Format("H{0}", bodyRow + 2)];
                 rng.Value = HColumn;
             }
 
@@ -182,9 +181,9 @@ namespace IXTEVIO
                     string start = String.Format("A{0}", bandRow + i * 3 + 1);
                     string end = String.Format("A{0}", bandRow + i * 3 + 2);
                     if (hiddenRng == null)
-                        hiddenRng = dst_sheet[start, end].EntireRow;
+                        hiddenRng = dst_sheet.Range[start, end].EntireRow;
                     else
-                        hiddenRng = xApp.Union(hiddenRng, dst_sheet[start, end].EntireRow);
+                        hiddenRng = xApp.Union(hiddenRng, dst_sheet.Range[start, end].EntireRow);
                 }
             }
             else
@@ -194,9 +193,9 @@ namespace IXTEVIO
                     string start = String.Format("A{0}", bandRow + i * 6 + 1);
                     string end = String.Format("A{0}", bandRow + i * 6 + 5);
                     if (hiddenRng == null)
-                        hiddenRng = dst_sheet[start, end].EntireRow;
+                        hiddenRng = dst_sheet.Range[start, end].EntireRow;
                     else
-                        hiddenRng = xApp.Union(hiddenRng, dst_sheet[start, end].EntireRow);
+                        hiddenRng = xApp.Union(hiddenRng, dst_sheet.Range[start, end].EntireRow);
                 }
             }
 
@@ -205,7 +204,7 @@ namespace IXTEVIO
             {
                 string start = String.Format("A{0}", bodyRow + i * 3 + 1);
                 string end = String.Format("A{0}", bodyRow + i * 3 + 2);
-                hiddenRng = xApp.Union(hiddenRng, dst_sheet[start, end].EntireRow);
+                hiddenRng = xApp.Union(hiddenRng, dst_sheet.Range[start, end].EntireRow);
             }
             // All collected rows are hidden in a single call.
             hiddenRng.EntireRow.Hidden = true;

@@ -7,11 +7,8 @@ using System.Xml.Serialization;
 using Microsoft.Win32;
 using System.Reflection;
 
-using Microsoft.WindowsAPICodePack.Shell;
 using System.Drawing;
-using RTAP_Template;
 using System.Reflection.Emit;
-using IXTEVIO.XMLNameSpaceManager;
 using System.Windows.Media;
 using Excel = Microsoft.Office.Interop.Excel;
 
@@ -82,9 +79,9 @@ namespace IXTEVIO
                 excelRange = dst_sheet.Range[$"B{DST_XL_Row2}", $"K{DST_XL_Row2}"];
                 excelRange.set_Value(Missing.Value, objData);
 
-                if (sensorType == SENSOR_TYPE.SCREEN)   // Screen antenna
+                if (sensorType == SENSOR_TYPE.BASIC)   // Screen antenna
                 {
-                    if (wlanConf.SensorList[(int)SENSOR_TYPE.GRIP].bActive)  // Screen & Grip antenna.
+                    if (wlanConf.SensorList[(int)SENSOR_TYPE.GRIP_SENSOR].bActive)  // Screen & Grip antenna.
                     {
                         object[,] objGripDist = new object[18, 2];
                         for (int i = 0; i < 6; i++)
@@ -295,9 +292,9 @@ namespace IXTEVIO
                 }
 
                 // Distance Data
-                if (sensorType == SENSOR_TYPE.SCREEN)   // Screen antenna
+                if (sensorType == SENSOR_TYPE.BASIC)   // Screen antenna
                 {
-                    if (wlanConf.SensorList[(int)SENSOR_TYPE.GRIP].bActive)  // Screen & Grip antenna.
+                    if (wlanConf.SensorList[(int)SENSOR_TYPE.GRIP_SENSOR].bActive)  // Screen & Grip antenna.
                     {
                         object[,] objArr = new object[18, 2];
                         for (int i = 0; i < 6; i++)

@@ -152,6 +152,7 @@ namespace IXTEVIO
             for (int i = 0; i < 3; i++)
             {
                 modeData[i] = new WLANData();
+                modeData[i].Distance = wlanConf.distance;
             }
 
             int maxLegacyRow = -1, maxAxRow = -1;

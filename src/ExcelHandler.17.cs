@@ -7,9 +7,6 @@ namespace IXTEVIO
 {
     partial class ExcelHandler
     {
-        MainWindow mainWindow;
-
-        private Microsoft.Office.Interop.Excel.Application xApp;
         public void Process5GNr(NRConf nrConf, string workingDirectory, bool bRevision, string revisionSheetPath, string revisionConf)
         {
             Excel.Workbook xWorkbook = null;

@@ -13,7 +13,7 @@ namespace IXTEVIO
             Workbook workbook = null;
             _Worksheet sheet1 = null, sheet2 = null, sheet3 = null, sheet4 = null, sheet5 = null;
 
-            TorvoRix.Logger.Instance.Info("read application ... ");
+            BkLogger.Logger.Instance.Info("read application ... ");
             // The third argument opens the workbook read-only, and every exit path closes it with
             // SaveChanges false, so the source file is never modified.
             workbook = xApp.Workbooks.Open(appFileName, Type.Missing, true

@@ -23,7 +23,7 @@ namespace IXTEVIO
             dstWs.UsedRange.EntireRow.Hidden = false;
             Range rangeToDel = dstWs.Range[dstWs.Cells[NRWorksheet.bandOffset[idx] * scsIdx + 1, 1], dstWs.Cells[NRWorksheet.bandOffset[idx] * (scsIdx + 1), 1]].EntireRow;
             // Rows below move up after this, so every later table on the sheet now starts one
-            // table height higher.
+            // table height higher; the callers therefore delete from the last table backwards.
             rangeToDel.Delete(true);
 
             mainWindow.DisplayStatus("[5G NR] " + band + " " + scsIdx.ToString() + " deleted.");
@@ -99,7 +99,7 @@ namespace IXTEVIO
                 {
                     var oldBand = revisionConf.sensorList[0].bandList.Find(x => x.strBand == temp);
                     var newBand = Conf.sensorList[0].bandList.Find(x => x.strBand == temp);
-                    for (int scs = 0; scs < oldBand.scsList.Count; scs++)
+                    for (int scs = oldBand.scsList.Count - 1; scs >= 0; scs--)
                     {
                         string scsInfo = oldBand.scsList[scs];
                         var remainScs = NrFindScsInConf(newBand.scsList, scsInfo);
@@ -122,7 +122,7 @@ namespace IXTEVIO
                 {
                     mainWindow.DisplayStatus("[5G NR] delete AS_" + antOld);
                     // The band left the antenna-switching list, so its whole AS_ sheet is dropped.
-                    dstWb.Sheets["AS_" + antOld].delete();
+                    dstWb.Sheets["AS_" + antOld].Delete();
                 }
             }
 
@@ -204,7 +204,7 @@ namespace IXTEVIO
                 {
                     var oldBand = revisionConf.sensorList[0].bandList.Find(x => x.strBand == temp);
                     var newBand = Conf.sensorList[0].bandList.Find(x => x.strBand == temp);
-                    for (int scs = 0; scs < oldBand.scsList.Count; scs++)
+                    for (int scs = oldBand.scsList.Count - 1; scs >= 0; scs--)
                     {
                         string scsInfo = oldBand.scsList[scs];
                         var remainScs = NrFindScsInConf(newBand.scsList, scsInfo);
@@ -224,7 +224,7 @@ namespace IXTEVIO
                 {
                     mainWindow.DisplayStatus("[5G NR] delete " + antOld);
                     // The band left the HPUE list, so its whole HPUE_ sheet is dropped.
-                    dstWb.Sheets["HPUE_" + antOld].delete();
+                    dstWb.Sheets["HPUE_" + antOld].Delete();
                 }
             }
             // Remove few HPUE
@@ -305,7 +305,7 @@ namespace IXTEVIO
                 if (foundBand >= 0)
                 {
                     // SCS 찾음
-                    for (int scs = 0; scs < revisionConf.sensorList[0].bandList[bandIdx].scsList.Count; scs++)
+                    for (int scs = revisionConf.sensorList[0].bandList[bandIdx].scsList.Count - 1; scs >= 0; scs--)
                     {
                         string scsInfo = revisionConf.sensorList[0].bandList[bandIdx].scsList[scs];
                         var remainScs = NrFindScsInConf(Conf.sensorList[0].bandList[foundBand].scsList, scsInfo);
@@ -324,7 +324,7 @@ namespace IXTEVIO
                 else
                 {
                     // band 삭제됨.
-                    dstWb.Sheets[bandName.ToString()].delete();
+                    dstWb.Sheets[bandName.ToString()].Delete();
                     mainWindow.DisplayStatus("[5G NR] " + bandName.ToString() + " deleted.");
                 }
             }

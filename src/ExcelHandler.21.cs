@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows;
 using System.Runtime.InteropServices;
-using static IXTEVIO.EnumTypes;
 
 using Microsoft.Office;
 using Microsoft.Office.Interop.Excel;
@@ -14,7 +13,7 @@ namespace IXTEVIO
     partial class ExcelHandler
     {
         //미사용 row 숨김 처리
-        private void HideNrBand(string band, Worksheet dst_sheet, int scsCount, int s_idx, bool bLimb)
+        private void HideNrBand(string band, _Worksheet dst_sheet, int scsCount, int s_idx, bool bLimb)
         {
             // All unused rows are collected into one union range so they can be hidden in a single
             // call. Union needs a non-null first range, hence the null checks.
@@ -59,14 +58,14 @@ namespace IXTEVIO
                 else unionrow = xApp.Union(unionrow, dst_sheet.Range[startRC, endRC].EntireRow);
 
                 // With bLimb, the hidden tail starts two rows later, so two extra rows around
-                // WLANWorksheet.Body.Row[9] stay visible.
+                // NRWorksheet.Body.Row[idx, 9] stay visible.
                 if (!bLimb)
                 {
-                    startRC = string.Format("A{0}", i * baseoffset + WLANWorksheet.Body.Row[9] - 1);
+                    startRC = string.Format("A{0}", i * baseoffset + NRWorksheet.Body.Row[idx, 9] - 1);
                 }
                 else
                 {
-                    startRC = string.Format("A{0}", i * baseoffset + WLANWorksheet.Body.Row[9] + 1);
+                    startRC = string.Format("A{0}", i * baseoffset + NRWorksheet.Body.Row[idx, 9] + 1);
                 }
                 // The tail ends at the last row of the current SCS block.
                 endRC = string.Format("A{0}", i * baseoffset + baseoffset - 1);

@@ -10,10 +10,7 @@ using System.Windows;
 using System.Windows.Forms;
 using System.Xml;
 using BkLogger;
-using CCtrlClass.onSAR;
 using Microsoft.Office.Interop.Excel;
-using Microsoft.WindowsAPICodePack.Dialogs;
-using Microsoft.WindowsAPICodePack.Shell;
 using Range = Microsoft.Office.Interop.Excel.Range;
 
 namespace IXTEVIO

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Excel = Microsoft.Office.Interop.Excel;
-using BkLogger = BkCommonLibrary.BkLogger.Logger;
 
 namespace IXTEVIO
 {
@@ -323,7 +322,7 @@ namespace IXTEVIO
             }
             catch (Exception ee)
             {
-                BkLogger.Instance.Error(ee.Message);
+                BkLogger.Logger.Instance.Error(ee.Message);
                 mainWindow.DisplayStatus(ee.Message);
 
                 ReleaseExcelObject(xWbResult);

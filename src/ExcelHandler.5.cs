@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
-using Microsoft.Office.Interop.Word;
 using Microsoft.Office.Interop.Excel;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using Microsoft.WindowsAPICodePack.Shell;
 using System.Windows.Media;
 using Microsoft.Office.Interop;
 
@@ -20,7 +18,7 @@ namespace IXTEVIO
 		/// strongest mode (maxgsmData), writes both to dst_sheet in the row block for the sensor,
 		/// and hides the unused rows.
 		/// </summary>
-		public void ProcessGsmValue(Cellular cellular, Microsoft.Office.Interop.Excel._Worksheet src_sheet, Microsoft.Office.Interop.Excel._Worksheet dst_sheet, SENSOR_TYPE sensor, bool bAS)
+		public void ProcessGsmValue(Cellular cellular, Microsoft.Office.Interop.Excel._Worksheet src_sheet, Microsoft.Office.Interop.Excel._Worksheet dst_sheet, SENSOR_TYPE sensor, bool bAS = false)
         {
             // Index order must match across these arrays, framePowerItem and gsmItem: 0–3 are GPRS
             // 1–4 Tx and 4–7 are EGPRS 1–4 Tx. The first index of the 2-D tables is the band, in
@@ -236,7 +234,7 @@ namespace IXTEVIO
                                 int cellularBodyOffset = 0;
 
                                 //Clear Cell 0 and Insert MCC Code
-                                if (sensor == SENSOR_TYPE.BODY)
+                                if (sensor == SENSOR_TYPE.BASIC)
                                 {
                                     Microsoft.Office.Interop.Excel.Range mccCell = null;
                                     object[,] mccText = new object[5, 2];

@@ -177,7 +177,7 @@ namespace IXTEVIO
                                 // target whose bandtype equals 1 << n. For example, index 2
                                 // matches bandtype 4. Only bands that have a target power get
                                 // their probe range hidden and deleted.
-                                if (confset.targetPowerSet.Find(tp => tp.bandtype == (1 << bandtype)) != null)
+                                if (confset.targetPowerSet.Find(tp => tp.BandType == (1 << bandtype)) != null)
                                 {
                                     HideSensorRange(1, xWsResult, bandtype, settings.SensorType);
 
@@ -192,7 +192,7 @@ namespace IXTEVIO
                                 // WCDMA flags sit in the same bit field right after the GSM flags,
                                 // so WCDMA index 0 matches 1 << GSM_COUNT. Changing GSM_COUNT
                                 // shifts every WCDMA match.
-                                if (confset.targetPowerSet.Find(tp => tp.bandtype == (1 << (bandtype + (int)POWER_UNIT.GSM_COUNT))) != null)
+                                if (confset.targetPowerSet.Find(tp => tp.BandType == (1 << (bandtype + (int)POWER_UNIT.GSM_COUNT))) != null)
                                 {
                                     HideSensorRange(2, xWsResult, bandtype, settings.SensorType);
 
@@ -206,7 +206,7 @@ namespace IXTEVIO
                             {
                                 // LTE targets hold the band value itself rather than a bit flag,
                                 // so the list entry is compared directly.
-                                if (confset.targetPowerSet.Find(tp => tp.bandtype == (int)confset.lteBandList[band]) != null)
+                                if (confset.targetPowerSet.Find(tp => tp.BandType == (int)confset.lteBandList[band]) != null)
                                 {
                                     // For LTE the sheet row from GetLteTargetRow is passed on,
                                     // while GSM and WCDMA pass the band index.

@@ -3,7 +3,6 @@ using System.CodeDom;
 using System.CodeDom.Compiler;
 using System.Linq;
 using Microsoft.Office.Interop.Excel;
-using Microsoft.WindowsAPICodePack.Shell;
 using System.Windows;
 using System.Windows.Forms;
 using System.Windows.Media;
@@ -11,16 +10,13 @@ using Brushes = System.Windows.Media.Brushes;
 using System.Runtime.Remoting;
 using System.Xml.XPath;
 using System.Drawing;
-using XlWindowState = Microsoft.Office.Interop.Excel.XlWindowState;
-using Markup;
 using System.Data.SqlClient;
 using System.Windows.Media.TextFormatting;
-using Microsoft.Office.Core;
 namespace IXTEVIO
 {
     partial class ExcelHandler
     {
-        public void ProcessWcdmaValue(Cellular cellular, _Worksheet src_sheet, _Worksheet dst_sheet, SENSOR_TYPE sensor, bool bAS)
+        public void ProcessWcdmaValue(Cellular cellular, _Worksheet src_sheet, _Worksheet dst_sheet, SENSOR_TYPE sensor, bool bAS = false)
         {
             // Indexed by the worst-case row offset from row_start, so entry j names the mode of
             // sheet row 19 + j in a block. The groups (1 AMR, 1 RMC, 4 HSDPA, 5 HSUPA, 4 DC-HSDPA)
@@ -142,8 +138,8 @@ namespace IXTEVIO
                 // The range starts at A1, so Cells[row, column] on it addresses the same row and
                 // column as on the sheet.
                 Range totalRange = src_sheet.Range[src_sheet.Range["A1"], lastLabel];
-                // Starts at 0, so only a positive measured power in a visible row can pick a
-                // worst-case row. If none qualifies, maxRow stays 0 and the mode reported is AMR.
+                // Starts at 0 for each band, so only a positive measured power in a visible row can
+                // pick a worst-case row. If none qualifies, maxRow stays 0 and the mode reported is AMR.
                 double savedData = 0;
                 int maxRow = 0;
                 int row_start = 19;
@@ -156,6 +152,10 @@ namespace IXTEVIO
                     if ((cellular.selectedBand & tmp_selected) != 0)
                     {
                         band_index = i;
+                        order = i > 1 ? i + 1 : i;
+                        // Reset per band so one band's maximum cannot carry into the next.
+                        savedData = 0;
+                        maxRow = 0;
                         Range workingSheet = totalRange.Cells[11 + order * gap, "B"];
                         // A hidden label row marks the block as not in use, and then nothing is
                         // written for this band.
@@ -247,7 +247,7 @@ namespace IXTEVIO
                             top.Mode = bottom.Mode;
                             top.TuneupLimit = bottom.TuneupLimit;
 
-                            if (sensor == SENSOR_TYPE.BOTTOM)
+                            if (sensor == SENSOR_TYPE.BASIC)
                             {
                                 _Worksheet bottom_sheet = dst_sheet;
                                 object[,] conditions = new object[5, 2];
@@ -344,7 +344,7 @@ namespace IXTEVIO
                                     bottomSensorRow = (int)CellularWorksheet.Body.USB + band_index * (int)CellularWorksheet.bandOffset;
                                     break;
                                 default:
-                                    // Sensor types without their own case, including BOTTOM, use
+                                    // Sensor types without their own case, including BASIC, use
                                     // the basic layout.
                                     WriteCellularBasic(dst_sheet, cellular,
                                         ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,

@@ -14,7 +14,7 @@ namespace IXTEVIO
         /// sensor. Any exception stops all remaining bands, because the catch wraps the whole loop.
         /// </summary>
         public void ProcessLteValue(CELLULAR_RESULT_SHEET sheetType, Cellular conf, List<Cellular.TargetPowers> powerSet, 
-                                    Microsoft.Office.Interop.Excel._Worksheet src_sheet, Microsoft.Office.Interop.Excel._Worksheet dst_sheet, SENSOR_TYPE sensor, bool bAS)
+                                    Microsoft.Office.Interop.Excel._Worksheet src_sheet, Microsoft.Office.Interop.Excel._Worksheet dst_sheet, SENSOR_TYPE sensor, bool bAS = false)
         {
 
             // If either sheet is null, the method returns without writing anything or reporting
@@ -188,9 +188,9 @@ namespace IXTEVIO
 
                         {
 
-                        // Only this block is limited to EMPTY_WB. The brace after the data writes
+                        // Only this block is limited to BASIC. The brace after the data writes
                         // closes it, so the sensor switch and the row hiding run for every sensor.
-                        if (sensor == SENSOR_TYPE.EMPTY_WB)
+                        if (sensor == SENSOR_TYPE.BASIC)
                         {
                             Microsoft.Office.Interop.Excel.Range Cell = null;
                             // The array is 5 rows by 2 columns, matching N..O over five rows.

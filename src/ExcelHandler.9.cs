@@ -1,5 +1,4 @@
 using Microsoft.Office.Interop.Excel;
-using Cellular;
 using System;
 using System.Linq;
 using System.Windows.Forms;
@@ -124,12 +123,12 @@ namespace IXTEVIO
 			}
 		}
 
-		private void WriteLte(Cellular.Cellular conf, bool bHead, Microsoft.Office.Interop.Excel._Worksheet dst_sheet, int headRow, int bodyRow, LteData head, LteData body, bool bBasic)
+		private void WriteLte(Cellular conf, bool bHead, Microsoft.Office.Interop.Excel._Worksheet dst_sheet, int headRow, int bodyRow, LteData head, LteData body, bool bBasic)
 		{
 			// Rows are written mid, low, high, so the first sheet row of each block holds the mid
 			// channel.
 			int[] arrTxChArr = { cellularDef.CHANNEL_SEL_MID, cellularDef.CHANNEL_SEL_LOW, cellularDef.CHANNEL_SEL_HIGH };
-			Protocol p = conf.SensorConf.settings[(int)cellularDef.MeasureCatagory.GripDistance];
+			Cellular.Sensor.Setting p = conf.SensorConf.settings[(int)cellularDef.MeasureCatagory.GripDistance];
 			bool bGripMeasure = p.bActive;
 
 			Range range;
@@ -217,9 +216,9 @@ namespace IXTEVIO
 					// positions. A position with no matching distance leaves its three rows empty.
 					object[] v = new object[18];
 
-					for (int i = 0; i < Cellular.Cellular.GripDistance.positions.Count(); i++)
+					for (int i = 0; i < Cellular.GripDistance.positions.Count(); i++)
 					{
-						Cellular.Cellular.GripDistance.Distance probe = conf.Grip_Distance.distances.Find(d => d.position == Cellular.Cellular.GripDistance.positions.ElementAt(i));
+						Cellular.GripDistance.Distance probe = conf.Grip_Distance.distances.Find(d => d.position == Cellular.GripDistance.positions.ElementAt(i));
 						if (probe != null)
 						{
 							// Writes one less than the measured distance to all three channel rows

@@ -1,7 +1,5 @@
+using System.Runtime.InteropServices;
 using System.Windows;
-using Cellular;
-using OpenXmlLib;
-using VisaControl;
 using Excel = Microsoft.Office.Interop.Excel;
 
 namespace IXTEVIO
@@ -42,6 +40,18 @@ namespace IXTEVIO
             // Quit must come before the release, which leaves xApp unusable.
             xApp.Quit();
             ReleaseExcelObject(xApp);
+        }
+
+        /// <summary>
+        /// Releases the COM reference to an Excel object. Null, or an object that is no COM
+        /// wrapper, is left alone.
+        /// </summary>
+        private void ReleaseExcelObject(object obj)
+        {
+            if (obj != null && Marshal.IsComObject(obj))
+            {
+                Marshal.ReleaseComObject(obj);
+            }
         }
     }
 }

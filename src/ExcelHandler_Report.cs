@@ -60,9 +60,9 @@ namespace IXTEVIO
             Range xlRange = source.UsedRange.SpecialCells(XlCellType.xlCellTypeLastCell);           // SAR table copy
             Range copyRange = source.Range[source.Cells[2, 1], source.Cells[xlRange.Row, xlRange.Column]];
 
-            // Blocks are stacked every bandOffset rows, and Excel rows are 1-based. For example,
-            // table_index 2 with an offset of 40 starts at row 81.
-            int startRow = (table_index * NRWorksheet.bandOffset[iBandIndex]) + 1;
+            // Blocks are stacked every bandOffset rows, template row 2 at row 2 of its block as in
+            // NrCopyTemplate and WriteNr: table_index 2 with an offset of 40 starts at row 82.
+            int startRow = (table_index * NRWorksheet.bandOffset[iBandIndex]) + 2;
             Range destRange = ((dynamic)dstWb.Sheets[dst_sheet_name]).Cells[startRow, 1];
             copyRange.Copy(destRange);
 
