@@ -47,7 +47,6 @@ namespace IXTEVIO
                 return;
             }
             lbxStatus.Items.Add(msg);
-            lbxStatus.ScrollIntoView(msg);
         }
 
         private async void btnRun_Click(object sender, RoutedEventArgs e)

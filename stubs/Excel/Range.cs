@@ -16,7 +16,6 @@ namespace Microsoft.Office.Interop.Excel
         public readonly int R1, C1, R2, C2;
         public Area(int r1, int c1, int r2, int c2) { R1 = r1; C1 = c1; R2 = r2; C2 = c2; }
         public bool WholeRows => C1 == 1 && C2 == MaxColumn;
-        public bool WholeColumns => R1 == 1 && R2 == MaxRow;
         public static Area Of(IXLRangeAddress a) =>
             new Area(a.FirstAddress.RowNumber, a.FirstAddress.ColumnNumber, a.LastAddress.RowNumber, a.LastAddress.ColumnNumber);
     }
@@ -152,25 +151,21 @@ namespace Microsoft.Office.Interop.Excel
             }
         }
 
-        // Hidden applies to whole rows or whole columns; reading gives null when they differ.
+        // Hidden of whole rows (EntireRow); reading gives null when they differ.
         public dynamic Hidden
         {
             get
             {
-                var states = new HashSet<bool>();
-                foreach (Area a in Areas)
-                    if (a.WholeRows) for (int r = a.R1; r <= a.R2; r++) states.Add(Xl.Row(r).IsHidden);
-                    else if (a.WholeColumns) for (int c = a.C1; c <= a.C2; c++) states.Add(Xl.Column(c).IsHidden);
-                    else throw Com.Error("Unable to get the Hidden property of the Range class.");
+                if (!Areas.All(a => a.WholeRows)) throw Com.Error("Unable to get the Hidden property of the Range class.");
+                var states = new HashSet<bool>(Areas.SelectMany(a => Enumerable.Range(a.R1, a.R2 - a.R1 + 1)).Select(r => Xl.Row(r).IsHidden));
                 return states.Count == 1 ? (object)states.First() : null;
             }
             set
             {
+                if (!Areas.All(a => a.WholeRows)) throw Com.Error("Unable to set the Hidden property of the Range class.");
                 bool hide = Convert.ToBoolean((object)value);
                 foreach (Area a in Areas)
-                    if (a.WholeRows) { if (hide) Xl.Rows(a.R1, a.R2).Hide(); else Xl.Rows(a.R1, a.R2).Unhide(); }
-                    else if (a.WholeColumns) { if (hide) Xl.Columns(a.C1, a.C2).Hide(); else Xl.Columns(a.C1, a.C2).Unhide(); }
-                    else throw Com.Error("Unable to set the Hidden property of the Range class.");
+                    if (hide) Xl.Rows(a.R1, a.R2).Hide(); else Xl.Rows(a.R1, a.R2).Unhide();
             }
         }
 
@@ -227,14 +222,12 @@ namespace Microsoft.Office.Interop.Excel
             return true;
         }
 
-        // Whole rows or columns are removed; other cells shift up, or left for xlShiftToLeft (-4159).
+        // Whole rows are removed and the rows below shift up; other cells shift up.
         public object Delete([Optional] object Shift)
         {
-            bool left = Com.Given(Shift) && Convert.ToInt32(Shift) == -4159;
-            foreach (Area a in Areas.OrderByDescending(a => a.R1).ThenByDescending(a => a.C1))
+            foreach (Area a in Areas.OrderByDescending(a => a.R1))
                 if (a.WholeRows) Xl.Rows(a.R1, a.R2).Delete();
-                else if (a.WholeColumns) Xl.Columns(a.C1, a.C2).Delete();
-                else XlRange(a).Delete(left ? XLShiftDeletedCells.ShiftCellsLeft : XLShiftDeletedCells.ShiftCellsUp);
+                else XlRange(a).Delete(XLShiftDeletedCells.ShiftCellsUp);
             return true;
         }
 
@@ -284,14 +277,9 @@ namespace Microsoft.Office.Interop.Excel
         readonly Range range;
         internal Font(Range range) { this.range = range; }
 
-        // An OLE colour (0x00BBGGRR), as ColorTranslator.ToOle gives; Excel reads it back as a double.
+        // An OLE colour (0x00BBGGRR), as ColorTranslator.ToOle gives.
         public dynamic Color
         {
-            get
-            {
-                XLColor c = range.Sheet.Xl.Cell(range.Row, range.Column).Style.Font.FontColor;
-                return c.ColorType == XLColorType.Color ? (object)(double)(c.Color.R | c.Color.G << 8 | c.Color.B << 16) : null;
-            }
             set { XLColor c = Range.Ole((object)value); range.Style(s => s.Font.FontColor = c); }
         }
     }

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Runtime.InteropServices;
-using System.Text.RegularExpressions;
 using ClosedXML.Excel;
 
 namespace Microsoft.Office.Interop.Excel
@@ -89,27 +88,20 @@ namespace Microsoft.Office.Interop.Excel
             Xl.SetTabActive().SetTabSelected();
         }
 
-        // Copies the sheet directly before Before or after After, in that sheet's workbook, or into a
-        // new workbook when neither is given. An existing name gets " (2)", " (3)", ... as in Excel.
+        // Copies the sheet directly before Before or after After, in that sheet's workbook. An
+        // existing name gets " (2)", " (3)", ... as in Excel.
         public void Copy([Optional] object Before, [Optional] object After)
         {
-            var anchor = (Com.Given(Before) ? Before : After) as Worksheet;
-            Workbook target = anchor?.Parent ?? Parent.Owner.Add();
-            int position = anchor == null ? 1 : anchor.Xl.Position + (Com.Given(Before) ? 0 : 1);
-            IXLWorksheet copy = Xl.CopyTo(target.Xl, FreeName(target.Xl, Xl.Name), position);
+            var anchor = (Worksheet)(Com.Given(Before) ? Before : After);
+            int position = anchor.Xl.Position + (Com.Given(Before) ? 0 : 1);
+            IXLWorksheet copy = Xl.CopyTo(anchor.Parent.Xl, FreeName(anchor.Parent.Xl, Xl.Name), position);
             copy.TabSelected = copy.TabActive = false;
-            if (anchor == null) target.Xl.Worksheet("Sheet1").Delete();
         }
 
+        // Within the sheet's workbook.
         public void Move([Optional] object Before, [Optional] object After)
         {
-            var anchor = (Com.Given(Before) ? Before : After) as Worksheet;
-            if (anchor == null || anchor.Parent != Parent)
-            {
-                Copy(Before, After);
-                Delete();
-                return;
-            }
+            var anchor = (Worksheet)(Com.Given(Before) ? Before : After);
             int to = anchor.Xl.Position + (Com.Given(Before) ? 0 : 1);
             Xl.Position = Xl.Position < to ? to - 1 : to;
         }
@@ -135,15 +127,10 @@ namespace Microsoft.Office.Interop.Excel
 
         static string FreeName(XLWorkbook wb, string name)
         {
-            if (!wb.Worksheets.Contains(name)) return name;
-            Match m = Regex.Match(name, @"^(.*) \((\d+)\)$");
-            string stem = m.Success ? m.Groups[1].Value : name;
-            for (int n = m.Success ? int.Parse(m.Groups[2].Value) + 1 : 2; ; n++)
-            {
-                string tail = " (" + n + ")";
-                string candidate = stem.Substring(0, Math.Min(stem.Length, 31 - tail.Length)) + tail;
-                if (!wb.Worksheets.Contains(candidate)) return candidate;
-            }
+            string candidate = name;
+            for (int n = 2; wb.Worksheets.Contains(candidate); n++)
+                candidate = name + " (" + n + ")";
+            return candidate;
         }
     }
 
