@@ -103,8 +103,10 @@ namespace IXTEVIO
             // Sensor Setting
 
             cellularConf.SensorConf.settings[0].SensorType = SENSOR_TYPE.BASIC;
-            // Sensor 0 is always active. Only settings 1–7 come from the sheet.
+            // Sensor 0 is always active and head, as in FetchWLANData and Fetch5GData. Only
+            // settings 1–7 come from the sheet.
             cellularConf.SensorConf.settings[0].bActive = true;
+            cellularConf.SensorConf.settings[0].bHead = true;
 
             // Sensors 1–7 read checkbox rows 20–26. Columns 1, 2 and 3 are active, head and body,
             // and a blank cell means false.
@@ -124,8 +126,10 @@ namespace IXTEVIO
                 // table. Rows after a gap are never read.
                 if (sheet1_Value[j, 6] == null) break;
                 string band = sheet1_Value[j, 6].ToString();
+                // An "AS_" row goes to the antenna switching list of its kind (AS_GSM..AS_TABLET).
+                int asOffset = band.StartsWith("AS_") ? (int)CELLULAR_RESULT_SHEET.AS_GSM : 0;
 
-                // The test order matters: a name containing "GSM" or "GPRS" goes to list 0 even if
+                // The test order matters: a name containing "GSM" or "GPRS" goes to a GSM list even if
                 // it also contains "WCDMA" or "LTE". Names matching none of the three are skipped.
                 if (band.IndexOf("GSM") >= 0 || band.IndexOf("GPRS") >= 0)
                 {
@@ -144,7 +148,7 @@ namespace IXTEVIO
                     tp.Usb = sheet1_Value[j, 23] != null ? double.Parse(sheet1_Value[j, 23].ToString()) : 0;
                     tp.MccBackoff = sheet1_Value[j, 25] != null ? double.Parse(sheet1_Value[j, 25].ToString()) : 0;
 
-                    cellularConf.ToDoList[0].targetPowerSet.Add(tp);
+                    cellularConf.ToDoList[asOffset + (int)CELLULAR_RESULT_SHEET.GSM].targetPowerSet.Add(tp);
                 }
                 else if (band.IndexOf("WCDMA") > -1)
                 {
@@ -162,7 +166,7 @@ namespace IXTEVIO
                     tp.Usb = sheet1_Value[j, 23] != null ? double.Parse(sheet1_Value[j, 23].ToString()) : 0;
                     tp.MccBackoff = sheet1_Value[j, 25] != null ? double.Parse(sheet1_Value[j, 25].ToString()) : 0;
 
-                    cellularConf.ToDoList[1].targetPowerSet.Add(tp);
+                    cellularConf.ToDoList[asOffset + (int)CELLULAR_RESULT_SHEET.WCDMA].targetPowerSet.Add(tp);
                 }
                 else if (band.IndexOf("LTE") > -1)
                 {
@@ -180,7 +184,8 @@ namespace IXTEVIO
                     tp.Usb = sheet1_Value[j, 23] != null ? double.Parse(sheet1_Value[j, 23].ToString()) : 0;
                     tp.MccBackoff = sheet1_Value[j, 25] != null ? double.Parse(sheet1_Value[j, 25].ToString()) : 0;
 
-                    cellularConf.ToDoList[2].targetPowerSet.Add(tp);
+                    // GetBand numbers the TDD bands from 1060, as ProcessLteValue's TDD case does.
+                    cellularConf.ToDoList[asOffset + (int)(tp.BandType >= 1060 ? CELLULAR_RESULT_SHEET.LTE_TDD : CELLULAR_RESULT_SHEET.LTE_FDD)].targetPowerSet.Add(tp);
                 }
 
             }
@@ -191,7 +196,9 @@ namespace IXTEVIO
             Logger.Instance.Debug("read Tune Code ...");
             // Tune codes come in three-row blocks starting at row 334. Block i covers rows 334+3i
             // to 336+3i, so i = 1 gives rows 337–339. The band name is in column 10 of the block's
-            // first row, and the first blank name ends the loop.
+            // first row, and the first blank name ends the loop. The AS_ and TDD targets sit in
+            // lists of their own, so every list is searched.
+            List<Cellular.TargetPowers> targets = cellularConf.ToDoList.SelectMany(c => c.targetPowerSet).ToList();
             for (int i = 0; i <= 426; i++)
             {
                 if (sheet1_Value[i * 3 + 334, 10] == null) break;
@@ -201,7 +208,7 @@ namespace IXTEVIO
                 {
                     // Every GSM/GPRS block also writes to all entries containing "GPRS", so the
                     // last such block decides the GPRS tune codes.
-                    List<Cellular.TargetPowers> tps = cellularConf.ToDoList[0].targetPowerSet.FindAll(tp => tp.Band.Contains(strBand) || tp.Band.Contains("GPRS"));
+                    List<Cellular.TargetPowers> tps = targets.FindAll(tp => tp.Band.Contains(strBand) || tp.Band.Contains("GPRS"));
                     foreach (Cellular.TargetPowers tp in tps)
                     {
                         tp.TuneCode[0] = sheet1_Value[i * 3 + 334, 15] != null ? double.Parse(sheet1_Value[i * 3 + 334, 15].ToString()) : 0;
@@ -214,7 +221,7 @@ namespace IXTEVIO
                     // Matching is by substring, so a block name that is contained in several
                     // target-power names sets all of them. Where blocks overlap, a later block
                     // overwrites an earlier one.
-                    List<Cellular.TargetPowers> tps = cellularConf.ToDoList[1].targetPowerSet.FindAll(tp => tp.Band.Contains(strBand));
+                    List<Cellular.TargetPowers> tps = targets.FindAll(tp => tp.Band.Contains(strBand));
                     foreach (Cellular.TargetPowers tp in tps)
                     {
                         tp.TuneCode[0] = sheet1_Value[i * 3 + 334, 15] != null ? double.Parse(sheet1_Value[i * 3 + 334, 15].ToString()) : 0;
@@ -224,7 +231,7 @@ namespace IXTEVIO
                 }
                 else if (strBand.IndexOf("LTE") > -1)
                 {
-                    List<Cellular.TargetPowers> tps = cellularConf.ToDoList[2].targetPowerSet.FindAll(tp => tp.Band.Contains(strBand));
+                    List<Cellular.TargetPowers> tps = targets.FindAll(tp => tp.Band.Contains(strBand));
                     foreach (Cellular.TargetPowers tp in tps)
                     {
                         tp.TuneCode[0] = sheet1_Value[i * 3 + 334, 15] != null ? double.Parse(sheet1_Value[i * 3 + 334, 15].ToString()) : 0;

@@ -67,7 +67,7 @@ namespace IXTEVIO
 
                             Cellular.TargetPowers targetpowers;
                             if (bAS)
-                                targetpowers = cellular.ToDoList[(int)SAR_TYPE.CELLULAR_BODY_GSM_AS].targetPowerSet.Find(x => x.Band == bandName[band]);
+                                targetpowers = cellular.ToDoList[(int)SAR_TYPE.CELLULAR_BODY_GSM_AS].targetPowerSet.Find(x => x.Band == as_bandName[band]);
                             else
                                 targetpowers = cellular.ToDoList[(int)SAR_TYPE.CELLULAR].targetPowerSet.Find(x => x.Band == bandName[band]);
 
@@ -218,6 +218,7 @@ namespace IXTEVIO
                                 object luphigh = values[e_25_ColumnPower + band * GsmSrcInfo.gsmBandOffset, GsmSrcInfo.gsmItem[maxColumn]];
 
                                 maxgsmData.Mode = gsmMode[maxColumn];
+                                maxgsmData.Distance = cellular.Grip_Distance.distances[0].distance;
                                 // Unlike gsmData, each row here keeps its own channel and
                                 // frequency.
                                 maxgsmData.Low.Channel = (values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 3] != null ? Double.Parse(values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 3].ToString()) : 0);
@@ -277,31 +278,31 @@ namespace IXTEVIO
                                 switch (sensor)
                                 {
                                     case SENSOR_TYPE.GRIP_SENSOR:
-                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.GripSensor + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
+                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.GripSensor + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
                                         cellularBodyOffset = GSMWorksheet.Body.GripSensor + band * GSMWorksheet.bandOffset;
                                         break;
                                     case SENSOR_TYPE.RCV:
-                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.Rcv + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
+                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.Rcv + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
                                         cellularBodyOffset = GSMWorksheet.Body.Rcv + band * GSMWorksheet.bandOffset;
                                         break;
                                     case SENSOR_TYPE.PROXIMITY_RCV:
-                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.ProximityRcv + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
+                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.ProximityRcv + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
                                         cellularBodyOffset = GSMWorksheet.Body.ProximityRcv + band * GSMWorksheet.bandOffset;
                                         break;
                                     case SENSOR_TYPE.PROXIMITY:
-                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.Proximity + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
+                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.Proximity + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
                                         cellularBodyOffset = GSMWorksheet.Body.Proximity + band * GSMWorksheet.bandOffset;
                                         break;
                                     case SENSOR_TYPE.HOTSPOT:
-                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.Hotspot + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
+                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.Hotspot + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
                                         cellularBodyOffset = GSMWorksheet.Body.Hotspot + band * GSMWorksheet.bandOffset;
                                         break;
                                     case SENSOR_TYPE.EARPHONE:
-                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.Earjack + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
+                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.Earjack + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
                                         cellularBodyOffset = GSMWorksheet.Body.Earjack + band * GSMWorksheet.bandOffset;
                                         break;
                                     case SENSOR_TYPE.USB:
-                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.USB + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
+                                        WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet, GSMWorksheet.Head.headRow + band * GSMWorksheet.bandOffset, GSMWorksheet.Body.USB + band * GSMWorksheet.bandOffset, gsmData, maxgsmData, antennaBottom);
                                         cellularBodyOffset = GSMWorksheet.Body.USB + band * GSMWorksheet.bandOffset;
                                         break;
                                     default:

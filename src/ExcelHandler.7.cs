@@ -192,6 +192,7 @@ namespace IXTEVIO
                             }
 
                             bottom.Mode = mode[maxRow];
+                            bottom.Distance = cellular.Grip_Distance.distances[0].distance;
                             Cellular.TargetPowers result;
                             if (bAS)
                                 result = cellular.ToDoList[(int)CRITERION.ANTENNA_SWITCHING].targetPowerSet.Find(p => p.bandName == i);
@@ -293,7 +294,7 @@ namespace IXTEVIO
                                 case SENSOR_TYPE.GRIP_SENSOR:
                                     // All sensor cases share the band's head row; only the body
                                     // row offset differs.
-                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet,
+                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
                                         ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
                                         (int)CellularWorksheet.Body.GripSensor + band_index * (int)CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
@@ -302,42 +303,42 @@ namespace IXTEVIO
                                     bottomSensorRow = (int)CellularWorksheet.Body.GripSensor + band_index * (int)CellularWorksheet.bandOffset;
                                     break;
                                 case SENSOR_TYPE.RCV:
-                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet,
+                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
                                         ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
                                         (int)CellularWorksheet.Body.Rcv + band_index * (int)CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
                                     bottomSensorRow = (int)CellularWorksheet.Body.Rcv + band_index * (int)CellularWorksheet.bandOffset;
                                     break;
                                 case SENSOR_TYPE.PROXIMITY_RCV:
-                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet,
+                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
                                         ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
                                         (int)CellularWorksheet.Body.ProximityRcv + band_index * (int)CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
                                     bottomSensorRow = (int)CellularWorksheet.Body.ProximityRcv + band_index * (int)CellularWorksheet.bandOffset;
                                     break;
                                 case SENSOR_TYPE.PROXIMITY:
-                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet,
+                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
                                         ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
                                         (int)CellularWorksheet.Body.Proximity + band_index * (int)CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
                                     bottomSensorRow = (int)CellularWorksheet.Body.Proximity + band_index * (int)CellularWorksheet.bandOffset;
                                     break;
                                 case SENSOR_TYPE.HOTSPOT:
-                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet,
+                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
                                         ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
                                         (int)CellularWorksheet.Body.Hotspot + band_index * (int)CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
                                     bottomSensorRow = (int)CellularWorksheet.Body.Hotspot + band_index * (int)CellularWorksheet.bandOffset;
                                     break;
                                 case SENSOR_TYPE.EARPHONE:
-                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet,
+                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
                                         ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
                                         (int)CellularWorksheet.Body.Earjack + band_index * (int)CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
                                     bottomSensorRow = (int)CellularWorksheet.Body.Earjack + band_index * (int)CellularWorksheet.bandOffset;
                                     break;
                                 case SENSOR_TYPE.USB:
-                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bActive, dst_sheet,
+                                    WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
                                         ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
                                         (int)CellularWorksheet.Body.USB + band_index * (int)CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
@@ -355,8 +356,8 @@ namespace IXTEVIO
                             }
                             int headRow = ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset;
                             Microsoft.Office.Interop.Excel.Range hidden_row = null;
-                            // A distance of exactly 25 takes the else branch.
-                            if (tmpDistance > 25)
+                            // At 25 or less WriteCellular fills the Plan A rows, so they stay visible.
+                            if (tmpDistance <= 25)
                             {
                                 // Hides the row pairs head + 1 to 2, + 4 to 5, + 7 to 8 and + 10
                                 // to 11, leaving every third row visible.

@@ -140,9 +140,11 @@ namespace IXTEVIO
 
 
                         target_power.TuneupLimit = GetTuneupLimit(powers, sensor, conf.upperlimit);
-                        // Each power comes from its own maximum row. Index 0 holds column I, index
-                        // 1 column T and index 2 column AE, and each column directly follows its
-                        // six-column settings group in range.
+                        target_power.Distance = conf.Grip_Distance.distances[0].distance;
+                        // Each power comes from its own maximum row, and so do its settings. Index
+                        // 0 holds column I, index 1 column T and index 2 column AE, and each column
+                        // directly follows its six-column settings group in range.
+                        int[] maxRow = { i_A_LOW, i_TH, i_LH };
                         object[] temp = { lte_data_vals[i_A_LOW + offset + rowIndex * band_tail, 9],
                                           lte_data_vals[i_TH + offset + rowIndex * band_tail, 20],
                                           lte_data_vals[i_LH + offset + rowIndex * band_tail, 31]
@@ -155,21 +157,21 @@ namespace IXTEVIO
                             target_power.LowMidHigh[i] = new LteData.Data();
 
 
-                            Microsoft.Office.Interop.Excel.Range Cell = src_sheet.Cells[i_A_LOW + offset + rowIndex * band_tail, range[i * 6 + 0]];
+                            Microsoft.Office.Interop.Excel.Range Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_tail, range[i * 6 + 0]];
                             // Value2[1,1] needs a merge area of more than one cell. A single cell
                             // returns a scalar, and indexing it throws.
                             target_power.LowMidHigh[i].Channel = (double)Cell.MergeArea.Value2[1, 1];
-                            Cell = src_sheet.Cells[i_A_LOW + offset + rowIndex * band_tail, range[i * 6 + 1]];
+                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_tail, range[i * 6 + 1]];
                             target_power.LowMidHigh[i].Frequency = (double)Cell.MergeArea.Value2[1, 1];
-                            Cell = src_sheet.Cells[i_A_LOW + offset + rowIndex * band_tail, range[i * 6 + 2]];
+                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_tail, range[i * 6 + 2]];
                             target_power.LowMidHigh[i].Bandwidth = (string)Cell.MergeArea.Value2[1, 1];
-                            Cell = src_sheet.Cells[i_A_LOW + offset + rowIndex * band_tail, range[i * 6 + 3]];
+                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_tail, range[i * 6 + 3]];
                             target_power.LowMidHigh[i].Modulation = (string)Cell.MergeArea.Value2[1, 1];
-                            Cell = src_sheet.Cells[i_A_LOW + offset + rowIndex * band_tail, range[i * 6 + 4]];
+                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_tail, range[i * 6 + 4]];
                             // These casts need a single-cell merge area. A multi-cell area returns
                             // an array, and the cast throws.
                             target_power.LowMidHigh[i].RbSize = (double)Cell.MergeArea.Value2;
-                            Cell = src_sheet.Cells[i_A_LOW + offset + rowIndex * band_tail, range[i * 6 + 5]];
+                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_tail, range[i * 6 + 5]];
                             target_power.LowMidHigh[i].RbOffset = (double)Cell.MergeArea.Value2;
                             // A missing power is written as 0.
                             target_power.LowMidHigh[i].MeasuredPower = temp[i] != null ? double.Parse(temp[i].ToString()) : 0.0;
