@@ -133,6 +133,10 @@ namespace IXTEVIO
             // A revision workbook still holds the blocks of sensors the revision configuration had.
             if (!string.IsNullOrEmpty(revisionConf))
             {
+                // It also keeps what the earlier run hid: shown first, so that this run's hides
+                // alone decide.
+                foreach (_Worksheet sheet in dstWb.Sheets)
+                    sheet.UsedRange.EntireRow.Hidden = false;
                 ProcessRemoved(dstWb, revisionConf, wlanPower);
             }
 

@@ -319,6 +319,17 @@ namespace IXTEVIO
                 File.Copy(sSource, resultFile, true);
 
                 xWbResult = xApp.Workbooks.Open(resultFile);
+
+                // The earlier result keeps what its run hid. Everything is shown first, as the
+                // 5G NR job does (NrDeleteTable), so that this run's hides alone decide.
+                if (bRevision)
+                {
+                    foreach (Excel._Worksheet sheet in xWbResult.Sheets)
+                    {
+                        sheet.Visible = Excel.XlSheetVisibility.xlSheetVisible;
+                        sheet.UsedRange.EntireRow.Hidden = false;
+                    }
+                }
             }
             catch (Exception ee)
             {
