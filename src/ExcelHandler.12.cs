@@ -77,6 +77,8 @@ namespace IXTEVIO
                 maxCol = GetMaxPowerRow(sheetVal, lowerColIdx[i], 5, 37);
 
                 double sheetPower = sheets[i].Cells[maxCol, lowerColIdx[i]].Value != null ? sheets[i].Cells[maxCol, lowerColIdx[i]].Value2 : 0;
+                for (int j = 0; j < 3; j++)
+                    data[j].Reset();
 
                 // A tie goes to the 802.11ax data because the comparison is strict.
                 if (aggrPower > sheetPower) // pick up legacy modes

@@ -37,12 +37,13 @@ namespace IXTEVIO
                     values2[i, 4] = lowMidHigh[idxes[i]].Frequency;
                     values2[i, 5] = lowMidHigh[idxes[i]].Channel;
                     values2[i, 6] = lowMidHigh[idxes[i]].avePower;
-                    values2[i, 7] = dst_sheet.Cells[bandRow, "I"].Value;
+                    values2[i, 7] = dst_sheet.Cells[bandRow + i, "I"].Value;
                     values2[i, 8] = lowMidHigh[idxes[i]].tuneupPower;
                 }
                 // This is a 3 x 9 block, B to J, over rows bandRow to bandRow + 2.
                 rng = dst_sheet.Range[String.Format("B{0}", bandRow), String.Format("J{0}", bandRow + 2)];
                 rng.Value = values2;
+                rng.Font.Color = ColorTranslator.ToOle(Color.Black);
             }
             //Body Part
             object[,] values = new object[3, 10];
@@ -57,11 +58,12 @@ namespace IXTEVIO
                 values[i, 4] = lowMidHigh[idxes[i]].Frequency;
                 values[i, 5] = lowMidHigh[idxes[i]].Channel;
                 values[i, 7] = lowMidHigh[idxes[i]].avePower;
-                values[i, 8] = dst_sheet.Cells[bodyRow, "J"].Value;
+                values[i, 8] = dst_sheet.Cells[bodyRow + i, "J"].Value;
                 values[i, 9] = lowMidHigh[idxes[i]].tuneupPower;
             }
             rng = dst_sheet.Range[String.Format("B{0}", bodyRow), String.Format("K{0}", bodyRow + 2)];
             rng.Value = values;
+            rng.Font.Color = ColorTranslator.ToOle(Color.Black);
 
             // Only sensor type 0 can take grip distances, and only when sensor 1 is active.
             // Otherwise every row gets the low channel's distance.
@@ -119,8 +121,8 @@ namespace IXTEVIO
                     int toneidx = GetWlanToneIdx(lowMidHigh[1].Tone);
                     tuneuppower = wlanConf.SensorList[(int)sensorType].Wlan24_ANTs[ant_idx].axPwTones[toneidx] + wlanConf.upperlimit;
                 }
-                // This is an exact double comparison, so any difference marks the cell red. Red is
-                // never reset here.
+                // This is an exact double comparison, so any difference marks the cell red. Red
+                // from an earlier run was reset to black when the rows were written.
                 if (tuneuppower != lowMidHigh[1].tuneupPower)
                 {
                     if (active)

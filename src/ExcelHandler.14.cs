@@ -71,13 +71,15 @@ namespace IXTEVIO
                 objData[0, 3] = lowMidHigh[hd].DataRate;
                 objData[0, 4] = lowMidHigh[hd].Frequency;
                 objData[0, 5] = lowMidHigh[hd].Channel;
-                objData[0, 7] = lowMidHigh[hd].tuneupPower;
+                objData[0, 7] = lowMidHigh[hd].avePower;
+                objData[0, 9] = lowMidHigh[hd].tuneupPower;
                 objData[0, 8] = dst_sheet.Cells[DST_XL_Row2, "J"].Value;
 
                 // Slot 6 (column H) is left null, so this write blanks H. The distance is written
                 // into H afterwards, so that write must stay after this one.
                 excelRange = dst_sheet.Range[$"B{DST_XL_Row2}", $"K{DST_XL_Row2}"];
                 excelRange.set_Value(Missing.Value, objData);
+                excelRange.Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Black);
 
                 if (sensorType == SENSOR_TYPE.BASIC)   // Screen antenna
                 {
@@ -119,11 +121,11 @@ namespace IXTEVIO
                 mode = GetWlan5Mode(lowMidHigh[0].Mode);
                 if (mode != -1)
                 {
-                    if (mode < 7 || lowMidHigh[1].Tone == "SU")
+                    if (mode < 7 || lowMidHigh[0].Tone == "SU")
                         targetPw = wlanConf.SensorList[(int)sensorType].Wlan5_ANTs[ant_idx].TargetPwList[band_idx, mode].low + wlanConf.upperlimit;
                     else
                     {
-                        int toneIdx = GetWlanToneIdx(lowMidHigh[1].Tone);
+                        int toneIdx = GetWlanToneIdx(lowMidHigh[0].Tone);
                         targetPw = wlanConf.SensorList[(int)sensorType].Wlan5_ANTs[ant_idx].axPwTones5[mode - 7, toneIdx] + wlanConf.upperlimit;
                     }
 
@@ -196,6 +198,7 @@ namespace IXTEVIO
 
                 excelRange = dst_sheet.Range[$"B{DST_XL_Row2}", $"K{DST_XL_Row2 + 1}"];
                 excelRange.set_Value(Missing.Value, objData);
+                excelRange.Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Black);
 
                 hd = 1;
                 mode = GetWlan5Mode(lowMidHigh[hd].Mode);
@@ -220,7 +223,13 @@ namespace IXTEVIO
                 mode = GetWlan5Mode(lowMidHigh[hd].Mode);
                 if (mode != -1)
                 {
-                    targetPw = wlanConf.SensorList[(int)sensorType].Wlan5_ANTs[ant_idx].TargetPwList[band_idx, mode].low + wlanConf.upperlimit;
+                    if (mode < 7 || lowMidHigh[1].Tone == "SU")
+                        targetPw = wlanConf.SensorList[(int)sensorType].Wlan5_ANTs[ant_idx].TargetPwList[band_idx, mode].low + wlanConf.upperlimit;
+                    else
+                    {
+                        int toneIdx = GetWlanToneIdx(lowMidHigh[1].Tone);
+                        targetPw = wlanConf.SensorList[(int)sensorType].Wlan5_ANTs[ant_idx].axPwTones5[mode - 7, toneIdx] + wlanConf.upperlimit;
+                    }
 
                     if (targetPw != lowMidHigh[hd].tuneupPower)
                     {
@@ -270,6 +279,7 @@ namespace IXTEVIO
 
                     excelRange = dst_sheet.Range[$"B{DST_XL_Row2 + rowOffset}", $"K{DST_XL_Row2 + rowOffset}"];
                     excelRange.set_Value(Missing.Value, objData);
+                    excelRange.Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Black);
 
                     mode = GetWlan5Mode(lowMidHigh[hd].Mode);
                     if (mode != -1)

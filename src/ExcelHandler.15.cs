@@ -83,9 +83,9 @@ namespace IXTEVIO
                 for (int i = 0; i < 3; i++)
                 {
                     // Frequency and channel come from the group's first row, while tone, RU, data
-                    // rate and powers come from the row GetMaxPowerRow picks in column 9 within
-                    // the group.
-                    middleRows[i] = GetMaxPowerRow(ax_Value, 9, i * 5 + 5, (i + 1) * 5 + 4);
+                    // rate and powers come from the row GetMaxPowerRow picks in the antenna's
+                    // average power column within the group.
+                    middleRows[i] = GetMaxPowerRow(ax_Value, ant_idx == 2 ? colIdxB[6] : colIdxA[6], i * 5 + 5, (i + 1) * 5 + 4);
                     // Mode is read from the first row of the layout for every group.
                     modeData[i].Mode = ax_Value[StartRow, colIdxA[0]] != null ? ax_Value[StartRow, colIdxA[0]].ToString() : "";
                     modeData[i].Frequency = ax_Value[i * 5 + 5, colIdxA[1]] != null ? double.Parse(ax_Value[i * 5 + 5, colIdxA[1]].ToString()) : 0;
@@ -110,7 +110,7 @@ namespace IXTEVIO
                 StartRow = 20;
                 for (m = 0; m < 3; m++)
                 {
-                    middleRows[m] = GetMaxPowerRow(ax_Value, 9, m * 6 + 20, m * 6 + 25);
+                    middleRows[m] = GetMaxPowerRow(ax_Value, ant_idx == 2 ? colIdxB[6] : colIdxA[6], m * 6 + 20, m * 6 + 25);
                     modeData[m].Mode = ax_Value[StartRow, colIdxA[0]] != null ? ax_Value[StartRow, colIdxA[0]].ToString() : "";
                     modeData[m].Frequency = ax_Value[m * 6 + 20, colIdxA[1]] != null ? double.Parse(ax_Value[m * 6 + 20, colIdxA[1]].ToString()) : 0;
                     modeData[m].Channel = ax_Value[m * 6 + 20, colIdxA[2]] != null ? double.Parse(ax_Value[m * 6 + 20, colIdxA[2]].ToString()) : 0;
@@ -161,7 +161,7 @@ namespace IXTEVIO
             // ant_idx 1.
             int[,] bwCheckInIndex = new int[3, 3] { { 7, 22, 37 }, { 7, 22, 37 }, { 11, 26, 41 } };
             int[,] bwCheckOutIndex = new int[3, 3] { { 9, 22, 35 }, { 9, 22, 35 }, { 13, 30, 47 } };
-            // Last row searched in each antenna's 802.11ax sheet; the search starts at row 5.
+            // Last row searched in each band group's 802.11ax layout; the search starts at row 5.
             int[] bandRowMax = { 59, 59, 38 };
 
             for (int bw_idx = 0; bw_idx < 3; bw_idx++)
@@ -177,7 +177,7 @@ namespace IXTEVIO
                     usedRange = ax_sheets[ant_idx].UsedRange.SpecialCells(XlCellType.xlCellTypeLastCell, Type.Missing);
                     last = ax_sheets[ant_idx].get_Range("A1", usedRange);
                     Object[,] ax_valueArray = (Object[,])last.get_Value(Type.Missing);
-                    maxAxRow = GetMaxPowerRow(ax_valueArray, bwCheckOutIndex[ant_idx, bw_idx], 5, bandRowMax[ant_idx]);
+                    maxAxRow = GetMaxPowerRow(ax_valueArray, bwCheckOutIndex[ant_idx, bw_idx], 5, bandRowMax[bw_idx]);
                     double maxAxValue = ax_valueArray[maxAxRow, bwCheckOutIndex[ant_idx, bw_idx]] != null ? double.Parse(ax_valueArray[maxAxRow, bwCheckOutIndex[ant_idx, bw_idx]].ToString()) : 0;
                     // Clear all three slots first; the readers leave slots marked -1 untouched, so
                     // values from the previous bandwidth or antenna would otherwise be written.
@@ -276,8 +276,11 @@ namespace IXTEVIO
             }
             else
             {
-                // For bw_idx 2 the groups are fixed row ranges, and each range also sets
-                // ModeIndex; groups of two rows or one row mark the missing channels with -1.
+                // For bw_idx 2 the groups are fixed row ranges, given as rows of ant_idx 0's block,
+                // and each range also sets ModeIndex; groups of two rows or one row mark the
+                // missing channels with -1. maxRow is taken into that block, and the rows found
+                // are moved back into the antenna's block below.
+                maxRow -= ant_idx * len;
                 if (5 <= maxRow && maxRow < 8)
                 {
                     last3Idx[0] = 5;
@@ -339,17 +342,19 @@ namespace IXTEVIO
                         data[i].ModeIndex = WLAN5_MODE.ac80;
                     }
                 }
+                for (int i = 0; i < 3; i++)
+                    if (last3Idx[i] != -1)
+                        last3Idx[i] += ant_idx * len;
             }
 
             for (int i = 0; i < 3; i++)
             {
-                // Mode is always read from the first row of the group, so all three slots carry
-                // the same mode text even when a slot has no row.
-                data[i].Mode = legacy_Value[last3Idx[0], modeColIndex_a[bw_idx, 0]] != null ? legacy_Value[last3Idx[0], modeColIndex_a[bw_idx, 0]].ToString() : "";
-                // Slots marked -1 are skipped and keep the values Reset gave them, apart from
-                // Mode.
+                // Slots marked -1 are skipped and keep the values Reset gave them, so WriteWLAN5
+                // sees them as unused.
                 if (last3Idx[i] != -1)
                 {
+                    // Mode is always read from the first row of the group.
+                    data[i].Mode = legacy_Value[last3Idx[0], modeColIndex_a[bw_idx, 0]] != null ? legacy_Value[last3Idx[0], modeColIndex_a[bw_idx, 0]].ToString() : "";
                     data[i].Frequency = legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 1]] != null ? double.Parse(legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 1]].ToString()) : 0;
                     data[i].Channel = legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 2]] != null ? double.Parse(legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 2]].ToString()) : 0;
                     data[i].DataRate = legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 3]] != null ? legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 3]].ToString() : "";
