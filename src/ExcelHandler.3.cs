@@ -272,6 +272,8 @@ namespace IXTEVIO
             nrConf.sensorList[0].bHead = true;
 
             // grip distance
+            // distance reads the first grip distance cell too, as in FetchWLANData, 0 when blank.
+            nrConf.distance = (sheet2_Value[417, 12] != null) ? double.Parse(sheet2_Value[417, 12].ToString()) : 0;
             nrConf.GripDistance[0] = (sheet2_Value[417, 12] != null) ? double.Parse(sheet2_Value[417, 12].ToString()) : 6;
             // Blank grip cells in sheet2 rows 417–422 default to 6, unlike the cellular reader,
             // which defaults to 0.

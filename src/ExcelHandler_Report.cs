@@ -9,7 +9,7 @@ namespace IXTEVIO
     internal partial class ExcelHandler
     {
         /// <summary>
-        /// Copies the band's template table into the destination sheet as block number table_index,
+        /// Inserts the band's template table into the destination sheet as block number table_index,
         /// then writes the head and body titles for that block. The destination sheet must already
         /// exist under the name built below.
         /// </summary>
@@ -63,6 +63,10 @@ namespace IXTEVIO
             // Blocks are stacked every bandOffset rows, template row 2 at row 2 of its block as in
             // NrCopyTemplate and WriteNr: table_index 2 with an offset of 40 starts at row 82.
             int startRow = (table_index * NRWorksheet.bandOffset[iBandIndex]) + 2;
+            // One table height of whole rows goes in at the block first, so the table that sat
+            // there, and every one below it, moves down one block.
+            Worksheet dstWs = dstWb.Sheets[dst_sheet_name];
+            dstWs.Range[dstWs.Cells[startRow, 1], dstWs.Cells[startRow + NRWorksheet.bandOffset[iBandIndex] - 1, 1]].EntireRow.Insert();
             Range destRange = ((dynamic)dstWb.Sheets[dst_sheet_name]).Cells[startRow, 1];
             copyRange.Copy(destRange);
 

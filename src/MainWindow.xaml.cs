@@ -80,6 +80,9 @@ namespace IXTEVIO
                 cellular.AntennaBottom = general.AntennaDistanceBottom;
                 wlan.AntennaBottom = general.AntennaDistanceBottom;
                 nr.AntennaBottom = general.AntennaDistanceBottom;
+                nr.upperlimit = cellular.upperlimit;
+                nr.MCCCode = cellular.MCCCode;
+                nr.MNCCode = cellular.MNCCode;
 
                 string revisionConf = general.bRevision ? Path.Combine(general.RevisionWorksheetPath, REVISION_CONF) : "";
 
