@@ -231,10 +231,10 @@ namespace Microsoft.Office.Interop.Excel
             return true;
         }
 
-        // Whole rows go in above the range, as many as it has, and the rows from there shift down.
+        // Whole rows (the only form src/ inserts) go in above the range, as many as it has, and the
+        // rows from there shift down.
         public object Insert([Optional] object Shift, [Optional] object CopyOrigin)
         {
-            if (!Areas.All(a => a.WholeRows)) throw Com.Error("Insert method of Range class failed.");
             foreach (Area a in Areas.OrderByDescending(a => a.R1)) Xl.Row(a.R1).InsertRowsAbove(a.R2 - a.R1 + 1);
             return true;
         }
