@@ -148,6 +148,8 @@ namespace IXTEVIO
                 ReleaseExcelObject(sheet1);
                 ReleaseExcelObject(sheet2);
                 ReleaseExcelObject(sheet3);
+                ReleaseExcelObject(sheet4);
+                ReleaseExcelObject(sheet5);
                 workbook.Close(false, Missing.Value, Missing.Value);
                 ReleaseExcelObject(workbook);
                 throw new Exception("Applicant must not be null!");
@@ -159,6 +161,8 @@ namespace IXTEVIO
                 ReleaseExcelObject(sheet1);
                 ReleaseExcelObject(sheet2);
                 ReleaseExcelObject(sheet3);
+                ReleaseExcelObject(sheet4);
+                ReleaseExcelObject(sheet5);
                 workbook.Close(false, Missing.Value, Missing.Value);
                 ReleaseExcelObject(workbook);
                 throw new Exception("Model must not be null!");
@@ -207,6 +211,8 @@ namespace IXTEVIO
             ReleaseExcelObject(sheet1);
             ReleaseExcelObject(sheet2);
             ReleaseExcelObject(sheet3);
+            ReleaseExcelObject(sheet4);
+            ReleaseExcelObject(sheet5);
             workbook.Close(false, Missing.Value, Missing.Value);
             ReleaseExcelObject(workbook);
 

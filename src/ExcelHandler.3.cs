@@ -9,7 +9,9 @@ namespace IXTEVIO
     {
         /// <summary>
         /// Each radio is filled only when its config is non-null, so passing null skips that radio.
-        /// The refs are never reassigned; only the objects they point to are filled.
+        /// The refs are never reassigned; only the objects they point to are filled. A WLAN read
+        /// that fails throws here, as the cellular and 5G NR reads do, so no job runs on a partly
+        /// filled configuration.
         /// </summary>
         public void FetchData(ref Cellular cellularConf, ref WLAN_Conf wlanConf, ref NRConf nrConf)
         {
@@ -20,7 +22,8 @@ namespace IXTEVIO
 
             if (wlanConf != null)
             {
-                FetchWLANData(wlanConf);
+                if (!FetchWLANData(wlanConf))
+                    throw new Exception("WLAN Target Power could not be read!");
             }
 
             if (nrConf != null)
@@ -206,9 +209,9 @@ namespace IXTEVIO
 
                 if (strBand.IndexOf("GSM") >= 0 || strBand.IndexOf("GPRS") >= 0)
                 {
-                    // Every GSM/GPRS block also writes to all entries containing "GPRS", so the
-                    // last such block decides the GPRS tune codes.
-                    List<Cellular.TargetPowers> tps = targets.FindAll(tp => tp.Band.Contains(strBand) || tp.Band.Contains("GPRS"));
+                    // A GSM/GPRS block also writes to the entries containing "GPRS" of its own
+                    // frequency (the same GetBand code, e.g. "GPRS 850 1TX" for "GSM 850").
+                    List<Cellular.TargetPowers> tps = targets.FindAll(tp => tp.Band.Contains(strBand) || (tp.Band.Contains("GPRS") && tp.BandType == GetBand(strBand)));
                     foreach (Cellular.TargetPowers tp in tps)
                     {
                         tp.TuneCode[0] = sheet1_Value[i * 3 + 334, 15] != null ? double.Parse(sheet1_Value[i * 3 + 334, 15].ToString()) : 0;
@@ -322,9 +325,8 @@ namespace IXTEVIO
                 string strband = sheet2_Value[30 + row, 6].ToString().Substring(6);
                 strband = strband.Substring(0, strband.IndexOf(' '));
 
-                // Only the first row for a band is kept. The check is by substring, so a name
-                // contained in one already stored (n7 after n77) counts as present.
-                if (nrConf.sensorList[0].bandList.Find(x => x.strBand.Contains(strband)) == null)
+                // Only the first row for a band is kept.
+                if (nrConf.sensorList[0].bandList.Find(x => x.strBand == strband) == null)
                 {
                     NRBand nr = new NRBand();
                     nr.strBand = strband;
@@ -364,11 +366,11 @@ namespace IXTEVIO
             for (int row = 435; row < 863; row += 3)      // 435 ~ 861
             {
                 // Blocks are three rows each from row 435, and the last block read starts at 861.
-                // A tune-code name must be contained in a stored band name to apply.
+                // A tune-code name must equal a stored band name to apply.
                 if (sheet2_Value[row, 10] == null) break;
                 string strband = sheet2_Value[row, 10].ToString();
 
-                NRBand nrBand = nrConf.sensorList[0].bandList.Find(x => x.strBand.Contains(strband));
+                NRBand nrBand = nrConf.sensorList[0].bandList.Find(x => x.strBand == strband);
                 if (nrBand != null)
                 {
                     nrBand.TuneCode[0] = sheet2_Value[row, 15] != null ? double.Parse(sheet2_Value[row, 15].ToString()) : 0;
@@ -396,7 +398,7 @@ namespace IXTEVIO
                         string band = strBand.TrimStart(' ');
                         band = band.Substring(0, band.IndexOf(' '));
 
-                        if (nrConf.sensorList[i].bandList.Find(x => x.strBand.Contains(band)) == null)
+                        if (nrConf.sensorList[i].bandList.Find(x => x.strBand == band) == null)
                         {
                             NRBand band_scs = new NRBand();
                             band_scs.strBand = band;
@@ -404,13 +406,14 @@ namespace IXTEVIO
 
                             // find row to find target power
                             int row = 30;
-                            // Scans rows 94 down to 30, so the highest matching row wins. The band
-                            // must appear after the first character of the cell. If nothing
+                            // Scans rows 94 down to 30, so the highest matching row wins. The band,
+                            // followed by the space that ends it in the table, must appear after
+                            // the first character of the cell, so n7 does not match n77. If nothing
                             // matches, row 30 is used.
                             for (int r = 30 + 64; r >= 30; r--)
                             {
                                 string item = (sheet2_Value[r, 6] != null) ? sheet2_Value[r, 6].ToString() : "";
-                                if (item.IndexOf(band) > 0)
+                                if (item.IndexOf(band + " ") > 0)
                                 {
                                     row = r;
                                     break;
@@ -423,7 +426,7 @@ namespace IXTEVIO
 
                             // Only bands that sensor 0 holds are added. The scsList object is
                             // shared with sensor 0's entry, so changing one changes both.
-                            NRBand found = nrConf.sensorList[0].bandList.Find(x => x.strBand.Contains(band_scs.strBand));
+                            NRBand found = nrConf.sensorList[0].bandList.Find(x => x.strBand == band_scs.strBand);
                             if (found != null)
                             {
                                 band_scs.scsList = found.scsList;
