@@ -19,11 +19,11 @@ namespace IXTEVIO
             arr[2, 0] = head.Mode;
             arr[2, 1] = head.High.Frequency; arr[2, 2] = head.High.Channel; arr[2, 3] = head.High.MeasuredPower; arr[2, 5] = head.TuneupLimit;
 
-            // Column F is read back so the block write puts its current value back instead of
-            // clearing it. A formula there is replaced by its result.
-            arr[0, 4] = dst_sheet.Cells[headRow, "F"].Value;
-            arr[1, 4] = dst_sheet.Cells[(headRow + 1), "F"].Value;
-            arr[2, 4] = dst_sheet.Cells[(headRow + 2), "F"].Value;
+            // Column F is read back so the block write puts its current content back instead of
+            // clearing it. Reading Formula keeps a formula there as a formula.
+            arr[0, 4] = dst_sheet.Cells[headRow, "F"].Formula;
+            arr[1, 4] = dst_sheet.Cells[(headRow + 1), "F"].Formula;
+            arr[2, 4] = dst_sheet.Cells[(headRow + 2), "F"].Formula;
 
             Microsoft.Office.Interop.Excel.Range end_range;
 
@@ -42,9 +42,9 @@ namespace IXTEVIO
                 arr[2, 0] = head.Mode;
                 arr[2, 1] = head.High.Frequency; arr[2, 2] = head.High.Channel; arr[2, 3] = head.High.MeasuredPower; arr[2, 5] = head.TuneupLimit;
 
-                arr[0, 4] = dst_sheet.Cells[(headRow + 3), "F"].Value;
-                arr[1, 4] = dst_sheet.Cells[(headRow + 4), "F"].Value;
-                arr[2, 4] = dst_sheet.Cells[(headRow + 5), "F"].Value;
+                arr[0, 4] = dst_sheet.Cells[(headRow + 3), "F"].Formula;
+                arr[1, 4] = dst_sheet.Cells[(headRow + 4), "F"].Formula;
+                arr[2, 4] = dst_sheet.Cells[(headRow + 5), "F"].Formula;
 
                 end_range = dst_sheet.Range["B" + (headRow + 3).ToString(), "G" + (headRow + 5).ToString()];
                 end_range.set_Value(Type.Missing, arr);
@@ -60,9 +60,9 @@ namespace IXTEVIO
 
             // Column G is preserved the same way. Column E (index 3) is left null here and filled
             // by the distance loop below.
-            arr2[0, 5] = dst_sheet.Cells[(bodyRow), "G"].Value;
-            arr2[1, 5] = dst_sheet.Cells[(bodyRow + 1), "G"].Value;
-            arr2[2, 5] = dst_sheet.Cells[(bodyRow + 2), "G"].Value;
+            arr2[0, 5] = dst_sheet.Cells[(bodyRow), "G"].Formula;
+            arr2[1, 5] = dst_sheet.Cells[(bodyRow + 1), "G"].Formula;
+            arr2[2, 5] = dst_sheet.Cells[(bodyRow + 2), "G"].Formula;
             
             end_range = dst_sheet.Range["B" + bodyRow.ToString(), "H" + (bodyRow + 2).ToString()];
             end_range.set_Value(Type.Missing, arr2);

@@ -74,9 +74,9 @@ namespace IXTEVIO
 
                             // Column F is read back so the whole B:G write leaves the sheet's
                             // existing F values in place.
-                            mSRDClassicPart[0, 4] = dstWorksheet.Cells[coffset, "F"].Value;
-                            mSRDClassicPart[1, 4] = dstWorksheet.Cells[coffset + 1, "F"].Value;
-                            mSRDClassicPart[2, 4] = dstWorksheet.Cells[coffset + 2, "F"].Value;
+                            mSRDClassicPart[0, 4] = dstWorksheet.Cells[coffset, "F"].Formula;
+                            mSRDClassicPart[1, 4] = dstWorksheet.Cells[coffset + 1, "F"].Formula;
+                            mSRDClassicPart[2, 4] = dstWorksheet.Cells[coffset + 2, "F"].Formula;
 
                             dstRange = dstWorksheet.Range["B" + coffset, "G" + (coffset + 2)];
                             dstRange.Value = mSRDClassicPart;
@@ -103,9 +103,9 @@ namespace IXTEVIO
 
                         // Column G is read back so the B:H write keeps the sheet's existing G
                         // values.
-                        mSRDClassic[0, 5] = dstWorksheet.Cells[row, "G"].Value;
-                        mSRDClassic[1, 5] = dstWorksheet.Cells[row + 1, "G"].Value;
-                        mSRDClassic[2, 5] = dstWorksheet.Cells[row + 2, "G"].Value;
+                        mSRDClassic[0, 5] = dstWorksheet.Cells[row, "G"].Formula;
+                        mSRDClassic[1, 5] = dstWorksheet.Cells[row + 1, "G"].Formula;
+                        mSRDClassic[2, 5] = dstWorksheet.Cells[row + 2, "G"].Formula;
 
                         dstRange = dstWorksheet.Range["B" + row, "H" + (row + 2)];
                         dstRange.Value = mSRDClassic;
@@ -168,9 +168,9 @@ namespace IXTEVIO
                             mSRDClassicPart[2, 3] = srcValue[mSRDBTPower2 + 2, 6];
                             mSRDClassicPart[2, 5] = wlanConf.BT_PowerLimit[appliance];
 
-                            mSRDClassicPart[0, 4] = dstWorksheet.Cells[SRD_E_mode, "F"].Value;
-                            mSRDClassicPart[1, 4] = dstWorksheet.Cells[SRD_E_mode + 1, "F"].Value;
-                            mSRDClassicPart[2, 4] = dstWorksheet.Cells[SRD_E_mode + 2, "F"].Value;
+                            mSRDClassicPart[0, 4] = dstWorksheet.Cells[SRD_E_mode, "F"].Formula;
+                            mSRDClassicPart[1, 4] = dstWorksheet.Cells[SRD_E_mode + 1, "F"].Formula;
+                            mSRDClassicPart[2, 4] = dstWorksheet.Cells[SRD_E_mode + 2, "F"].Formula;
 
                             dstRange = dstWorksheet.Range["B" + SRD_E_mode, "G" + (SRD_E_mode + 2)];
                             dstRange.Value = mSRDClassicPart;
@@ -195,9 +195,9 @@ namespace IXTEVIO
                         mSRDClassic[2, 4] = srcValue[mSRDBTPower2 + 2, 6];
                         mSRDClassic[2, 6] = wlanConf.BT_PowerLimit[appliance];
 
-                        mSRDClassic[0, 5] = dstWorksheet.Cells[row, "G"].Value;
-                        mSRDClassic[1, 5] = dstWorksheet.Cells[row + 1, "G"].Value;
-                        mSRDClassic[2, 5] = dstWorksheet.Cells[row + 2, "G"].Value;
+                        mSRDClassic[0, 5] = dstWorksheet.Cells[row, "G"].Formula;
+                        mSRDClassic[1, 5] = dstWorksheet.Cells[row + 1, "G"].Formula;
+                        mSRDClassic[2, 5] = dstWorksheet.Cells[row + 2, "G"].Formula;
 
                         dstRange = dstWorksheet.Range["B" + row, "H" + (row + 2)];
                         dstRange.Value = mSRDClassic;
@@ -247,9 +247,9 @@ namespace IXTEVIO
                             aSRDClassicPart[2, 3] = srcValue[64, 4];
                             aSRDClassicPart[2, 5] = wlanConf.BT_PowerLimit[appliance];
 
-                            aSRDClassicPart[0, 4] = dstWorksheet.Cells[col, "F"].Value;
-                            aSRDClassicPart[1, 4] = dstWorksheet.Cells[col + 1, "F"].Value;
-                            aSRDClassicPart[2, 4] = dstWorksheet.Cells[col + 2, "F"].Value;
+                            aSRDClassicPart[0, 4] = dstWorksheet.Cells[col, "F"].Formula;
+                            aSRDClassicPart[1, 4] = dstWorksheet.Cells[col + 1, "F"].Formula;
+                            aSRDClassicPart[2, 4] = dstWorksheet.Cells[col + 2, "F"].Formula;
 
                             dstRange = dstWorksheet.Range["B" + col, "G" + (col + 2)];
                             dstRange.Value = aSRDClassicPart;
@@ -274,9 +274,9 @@ namespace IXTEVIO
                         aSRDClassic[2, 4] = srcValue[64, 4];
                         aSRDClassic[2, 6] = wlanConf.BT_PowerLimit[appliance];
 
-                        aSRDClassic[0, 5] = dstWorksheet.Cells[row, "G"].Value;
-                        aSRDClassic[1, 5] = dstWorksheet.Cells[row + 1, "G"].Value;
-                        aSRDClassic[2, 5] = dstWorksheet.Cells[row + 2, "G"].Value;
+                        aSRDClassic[0, 5] = dstWorksheet.Cells[row, "G"].Formula;
+                        aSRDClassic[1, 5] = dstWorksheet.Cells[row + 1, "G"].Formula;
+                        aSRDClassic[2, 5] = dstWorksheet.Cells[row + 2, "G"].Formula;
 
                         dstRange = dstWorksheet.Range["B" + row, "H" + (row + 2)];
                         dstRange.Value = aSRDClassic;

@@ -37,7 +37,7 @@ namespace IXTEVIO
                     values2[i, 4] = lowMidHigh[idxes[i]].Frequency;
                     values2[i, 5] = lowMidHigh[idxes[i]].Channel;
                     values2[i, 6] = lowMidHigh[idxes[i]].avePower;
-                    values2[i, 7] = dst_sheet.Cells[bandRow + i, "I"].Value;
+                    values2[i, 7] = dst_sheet.Cells[bandRow + i, "I"].Formula;
                     values2[i, 8] = lowMidHigh[idxes[i]].tuneupPower;
                 }
                 // This is a 3 x 9 block, B to J, over rows bandRow to bandRow + 2.
@@ -58,7 +58,7 @@ namespace IXTEVIO
                 values[i, 4] = lowMidHigh[idxes[i]].Frequency;
                 values[i, 5] = lowMidHigh[idxes[i]].Channel;
                 values[i, 7] = lowMidHigh[idxes[i]].avePower;
-                values[i, 8] = dst_sheet.Cells[bodyRow + i, "J"].Value;
+                values[i, 8] = dst_sheet.Cells[bodyRow + i, "J"].Formula;
                 values[i, 9] = lowMidHigh[idxes[i]].tuneupPower;
             }
             rng = dst_sheet.Range[String.Format("B{0}", bodyRow), String.Format("K{0}", bodyRow + 2)];

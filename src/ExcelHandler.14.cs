@@ -55,7 +55,7 @@ namespace IXTEVIO
                     objData_H[0, 5] = lowMidHigh[hd].Channel;
                     objData_H[0, 6] = lowMidHigh[hd].avePower;
                     objData_H[0, 8] = lowMidHigh[hd].tuneupPower;
-                    objData_H[0, 7] = dst_sheet.Cells[DST_XL_Row, "I"].Value;
+                    objData_H[0, 7] = dst_sheet.Cells[DST_XL_Row, "I"].Formula;
 
                     excelRange = dst_sheet.Range[$"B{DST_XL_Row}", $"J{DST_XL_Row}"];
                     excelRange.set_Value(Missing.Value, objData_H);
@@ -73,7 +73,7 @@ namespace IXTEVIO
                 objData[0, 5] = lowMidHigh[hd].Channel;
                 objData[0, 7] = lowMidHigh[hd].avePower;
                 objData[0, 9] = lowMidHigh[hd].tuneupPower;
-                objData[0, 8] = dst_sheet.Cells[DST_XL_Row2, "J"].Value;
+                objData[0, 8] = dst_sheet.Cells[DST_XL_Row2, "J"].Formula;
 
                 // Slot 6 (column H) is left null, so this write blanks H. The distance is written
                 // into H afterwards, so that write must stay after this one.
@@ -166,8 +166,8 @@ namespace IXTEVIO
                     objData_H[1, 5] = lowMidHigh[hd].Channel;
                     objData_H[1, 6] = lowMidHigh[hd].avePower;
                     objData_H[1, 8] = lowMidHigh[hd].tuneupPower;
-                    objData_H[0, 7] = dst_sheet.Cells[DST_XL_Row, "I"].Value;
-                    objData_H[1, 7] = dst_sheet.Cells[DST_XL_Row + 1, "I"].Value;
+                    objData_H[0, 7] = dst_sheet.Cells[DST_XL_Row, "I"].Formula;
+                    objData_H[1, 7] = dst_sheet.Cells[DST_XL_Row + 1, "I"].Formula;
 
                     excelRange = dst_sheet.Range[$"B{DST_XL_Row}", $"J{DST_XL_Row + 1}"];
                     excelRange.set_Value(Missing.Value, objData_H);
@@ -193,8 +193,8 @@ namespace IXTEVIO
                 objData[1, 5] = lowMidHigh[hd].Channel;
                 objData[1, 7] = lowMidHigh[hd].avePower;
                 objData[1, 9] = lowMidHigh[hd].tuneupPower;
-                objData[0, 8] = dst_sheet.Cells[DST_XL_Row2, "J"].Value;
-                objData[1, 8] = dst_sheet.Cells[DST_XL_Row2 + 1, "J"].Value;
+                objData[0, 8] = dst_sheet.Cells[DST_XL_Row2, "J"].Formula;
+                objData[1, 8] = dst_sheet.Cells[DST_XL_Row2 + 1, "J"].Formula;
 
                 excelRange = dst_sheet.Range[$"B{DST_XL_Row2}", $"K{DST_XL_Row2 + 1}"];
                 excelRange.set_Value(Missing.Value, objData);
@@ -257,7 +257,7 @@ namespace IXTEVIO
                         objData_H[0, 5] = lowMidHigh[hd].Channel;
                         objData_H[0, 6] = lowMidHigh[hd].avePower;
                         objData_H[0, 8] = lowMidHigh[hd].tuneupPower;
-                        objData_H[0, 7] = dst_sheet.Cells[DST_XL_Row + rowOffset, "I"].Value;
+                        objData_H[0, 7] = dst_sheet.Cells[DST_XL_Row + rowOffset, "I"].Formula;
 
                         excelRange = dst_sheet.Range[$"B{DST_XL_Row + rowOffset}", $"J{DST_XL_Row + rowOffset}"];
                         excelRange.set_Value(Missing.Value, objData_H);
@@ -275,7 +275,7 @@ namespace IXTEVIO
                     objData[0, 5] = lowMidHigh[hd].Channel;
                     objData[0, 7] = lowMidHigh[hd].avePower;
                     objData[0, 9] = lowMidHigh[hd].tuneupPower;
-                    objData[0, 8] = dst_sheet.Cells[DST_XL_Row2 + rowOffset, "J"].Value;
+                    objData[0, 8] = dst_sheet.Cells[DST_XL_Row2 + rowOffset, "J"].Formula;
 
                     excelRange = dst_sheet.Range[$"B{DST_XL_Row2 + rowOffset}", $"K{DST_XL_Row2 + rowOffset}"];
                     excelRange.set_Value(Missing.Value, objData);

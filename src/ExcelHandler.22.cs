@@ -47,16 +47,16 @@ namespace IXTEVIO
             if (nrConf.sensorList[(int)sensorType].bHead)
             {
                 CopyNrHeadToObject(lowMidHigh.Count() / 2, lowMidHigh, 0, ref data1);
-                data1[0, 9] = dst_sheet.Cells[head_startRow, NRWorksheet.Head.MeasuredSAR].Value;
+                data1[0, 9] = dst_sheet.Cells[head_startRow, NRWorksheet.Head.MeasuredSAR].Formula;
                 for (int i = 0; i < (lowMidHigh.Count() / 2); i++)
                 {
                     CopyNrHeadToObject(i, lowMidHigh, i + 1, ref data1);
-                    data1[i + 1, 9] = dst_sheet.Cells[head_startRow + i + 1, NRWorksheet.Head.MeasuredSAR].Value;
+                    data1[i + 1, 9] = dst_sheet.Cells[head_startRow + i + 1, NRWorksheet.Head.MeasuredSAR].Formula;
                 }
                 for (int i = (lowMidHigh.Count() / 2) + 1; i < lowMidHigh.Count(); i++)
                 {
                     CopyNrHeadToObject(i, lowMidHigh, i, ref data1);
-                    data1[i, 9] = dst_sheet.Cells[head_startRow + i, NRWorksheet.Head.MeasuredSAR].Value;
+                    data1[i, 9] = dst_sheet.Cells[head_startRow + i, NRWorksheet.Head.MeasuredSAR].Formula;
                 }
                 // B to L is 11 columns, the width of data1, over three rows. Assigning the whole
                 // block rewrites column index 9, so that column was filled from the sheet's
@@ -67,16 +67,16 @@ namespace IXTEVIO
 
             object[,] data2 = new object[lowMidHigh.Count(), 12];
             CopyNrBodyToObject(lowMidHigh.Count() / 2, lowMidHigh, 0, ref data2);
-            data2[0, 10] = dst_sheet.Cells[body_startRow, NRWorksheet.Body.MeasuredSAR].Value;
+            data2[0, 10] = dst_sheet.Cells[body_startRow, NRWorksheet.Body.MeasuredSAR].Formula;
             for (int i = 0; i < (lowMidHigh.Count() / 2); i++)
             {
                 CopyNrBodyToObject(i, lowMidHigh, i + 1, ref data2);
-                data2[i + 1, 10] = dst_sheet.Cells[body_startRow + i + 1, NRWorksheet.Body.MeasuredSAR].Value;
+                data2[i + 1, 10] = dst_sheet.Cells[body_startRow + i + 1, NRWorksheet.Body.MeasuredSAR].Formula;
             }
             for (int i = (lowMidHigh.Count() / 2) + 1; i < lowMidHigh.Count(); i++)
             {
                 CopyNrBodyToObject(i, lowMidHigh, i, ref data2);
-                data2[i, 10] = dst_sheet.Cells[body_startRow + i, NRWorksheet.Body.MeasuredSAR].Value;
+                data2[i, 10] = dst_sheet.Cells[body_startRow + i, NRWorksheet.Body.MeasuredSAR].Formula;
             }
             // B to M is 12 columns, the width of data2. Its column index 10 was read back from the
             // sheet for the same reason.

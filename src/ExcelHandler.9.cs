@@ -151,7 +151,7 @@ namespace IXTEVIO
 					arrlValue[i, 4] = head.LowMidHigh[arrTxChArr[i]].RbSize;
 					arrlValue[i, 5] = head.LowMidHigh[arrTxChArr[i]].RbOffset;
 					arrlValue[i, 6] = head.LowMidHigh[arrTxChArr[i]].MeasuredPower;
-					arrlValue[i, 7] = dst_sheet.Cells[headRow + i, "I"].Value;
+					arrlValue[i, 7] = dst_sheet.Cells[headRow + i, "I"].Formula;
 					arrlValue[i, 8] = head.TuneupLimit;
 
 				}
@@ -197,7 +197,7 @@ namespace IXTEVIO
 				arrValue[i, 5] = body.LowMidHigh[arrTxChArr[i]].RbOffset;
 				arrValue[i, 7] = body.LowMidHigh[arrTxChArr[i]].MeasuredPower;
 				// Column J is read back so the range write keeps it.
-				arrValue[i, 8] = dst_sheet.Cells[bodyRow + i, "J"].Value;
+				arrValue[i, 8] = dst_sheet.Cells[bodyRow + i, "J"].Formula;
 				arrValue[i, 9] = body.TuneupLimit;
 
 			}
@@ -272,21 +272,21 @@ namespace IXTEVIO
 				arrValue[0, 2] = head.Mid.Channel;
 				arrValue[0, 3] = head.Mid.MeasuredPower;
 				// Column F is read from the sheet and written back so the range write keeps it.
-				arrValue[0, 4] = dst_sheet.Cells[headRow, "F"].Value;
+				arrValue[0, 4] = dst_sheet.Cells[headRow, "F"].Formula;
 				arrValue[0, 5] = head.TuneupLimit;
 
 				arrValue[1, 0] = head.Mode;
 				arrValue[1, 1] = head.Low.Frequency;
 				arrValue[1, 2] = head.Low.Channel;
 				arrValue[1, 3] = head.Low.MeasuredPower;
-				arrValue[1, 4] = dst_sheet.Cells[headRow + 1, "F"].Value;
+				arrValue[1, 4] = dst_sheet.Cells[headRow + 1, "F"].Formula;
 				arrValue[1, 5] = head.TuneupLimit;
 
 				arrValue[2, 0] = head.Mode;
 				arrValue[2, 1] = head.High.Frequency;
 				arrValue[2, 2] = head.High.Channel;
 				arrValue[2, 3] = head.High.MeasuredPower;
-				arrValue[2, 4] = dst_sheet.Cells[headRow + 2, "F"].Value;
+				arrValue[2, 4] = dst_sheet.Cells[headRow + 2, "F"].Formula;
 				arrValue[2, 5] = head.TuneupLimit;
 
 				range = dst_sheet.Range[string.Concat("B", headRow.ToString()), string.Concat("G", (headRow + 2).ToString())];
@@ -304,21 +304,21 @@ namespace IXTEVIO
 					arrValue[0, 1] = head.Mid.Frequency;
 					arrValue[0, 2] = head.Mid.Channel;
 					arrValue[0, 3] = head.Mid.MeasuredPower;
-					arrValue[0, 4] = dst_sheet.Cells[headRow + 3, "F"].Value;
+					arrValue[0, 4] = dst_sheet.Cells[headRow + 3, "F"].Formula;
 					arrValue[0, 5] = head.TuneupLimit;
 
 					arrValue[1, 0] = head.Mode;
 					arrValue[1, 1] = head.Low.Frequency;
 					arrValue[1, 2] = head.Low.Channel;
 					arrValue[1, 3] = head.Low.MeasuredPower;
-					arrValue[1, 4] = dst_sheet.Cells[headRow + 4, "F"].Value;
+					arrValue[1, 4] = dst_sheet.Cells[headRow + 4, "F"].Formula;
 					arrValue[1, 5] = head.TuneupLimit;
 
 					arrValue[2, 0] = head.Mode;
 					arrValue[2, 1] = head.High.Frequency;
 					arrValue[2, 2] = head.High.Channel;
 					arrValue[2, 3] = head.High.MeasuredPower;
-					arrValue[2, 4] = dst_sheet.Cells[headRow + 5, "F"].Value;
+					arrValue[2, 4] = dst_sheet.Cells[headRow + 5, "F"].Formula;
 					arrValue[2, 5] = head.TuneupLimit;
 
 					range = dst_sheet.Range[string.Concat("B", (headRow + 3).ToString()), string.Concat("G", (headRow + 5).ToString())];
@@ -355,9 +355,9 @@ namespace IXTEVIO
 			valueArray[1, 3] = body.Distance;
 			valueArray[2, 3] = body.Distance;
 
-			valueArray[0, 5] = dst_sheet.Cells[(bodyRow).ToString(), "G"].Value;
-			valueArray[1, 5] = dst_sheet.Cells[(bodyRow + 1).ToString(), "G"].Value;
-			valueArray[2, 5] = dst_sheet.Cells[(bodyRow + 2).ToString(), "G"].Value;
+			valueArray[0, 5] = dst_sheet.Cells[(bodyRow).ToString(), "G"].Formula;
+			valueArray[1, 5] = dst_sheet.Cells[(bodyRow + 1).ToString(), "G"].Formula;
+			valueArray[2, 5] = dst_sheet.Cells[(bodyRow + 2).ToString(), "G"].Formula;
 
 			range = dst_sheet.Range[string.Concat("B", bodyRow.ToString()), string.Concat("H", (bodyRow + 2).ToString())];
 			range.Value2 = valueArray;

@@ -67,6 +67,17 @@ namespace Microsoft.Office.Interop.Excel
         public dynamic get_Value([Optional] object RangeValueDataType) => Read(false);
         public void set_Value([Optional] object RangeValueDataType, [Optional] object value) => Write(value);
 
+        // A single cell's formula ("=..."), or its constant as text ("" when empty), which assigning
+        // it back takes as typed.
+        public dynamic Formula
+        {
+            get
+            {
+                IXLCell cell = Xl.Cell(First.R1, First.C1);
+                return cell.HasFormula ? "=" + cell.FormulaA1 : Convert.ToString(Get(cell, true), CultureInfo.InvariantCulture);
+            }
+        }
+
         object Read(bool value2)
         {
             Area a = First;
