@@ -155,9 +155,9 @@ namespace IXTEVIO
                     XlLineStyle.xlContinuous;
                 rng.Borders[XlBordersIndex.xlInsideVertical].LineStyle =
                     XlLineStyle.xlContinuous;
-                rng.Borders[XlBordersIndex.xlInsideHorizontal].Color =
+                rng.Borders[XlBordersIndex.xlInsideHorizontal].ThemeColor =
                     XlThemeColor.xlThemeColorDark1;
-                rng.Borders[XlBordersIndex.xlInsideVertical].Color =
+                rng.Borders[XlBordersIndex.xlInsideVertical].ThemeColor =
                     XlThemeColor.xlThemeColorDark1;
             }
 

@@ -349,34 +349,43 @@ namespace IXTEVIO
         public void ReadSourceWriteToWorksheet(string sourceFile)
         {
             var xApp = new Excel.Application();
-            Excel.Workbook xWbSource = xApp.Workbooks.Open(sourceFile);
-
-            Excel.Worksheet xWsResultGSM = xWbSource.Sheets["GSM"];
-            Excel.Worksheet xWsResultWCDMA = xWbSource.Sheets["WCDMA"];
-            Excel.Worksheet xWsResultLTE = xWbSource.Sheets["LTE FDD"];
-
-            // The worksheets are released before the workbook is closed, and the workbook is
-            // closed before Quit. This keeps COM references from holding the Excel process open.
-            if (xWsResultGSM != null)
+            Excel.Workbook xWbSource = null;
+            Excel.Worksheet xWsResultGSM = null, xWsResultWCDMA = null, xWsResultLTE = null;
+            try
             {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(xWsResultGSM);
-            }
-            if (xWsResultWCDMA != null)
-            {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(xWsResultWCDMA);
-            }
-            if (xWsResultLTE != null)
-            {
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(xWsResultLTE);
+                xWbSource = xApp.Workbooks.Open(sourceFile);
 
+                xWsResultGSM = xWbSource.Sheets["GSM"];
+                xWsResultWCDMA = xWbSource.Sheets["WCDMA"];
+                xWsResultLTE = xWbSource.Sheets["LTE FDD"];
             }
+            finally
+            {
+                // Also when the open or a sheet lookup throws: the worksheets are released before
+                // the workbook is closed, and the workbook is closed before Quit. This keeps COM
+                // references from holding the Excel process open.
+                if (xWsResultGSM != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(xWsResultGSM);
+                }
+                if (xWsResultWCDMA != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(xWsResultWCDMA);
+                }
+                if (xWsResultLTE != null)
+                {
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(xWsResultLTE);
 
-            // Passing false closes the source without saving, so the source file on disk is left
-            // unchanged.
-            xWbSource.Close(false);
-            xWbSource = null;
-            xApp.Quit();
-            xApp = null;
+                }
+
+                // Passing false closes the source without saving, so the source file on disk is
+                // left unchanged.
+                if (xWbSource != null)
+                    xWbSource.Close(false);
+                xWbSource = null;
+                xApp.Quit();
+                xApp = null;
+            }
 
             // Collecting twice around the finalizers, with the references already nulled, lets the
             // remaining runtime-callable wrappers be released so the Excel process can exit.

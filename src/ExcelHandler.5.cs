@@ -268,8 +268,8 @@ namespace IXTEVIO
                                     mccCell.BorderAround2(XlLineStyle.xlContinuous, XlBorderWeight.xlThin, XlColorIndex.xlColorIndexAutomatic, Type.Missing, XlThemeColor.xlThemeColorDark1);
                                     mccCell.Borders[XlBordersIndex.xlInsideHorizontal].LineStyle = XlLineStyle.xlContinuous;
                                     mccCell.Borders[XlBordersIndex.xlInsideVertical].LineStyle = XlLineStyle.xlContinuous;
-                                    mccCell.Borders[XlBordersIndex.xlInsideHorizontal].Color = XlThemeColor.xlThemeColorDark1;
-                                    mccCell.Borders[XlBordersIndex.xlInsideVertical].Color = XlThemeColor.xlThemeColorDark1;
+                                    mccCell.Borders[XlBordersIndex.xlInsideHorizontal].ThemeColor = XlThemeColor.xlThemeColorDark1;
+                                    mccCell.Borders[XlBordersIndex.xlInsideVertical].ThemeColor = XlThemeColor.xlThemeColorDark1;
                                 }
                                 // cellularBodyOffset records the sensor's row block so the same
                                 // block has its unused rows hidden below. Any sensor not listed

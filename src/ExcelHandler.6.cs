@@ -28,8 +28,10 @@ namespace IXTEVIO
             mainWindow.DisplayStatus("Process Cellular ... ");
 
 
-            // Gain information workbook (common)
-            var xWbSource = xApp.Workbooks.Open(Path.Combine(dataFileFolder, "NormalCondition.xlsx"));
+            // Gain information workbook (common), kept open while the probe workbooks are read
+            // and closed without saving at the end.
+            var xWbCommon = xApp.Workbooks.Open(Path.Combine(dataFileFolder, "NormalCondition.xlsx"));
+            Workbook xWbSource;
 
 
             // Sensor process starts
@@ -225,6 +227,9 @@ namespace IXTEVIO
             // closed.
             if (removed.ToDoList.Count > 0)
                 ProcessCellularRemoved(removed, cellular);
+
+            xWbCommon.Close(false);
+            ReleaseExcelObject(xWbCommon);
 
             // Any writes to xWbResult must happen before this point.
             CloseResultFile();

@@ -282,8 +282,8 @@ namespace IXTEVIO
                                 oRange.BorderAround2(XlLineStyle.xlContinuous, XlBorderWeight.xlThin, XlColorIndex.xlColorIndexAutomatic, Type.Missing, XlThemeColor.xlThemeColorDark1);
                                 oRange.Borders[XlBordersIndex.xlInsideHorizontal].LineStyle = XlLineStyle.xlContinuous;
                                 oRange.Borders[XlBordersIndex.xlInsideVertical].LineStyle = XlLineStyle.xlContinuous;
-                                oRange.Borders[XlBordersIndex.xlInsideHorizontal].Color = XlThemeColor.xlThemeColorDark1;
-                                oRange.Borders[XlBordersIndex.xlInsideVertical].Color = XlThemeColor.xlThemeColorDark1;
+                                oRange.Borders[XlBordersIndex.xlInsideHorizontal].ThemeColor = XlThemeColor.xlThemeColorDark1;
+                                oRange.Borders[XlBordersIndex.xlInsideVertical].ThemeColor = XlThemeColor.xlThemeColorDark1;
 
                             }
                             // Index 5 must exist in the grip-distance list. This distance goes to

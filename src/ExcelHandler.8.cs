@@ -219,8 +219,8 @@ namespace IXTEVIO
                                 Cell.Borders[Microsoft.Office.Interop.Excel.XlBordersIndex.xlInsideHorizontal].LineStyle = Microsoft.Office.Interop.Excel.XlLineStyle.xlContinuous;
                                 Cell.Borders[Microsoft.Office.Interop.Excel.XlBordersIndex.xlInsideVertical].LineStyle = Microsoft.Office.Interop.Excel.XlLineStyle.xlContinuous;
 
-                                Cell.Borders[Microsoft.Office.Interop.Excel.XlBordersIndex.xlInsideHorizontal].Color = Microsoft.Office.Interop.Excel.XlThemeColor.xlThemeColorDark1;
-                                Cell.Borders[Microsoft.Office.Interop.Excel.XlBordersIndex.xlInsideVertical].Color = Microsoft.Office.Interop.Excel.XlThemeColor.xlThemeColorDark1;
+                                Cell.Borders[Microsoft.Office.Interop.Excel.XlBordersIndex.xlInsideHorizontal].ThemeColor = Microsoft.Office.Interop.Excel.XlThemeColor.xlThemeColorDark1;
+                                Cell.Borders[Microsoft.Office.Interop.Excel.XlBordersIndex.xlInsideVertical].ThemeColor = Microsoft.Office.Interop.Excel.XlThemeColor.xlThemeColorDark1;
                             }
                             // Each sensor writes to its own body row inside the band's report
                             // block. conf.SensorConf.settings must have an entry at (int)sensor,

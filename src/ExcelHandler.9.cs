@@ -109,13 +109,15 @@ namespace IXTEVIO
 		{
 			try
 			{				
-				// Any error from Save or Close is swallowed. The finally block still releases the
-				// workbook COM reference.
+				// An error from Save or Close is logged and shown. The finally block still releases
+				// the workbook COM reference.
 				xWbResult.Save();
 				xWbResult.Close(System.Reflection.Missing.Value, System.Reflection.Missing.Value, System.Reflection.Missing.Value);
 			}
-			catch (Exception)
+			catch (Exception ee)
 			{
+				BkLogger.Logger.Instance.Error(ee.Message);
+				mainWindow.DisplayStatus("[Error!] " + ee.Message);
 			}
 			finally
 			{
@@ -173,6 +175,7 @@ namespace IXTEVIO
 						arrlValue[i, 4] = head.LowMidHigh[arrTxChArr[i]].RbSize;
 						arrlValue[i, 5] = head.LowMidHigh[arrTxChArr[i]].RbOffset;
 						arrlValue[i, 6] = head.LowMidHigh[arrTxChArr[i]].MeasuredPower;
+						arrlValue[i, 7] = dst_sheet.Cells[headRow + 3 + i, "I"].Formula;
 						arrlValue[i, 8] = head.TuneupLimit;
 					}
 

@@ -277,7 +277,7 @@ namespace Microsoft.Office.Interop.Excel
 
         // Excel numbers theme colours Dark1, Light1, Dark2, Light2, Accent1...; the file uses
         // Light1, Dark1, Light2, Dark2, Accent1... from 0.
-        static XLColor Theme(object theme)
+        internal static XLColor Theme(object theme)
         {
             int index = Convert.ToInt32(theme) - 1;
             return XLColor.FromTheme((XLThemeColor)(index < 4 ? index ^ 1 : index));
@@ -320,7 +320,7 @@ namespace Microsoft.Office.Interop.Excel
 
         public dynamic LineStyle { set { XLBorderStyleValues s = Range.Line((object)value, XlBorderWeight.xlThin); Inner(b => { if (horizontal) b.BottomBorder = s; else b.RightBorder = s; }); } }
 
-        public dynamic Color { set { XLColor c = Range.Ole((object)value); Inner(b => { if (horizontal) b.BottomBorderColor = c; else b.RightBorderColor = c; }); } }
+        public dynamic ThemeColor { set { XLColor c = Range.Theme((object)value); Inner(b => { if (horizontal) b.BottomBorderColor = c; else b.RightBorderColor = c; }); } }
 
         void Inner(Action<IXLBorder> change)
         {
