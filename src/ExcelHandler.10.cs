@@ -118,14 +118,15 @@ namespace IXTEVIO
             string dstWlanSheet = System.IO.Path.Combine(workingDirectory, "Worksheet_WLAN,BT.XLSM");
             try
             {
-                // If the copy fails, processing goes on with whatever file is already at the
-                // destination. Open throws if there is none.
+                // If the copy fails, the error goes on to the caller, so the job does not go on
+                // with an earlier file at the destination.
                 System.IO.File.Copy(worksheetPath, dstWlanSheet, true);
             }
             catch (IOException e)
             {
                 BkLogger.Logger.Instance.Error(e.Message);
                 mainWindow.DisplayStatus("[Error!] failed to copy WLAN template " + e.Message);
+                throw;
             }
 
             dstWb = xApp.Workbooks.Open(dstWlanSheet);

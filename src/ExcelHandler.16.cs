@@ -277,15 +277,17 @@ namespace IXTEVIO
             // text in the start cell throws to the caller.
             double maxPower = (src_Value[start, col] != null) ? Double.Parse(src_Value[start, col].ToString()) : 0;
             int maxingRow = start;
-            // A non-numeric cell or a row past the array bounds ends the scan without an error.
-            // The best row found before it is returned, and later rows are never checked.
+            // A non-numeric cell counts as 0, as a blank one does. A row past the array bounds ends
+            // the scan without an error, and the best row found before it is returned.
             try
             {
                 // The loop starts at start again. Re-reading the seed row cannot change the
                 // result, since the comparison is strict.
                 for (int row = start; row <= end; row++)
                 {
-                    double avePower = (src_Value[row, col] != null) ? Double.Parse(src_Value[row, col].ToString()) : 0;
+                    double avePower = 0;
+                    if (src_Value[row, col] != null)
+                        Double.TryParse(src_Value[row, col].ToString(), out avePower);
                     if (avePower > maxPower)
                     {
                         maxPower = avePower;
