@@ -74,6 +74,8 @@ namespace IXTEVIO
                     if (false == ret)
                     {
                         mainWindow.DisplayStatus("[Error!] failed to copy 5G template " + aband.strBand + ": " + xWorkbook.Name);
+                        xWorkbook.Close(false);
+                        ReleaseExcelObject(xWorkbook);
                         return;
                     }
                 }
@@ -114,9 +116,14 @@ namespace IXTEVIO
                 var workbook = xApp.Workbooks.Open(System.IO.Path.Combine(workingDirectory, worksheet_name[nIndex]), Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
                             Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
 
-                // On failure the method stops at once and no result file is written.
+                // On failure the method stops at once and no result file is written; both
+                // workbooks are closed unsaved.
                 if (false == ProcessNrBands(nrConf, nrConf.sensorList[nIndex], workbook, xWorkbook, (SENSOR_TYPE)nIndex, nrConf.AntennaBottom))
                 {
+                    workbook.Close(false);
+                    ReleaseExcelObject(workbook);
+                    xWorkbook.Close(false);
+                    ReleaseExcelObject(xWorkbook);
                     return;
                 }
                 // Source workbooks are closed without saving, and the COM reference is released so
@@ -135,6 +142,10 @@ namespace IXTEVIO
 
                 if (false == ProcessNrBandsAS(nrConf, nrConf.sensorList[nIndex], workbook, xWorkbook, (SENSOR_TYPE)nIndex, nrConf.AntennaBottom))
                 {
+                    workbook.Close(false);
+                    ReleaseExcelObject(workbook);
+                    xWorkbook.Close(false);
+                    ReleaseExcelObject(xWorkbook);
                     return;
                 }
                 workbook.Close(false);
@@ -151,6 +162,10 @@ namespace IXTEVIO
 
                 if (false == ProcessNrBandsHPUE(nrConf, nrConf.sensorList[nIndex], workbook, xWorkbook, (SENSOR_TYPE)nIndex, nrConf.AntennaBottom))
                 {
+                    workbook.Close(false);
+                    ReleaseExcelObject(workbook);
+                    xWorkbook.Close(false);
+                    ReleaseExcelObject(xWorkbook);
                     return;
                 }
                 workbook.Close(false);
@@ -170,10 +185,15 @@ namespace IXTEVIO
             }
             catch (Exception ee)
             {
-                // Only this HResult gets a status message for the user; every failure is logged.
+                // This HResult gets its own status message, any other failure its error message;
+                // every failure is logged.
                 if (ee.HResult == -2146827284)
                 {
                     mainWindow.DisplayStatus("파일이 저장되지 않았습니다.");
+                }
+                else
+                {
+                    mainWindow.DisplayStatus("[Error!] " + ee.Message);
                 }
                 BkLogger.Logger.Instance.Warn(ee.HResult.ToString());
             }

@@ -138,6 +138,9 @@ namespace IXTEVIO
                     {
                         var bandStr = revisionConf.sensorList[sensorIdx].bandList[bandIdx].strBand;
                         var sheetName = "AS_" + revisionConf.sensorList[sensorIdx].bandList[bandIdx].strBand;
+                        // Not every band has an AS_ sheet, and one may have been deleted above.
+                        if (!FindWorkSheet(dstWb, sheetName))
+                            continue;
                         for (int scsIdx = 0; scsIdx < revisionConf.sensorList[sensorIdx].bandList[bandIdx].scsList.Count; scsIdx++)
                         {
                             mainWindow.DisplayStatus("[5G NR] Clear " + revisionConf.sensorList[sensorIdx].iSensor.ToString() + ", band:" + bandStr + " , scs index=" + scsIdx.ToString());
@@ -237,6 +240,9 @@ namespace IXTEVIO
                     {
                         var bandStr = revisionConf.sensorList[sensorIdx].bandList[bandIdx].strBand;
                         var sheetName = "HPUE_" + revisionConf.sensorList[sensorIdx].bandList[bandIdx].strBand;
+                        // Not every band has a HPUE_ sheet, and one may have been deleted above.
+                        if (!FindWorkSheet(dstWb, sheetName))
+                            continue;
                         for (int scsIdx = 0; scsIdx < revisionConf.sensorList[sensorIdx].bandList[bandIdx].scsList.Count; scsIdx++)
                         {
                             mainWindow.DisplayStatus("[5G NR] Clear HPUE " + revisionConf.sensorList[sensorIdx].iSensor.ToString() + ", band:" + bandStr + " , scs index=" + scsIdx.ToString());
@@ -338,6 +344,9 @@ namespace IXTEVIO
                     for (int bandIdx = 0; bandIdx < revisionConf.sensorList[sensorIdx].bandList.Count; bandIdx++)
                     {
                         var bandStr = revisionConf.sensorList[sensorIdx].bandList[bandIdx].strBand;
+                        // The band's sheet is gone when the band was deleted above.
+                        if (!FindWorkSheet(dstWb, bandStr))
+                            continue;
                         for (int scsIdx = 0; scsIdx < revisionConf.sensorList[sensorIdx].bandList[bandIdx].scsList.Count; scsIdx++)
                         {
                             mainWindow.DisplayStatus("[5G NR] Clear " + revisionConf.sensorList[sensorIdx].iSensor.ToString() + ", band:" + bandStr + " , scs index=" + scsIdx.ToString());

@@ -219,7 +219,10 @@ namespace IXTEVIO
                     // to 8 are skipped. For example, 81 is skipped and 86 is checked.
                     if (i <= 77 || (i % 77 != 4 && i % 77 != 5 && i % 77 != 6 && i % 77 != 7 && i % 77 != 8))
                     {
-                        double sar = (data[i, col] != null) ? double.Parse(data[i, col].ToString()) : 0.0;
+                        // Non-numeric text counts as 0, as a blank cell does.
+                        double sar = 0.0;
+                        if (data[i, col] != null)
+                            double.TryParse(data[i, col].ToString(), out sar);
                         // The strict comparison keeps the earliest row on a tie.
                         if (sar > tmpval) 
                         {

@@ -74,6 +74,10 @@ namespace IXTEVIO
             ((dynamic)dstWb.Sheets[dst_sheet_name]).Cells[startRow + body_copy_range, 1] = string.Format("5G NR {0} Body SAR", band);
 
             BkLogger.Logger.Instance.Info(dst_sheet_name + " insert copy to " + startRow.ToString());
+
+            // The template is only read, so it is closed without saving.
+            srcWb.Close(false);
+            ReleaseExcelObject(srcWb);
         }
 
         /// <summary>
@@ -147,7 +151,7 @@ namespace IXTEVIO
                     bottomRight = string.Format("H{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 7] + 2);
                     r1 = dst_sheet.Range[topLeft, bottomRight];
                     topLeft = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 7]);
-                    bottomRight = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 7] - 2);
+                    bottomRight = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 8] - 2);
                     r1 = xApp.Union(r1, dst_sheet.get_Range(topLeft, bottomRight));
                     break;
             }
