@@ -530,22 +530,22 @@ namespace IXTEVIO
                                           { { 13, 13, 29, 13, 29, 45, 61, 13, 29, 45, 61 }, { 21, 21, 37, 21, 37, 53, 69, 21, 37, 53, 69 }, { 25, 25, 41, 25, 41, 57, 73, 25, 41, 57, 73 } },
                                           { { 13, 13, 29, 13, 29, 45, 61, 13, 29, 45, 61 }, { 21, 21, 37, 21, 37, 53, 69, 21, 37, 53, 69 }, { 25, 25, 41, 25, 41, 57, 73, 25, 41, 57, 73 } } };
 
-                            for (int band_5g_Gerp = 0; band_5g_Gerp < 3; band_5g_Gerp++)
+                            for (int band_5g_Group = 0; band_5g_Group < 3; band_5g_Group++)
                             {
                                 for (int ch = 0; ch < 11; ch++)
                                 {
-                                    offset = i * init_row + offset_5g[ant, band_5g_Gerp, ch];
+                                    offset = i * init_row + offset_5g[ant, band_5g_Group, ch];
                                     if (wlanConf.bDiffByFreq5)
                                     {
-                                        wlanConf.SensorList[i].Wlan5_ANTs[ant].TargetPwList[band_5g_Gerp, ch].low = (sheet3_Value[offset + 1, col_5g[ant, ch]] != null) ? double.Parse(sheet3_Value[offset + 1, col_5g[ant, ch]].ToString()) : 0;
-                                        wlanConf.SensorList[i].Wlan5_ANTs[ant].TargetPwList[band_5g_Gerp, ch].mid = (sheet3_Value[offset + 2, col_5g[ant, ch]] != null) ? double.Parse(sheet3_Value[offset + 2, col_5g[ant, ch]].ToString()) : 0;
-                                        wlanConf.SensorList[i].Wlan5_ANTs[ant].TargetPwList[band_5g_Gerp, ch].high = (sheet3_Value[offset + 3, col_5g[ant, ch]] != null) ? double.Parse(sheet3_Value[offset + 3, col_5g[ant, ch]].ToString()) : 0;
+                                        wlanConf.SensorList[i].Wlan5_ANTs[ant].TargetPwList[band_5g_Group, ch].low = (sheet3_Value[offset + 1, col_5g[ant, ch]] != null) ? double.Parse(sheet3_Value[offset + 1, col_5g[ant, ch]].ToString()) : 0;
+                                        wlanConf.SensorList[i].Wlan5_ANTs[ant].TargetPwList[band_5g_Group, ch].mid = (sheet3_Value[offset + 2, col_5g[ant, ch]] != null) ? double.Parse(sheet3_Value[offset + 2, col_5g[ant, ch]].ToString()) : 0;
+                                        wlanConf.SensorList[i].Wlan5_ANTs[ant].TargetPwList[band_5g_Group, ch].high = (sheet3_Value[offset + 3, col_5g[ant, ch]] != null) ? double.Parse(sheet3_Value[offset + 3, col_5g[ant, ch]].ToString()) : 0;
                                     }
                                     else
                                     {
-                                        wlanConf.SensorList[i].Wlan5_ANTs[ant].TargetPwList[band_5g_Gerp, ch].low = (sheet3_Value[offset, col_5g[ant, ch]] != null) ? double.Parse(sheet3_Value[offset, col_5g[ant, ch]].ToString()) : 0;
-                                        wlanConf.SensorList[i].Wlan5_ANTs[ant].TargetPwList[band_5g_Gerp, ch].mid = (sheet3_Value[offset, col_5g[ant, ch]] != null) ? double.Parse(sheet3_Value[offset, col_5g[ant, ch]].ToString()) : 0;
-                                        wlanConf.SensorList[i].Wlan5_ANTs[ant].TargetPwList[band_5g_Gerp, ch].high = (sheet3_Value[offset, col_5g[ant, ch]] != null) ? double.Parse(sheet3_Value[offset, col_5g[ant, ch]].ToString()) : 0;
+                                        wlanConf.SensorList[i].Wlan5_ANTs[ant].TargetPwList[band_5g_Group, ch].low = (sheet3_Value[offset, col_5g[ant, ch]] != null) ? double.Parse(sheet3_Value[offset, col_5g[ant, ch]].ToString()) : 0;
+                                        wlanConf.SensorList[i].Wlan5_ANTs[ant].TargetPwList[band_5g_Group, ch].mid = (sheet3_Value[offset, col_5g[ant, ch]] != null) ? double.Parse(sheet3_Value[offset, col_5g[ant, ch]].ToString()) : 0;
+                                        wlanConf.SensorList[i].Wlan5_ANTs[ant].TargetPwList[band_5g_Group, ch].high = (sheet3_Value[offset, col_5g[ant, ch]] != null) ? double.Parse(sheet3_Value[offset, col_5g[ant, ch]].ToString()) : 0;
                                     }
                                 }
                             }

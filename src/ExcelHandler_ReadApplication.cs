@@ -169,9 +169,7 @@ namespace IXTEVIO
             }
             general.Model = sheet1_Value[4, 11].ToString();
 
-            OLEObject revisionOleObject = objs.Item("OptionButtonRevision");
-            dynamic revisionValue = revisionOleObject.Object.Value;
-            general.bRevision = revisionValue;
+            general.bRevision = objs.Item("OptionButtonRevision").Object.Value;
 
             if(general.bRevision)
             {
