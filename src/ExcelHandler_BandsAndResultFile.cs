@@ -350,31 +350,31 @@ namespace IXTEVIO
         {
             var xApp = new Excel.Application();
             Excel.Workbook xWbSource = null;
-            Excel.Worksheet xWsResultGSM = null, xWsResultWCDMA = null, xWsResultLTE = null;
+            Excel.Worksheet xWsSourceGSM = null, xWsSourceWCDMA = null, xWsSourceLTE = null;
             try
             {
                 xWbSource = xApp.Workbooks.Open(sourceFile);
 
-                xWsResultGSM = xWbSource.Sheets["GSM"];
-                xWsResultWCDMA = xWbSource.Sheets["WCDMA"];
-                xWsResultLTE = xWbSource.Sheets["LTE FDD"];
+                xWsSourceGSM = xWbSource.Sheets["GSM"];
+                xWsSourceWCDMA = xWbSource.Sheets["WCDMA"];
+                xWsSourceLTE = xWbSource.Sheets["LTE FDD"];
             }
             finally
             {
                 // Also when the open or a sheet lookup throws: the worksheets are released before
                 // the workbook is closed, and the workbook is closed before Quit. This keeps COM
                 // references from holding the Excel process open.
-                if (xWsResultGSM != null)
+                if (xWsSourceGSM != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(xWsResultGSM);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(xWsSourceGSM);
                 }
-                if (xWsResultWCDMA != null)
+                if (xWsSourceWCDMA != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(xWsResultWCDMA);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(xWsSourceWCDMA);
                 }
-                if (xWsResultLTE != null)
+                if (xWsSourceLTE != null)
                 {
-                    System.Runtime.InteropServices.Marshal.ReleaseComObject(xWsResultLTE);
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(xWsSourceLTE);
 
                 }
 

@@ -130,8 +130,7 @@ namespace IXTEVIO
 			// Rows are written mid, low, high, so the first sheet row of each block holds the mid
 			// channel.
 			int[] arrTxChArr = { cellularDef.CHANNEL_SEL_MID, cellularDef.CHANNEL_SEL_LOW, cellularDef.CHANNEL_SEL_HIGH };
-			Cellular.Sensor.Setting p = conf.SensorConf.settings[(int)cellularDef.MeasureCatagory.GripDistance];
-			bool bGripMeasure = p.bActive;
+			bool bGripMeasure = conf.SensorConf.settings[(int)cellularDef.MeasureCatagory.GripDistance].bActive;
 
 			Range range;
 
@@ -219,16 +218,16 @@ namespace IXTEVIO
 					// positions. A position with no matching distance leaves its three rows empty.
 					object[] v = new object[18];
 
-					for (int i = 0; i < Cellular.GripDistance.positions.Count(); i++)
+					for (int i = 0; i < Cellular.GripDistance.positions.Length; i++)
 					{
-						Cellular.GripDistance.Distance probe = conf.Grip_Distance.distances.Find(d => d.position == Cellular.GripDistance.positions.ElementAt(i));
-						if (probe != null)
+						Cellular.GripDistance.Distance entry = conf.Grip_Distance.distances.Find(d => d.position == Cellular.GripDistance.positions[i]);
+						if (entry != null)
 						{
 							// Writes one less than the measured distance to all three channel rows
 							// of the position. For example, 10 becomes 9.
-							v[i * 3] = probe.distance - 1;
-							v[i * 3 + 1] = probe.distance - 1;
-							v[i * 3 + 2] = probe.distance - 1;
+							v[i * 3] = entry.distance - 1;
+							v[i * 3 + 1] = entry.distance - 1;
+							v[i * 3 + 2] = entry.distance - 1;
 						}
 					}
 

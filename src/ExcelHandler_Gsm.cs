@@ -60,8 +60,8 @@ namespace IXTEVIO
                     // 1900 = 8. For example, selectedBand 5 selects 850 and 1800.
                     for (int band = 0; band < bandName.Count() ; band++)
                     {
-                        int m_nBand = 1 << band;
-                        if ((cellular.selectedBand & m_nBand) > 0)
+                        int bandBit = 1 << band;
+                        if ((cellular.selectedBand & bandBit) > 0)
                         {
                             mainWindow.DisplayStatus("[Cellular] Writing GSM conducted power " + bandName[band]);
 
@@ -83,27 +83,27 @@ namespace IXTEVIO
                                 // as it was.
                                 for (int i = 0; i < 4; i++)
                                 {
-                                    int nVertical = (6 + i);
-                                    int eVertical = (10 + i);
+                                    int gprsColumn = (6 + i);
+                                    int egprsColumn = (10 + i);
                                     if (bAS)
                                     {
                                         targetpowers = cellular.ToDoList[(int)SAR_TYPE.CELLULAR_BODY_GSM_AS].targetPowerSet.Find(x => x.Band == as_gsmMode[band, i]);
                                         if (targetpowers != null)
-                                            src_sheet.Cells[GsmSrcInfo.normalRow + band * GsmSrcInfo.gsmBandOffset, nVertical] = targetpowers.TargetPower;
+                                            src_sheet.Cells[GsmSrcInfo.normalRow + band * GsmSrcInfo.gsmBandOffset, gprsColumn] = targetpowers.TargetPower;
 
                                         targetpowers = cellular.ToDoList[(int)SAR_TYPE.CELLULAR_BODY_GSM_AS].targetPowerSet.Find(x => x.Band == as_gsmMode[band, i + 4]);
                                         if (targetpowers != null)
-                                            src_sheet.Cells[GsmSrcInfo.normalRow + band * GsmSrcInfo.gsmBandOffset, eVertical] = targetpowers.TargetPower;
+                                            src_sheet.Cells[GsmSrcInfo.normalRow + band * GsmSrcInfo.gsmBandOffset, egprsColumn] = targetpowers.TargetPower;
                                     }
                                     else
                                     {
                                         targetpowers = cellular.ToDoList[(int)SAR_TYPE.CELLULAR].targetPowerSet.Find(x => x.Band == src_gsmMode[band, i]);
                                         if (targetpowers != null)
-                                            src_sheet.Cells[GsmSrcInfo.normalRow + band * GsmSrcInfo.gsmBandOffset, nVertical] = targetpowers.TargetPower;
+                                            src_sheet.Cells[GsmSrcInfo.normalRow + band * GsmSrcInfo.gsmBandOffset, gprsColumn] = targetpowers.TargetPower;
 
                                         targetpowers = cellular.ToDoList[(int)SAR_TYPE.CELLULAR].targetPowerSet.Find(x => x.Band == src_gsmMode[band, i + 4]);
                                         if (targetpowers != null)
-                                            src_sheet.Cells[GsmSrcInfo.normalRow + band * GsmSrcInfo.gsmBandOffset, eVertical] = targetpowers.TargetPower;
+                                            src_sheet.Cells[GsmSrcInfo.normalRow + band * GsmSrcInfo.gsmBandOffset, egprsColumn] = targetpowers.TargetPower;
                                     }
                                 }
                             }
@@ -123,19 +123,19 @@ namespace IXTEVIO
                     // These are the band 0 rows read as Low, Mid and High; each later band adds
                     // band * gsmBandOffset. In these rows, columns 3, 4 and 5 (C, D, E) hold
                     // channel, frequency and measured power.
-                    int n_23_ColumnPower = 17;
-                    int e_23_ColumnPower = 18;
-                    int e_25_ColumnPower = 19;
+                    int lowRow = 17;
+                    int midRow = 18;
+                    int highRow = 19;
 
                     Cellular.TargetPowers targetlimit;
 
                     // Write GSM Peak Tx Power
                     for (int band = 0; band < bandName.Count(); band++)
                     {
-                        int m_nBand = 1 << band;
-                        if ((cellular.selectedBand & m_nBand) > 0)
+                        int bandBit = 1 << band;
+                        if ((cellular.selectedBand & bandBit) > 0)
                         {
-                            Microsoft.Office.Interop.Excel.Range wire;
+                            Microsoft.Office.Interop.Excel.Range modeCell;
                             // A band whose max-limit row is hidden in the measurement sheet is
                             // skipped here even when selected. Its target powers were still
                             // written in the first pass.
@@ -152,17 +152,17 @@ namespace IXTEVIO
                                 // rows and copies them to Mid and High; only the measured power
                                 // differs per row. An empty cell reads as 0, while non-numeric
                                 // text throws and stops all remaining bands.
-                                gsmData.Low.Channel = (values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 3] != null ? Double.Parse(values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 3].ToString()) : 0);
+                                gsmData.Low.Channel = (values[lowRow + band * GsmSrcInfo.gsmBandOffset, 3] != null ? Double.Parse(values[lowRow + band * GsmSrcInfo.gsmBandOffset, 3].ToString()) : 0);
                                 gsmData.Mid.Channel = gsmData.Low.Channel;
                                 gsmData.High.Channel = gsmData.Low.Channel;
 
-                                gsmData.Low.Frequency = (values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 4] != null ? Double.Parse(values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 4].ToString()) : 0);
+                                gsmData.Low.Frequency = (values[lowRow + band * GsmSrcInfo.gsmBandOffset, 4] != null ? Double.Parse(values[lowRow + band * GsmSrcInfo.gsmBandOffset, 4].ToString()) : 0);
                                 gsmData.Mid.Frequency = gsmData.Low.Frequency;
                                 gsmData.High.Frequency = gsmData.Low.Frequency;
 
-                                gsmData.Low.MeasuredPower = (values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 5] != null ? Double.Parse(values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 5].ToString()) : 0);
-                                gsmData.Mid.MeasuredPower = (values[e_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 5] != null ? Double.Parse(values[e_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 5].ToString()) : 0);
-                                gsmData.High.MeasuredPower = (values[e_25_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 5] != null ? Double.Parse(values[e_25_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 5].ToString()) : 0);
+                                gsmData.Low.MeasuredPower = (values[lowRow + band * GsmSrcInfo.gsmBandOffset, 5] != null ? Double.Parse(values[lowRow + band * GsmSrcInfo.gsmBandOffset, 5].ToString()) : 0);
+                                gsmData.Mid.MeasuredPower = (values[midRow + band * GsmSrcInfo.gsmBandOffset, 5] != null ? Double.Parse(values[midRow + band * GsmSrcInfo.gsmBandOffset, 5].ToString()) : 0);
+                                gsmData.High.MeasuredPower = (values[highRow + band * GsmSrcInfo.gsmBandOffset, 5] != null ? Double.Parse(values[highRow + band * GsmSrcInfo.gsmBandOffset, 5].ToString()) : 0);
 
                                 if (bAS)
                                     targetlimit = cellular.ToDoList[(int)SAR_TYPE.CELLULAR_BODY_GSM_AS].targetPowerSet.Find(x => x.Band == as_bandName[band]);
@@ -172,13 +172,13 @@ namespace IXTEVIO
                                 gsmData.TuneupLimit = (targetlimit == null ? 0 : GetTuneupLimit(targetlimit, sensor, cellular.upperlimit));
 
                                 int gsm_max_num = 0;
-                                int gsm_loop_num = 0;
+                                int toDoIndex = 0;
                                 if (bAS)
-                                    gsm_loop_num = (int)SAR_TYPE.CELLULAR_BODY_GSM_AS;
+                                    toDoIndex = (int)SAR_TYPE.CELLULAR_BODY_GSM_AS;
                                 // Any entry whose name contains "EGPRS" (which also matches
                                 // "AS_EGPRS") lets the four EGPRS columns compete. Otherwise only
                                 // GPRS 1Tx–4Tx do.
-                                if(cellular.ToDoList[gsm_loop_num].targetPowerSet.Find(x => x.Band.Contains("EGPRS")) != null)
+                                if(cellular.ToDoList[toDoIndex].targetPowerSet.Find(x => x.Band.Contains("EGPRS")) != null)
                                     gsm_max_num = 8;
                                 else
                                     gsm_max_num = 4;
@@ -191,12 +191,12 @@ namespace IXTEVIO
                                 // power is above 0, maxColumn stays 0 (GPRS 1Tx).
                                 for (int i = 0; i < gsm_max_num; i++)
                                 {
-                                    wire = src_sheet.Cells[GsmSrcInfo.normalRow + band * GsmSrcInfo.gsmBandOffset, GsmSrcInfo.framePowerItem[i]];
-                                    if (wire.EntireRow.Hidden == false)
+                                    modeCell = src_sheet.Cells[GsmSrcInfo.normalRow + band * GsmSrcInfo.gsmBandOffset, GsmSrcInfo.framePowerItem[i]];
+                                    if (modeCell.EntireRow.Hidden == false)
                                     {
-                                        if (wire.Value2 > maxpower)
+                                        if (modeCell.Value2 > maxpower)
                                         {
-                                            maxpower = wire.Value2;
+                                            maxpower = modeCell.Value2;
                                             maxColumn = i;
                                         }
                                     }
@@ -213,23 +213,23 @@ namespace IXTEVIO
 
                                 // gsmItem[maxColumn] is the snapshot column that holds the
                                 // strongest mode's measured power in each of the three rows.
-                                object luplow = values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, GsmSrcInfo.gsmItem[maxColumn]];
-                                object lupmid = values[e_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, GsmSrcInfo.gsmItem[maxColumn]];
-                                object luphigh = values[e_25_ColumnPower + band * GsmSrcInfo.gsmBandOffset, GsmSrcInfo.gsmItem[maxColumn]];
+                                object maxLowPower = values[lowRow + band * GsmSrcInfo.gsmBandOffset, GsmSrcInfo.gsmItem[maxColumn]];
+                                object maxMidPower = values[midRow + band * GsmSrcInfo.gsmBandOffset, GsmSrcInfo.gsmItem[maxColumn]];
+                                object maxHighPower = values[highRow + band * GsmSrcInfo.gsmBandOffset, GsmSrcInfo.gsmItem[maxColumn]];
 
                                 maxgsmData.Mode = gsmMode[maxColumn];
                                 maxgsmData.Distance = cellular.Grip_Distance.distances[0].distance;
                                 // Unlike gsmData, each row here keeps its own channel and
                                 // frequency.
-                                maxgsmData.Low.Channel = (values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 3] != null ? Double.Parse(values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 3].ToString()) : 0);
-                                maxgsmData.Low.Frequency = (values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 4] != null ? Double.Parse(values[n_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 4].ToString()) : 0);
-                                maxgsmData.Low.MeasuredPower = (luplow != null ? Double.Parse(luplow.ToString()) : 0);
-                                maxgsmData.Mid.Channel = (values[e_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 3] != null ? Double.Parse(values[e_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 3].ToString()) : 0);
-                                maxgsmData.Mid.Frequency = (values[e_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 4] != null ? Double.Parse(values[e_23_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 4].ToString()) : 0);
-                                maxgsmData.Mid.MeasuredPower = (lupmid != null ? Double.Parse(lupmid.ToString()) : 0);
-                                maxgsmData.High.Channel = (values[e_25_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 3] != null ? Double.Parse(values[e_25_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 3].ToString()) : 0);
-                                maxgsmData.High.Frequency = (values[e_25_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 4] != null ? Double.Parse(values[e_25_ColumnPower + band * GsmSrcInfo.gsmBandOffset, 4].ToString()) : 0);
-                                maxgsmData.High.MeasuredPower = (luphigh != null ? Double.Parse(luphigh.ToString()) : 0);
+                                maxgsmData.Low.Channel = (values[lowRow + band * GsmSrcInfo.gsmBandOffset, 3] != null ? Double.Parse(values[lowRow + band * GsmSrcInfo.gsmBandOffset, 3].ToString()) : 0);
+                                maxgsmData.Low.Frequency = (values[lowRow + band * GsmSrcInfo.gsmBandOffset, 4] != null ? Double.Parse(values[lowRow + band * GsmSrcInfo.gsmBandOffset, 4].ToString()) : 0);
+                                maxgsmData.Low.MeasuredPower = (maxLowPower != null ? Double.Parse(maxLowPower.ToString()) : 0);
+                                maxgsmData.Mid.Channel = (values[midRow + band * GsmSrcInfo.gsmBandOffset, 3] != null ? Double.Parse(values[midRow + band * GsmSrcInfo.gsmBandOffset, 3].ToString()) : 0);
+                                maxgsmData.Mid.Frequency = (values[midRow + band * GsmSrcInfo.gsmBandOffset, 4] != null ? Double.Parse(values[midRow + band * GsmSrcInfo.gsmBandOffset, 4].ToString()) : 0);
+                                maxgsmData.Mid.MeasuredPower = (maxMidPower != null ? Double.Parse(maxMidPower.ToString()) : 0);
+                                maxgsmData.High.Channel = (values[highRow + band * GsmSrcInfo.gsmBandOffset, 3] != null ? Double.Parse(values[highRow + band * GsmSrcInfo.gsmBandOffset, 3].ToString()) : 0);
+                                maxgsmData.High.Frequency = (values[highRow + band * GsmSrcInfo.gsmBandOffset, 4] != null ? Double.Parse(values[highRow + band * GsmSrcInfo.gsmBandOffset, 4].ToString()) : 0);
+                                maxgsmData.High.MeasuredPower = (maxHighPower != null ? Double.Parse(maxHighPower.ToString()) : 0);
                             
 
                                 int cellularBodyOffset = 0;

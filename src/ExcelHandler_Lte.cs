@@ -22,26 +22,25 @@ namespace IXTEVIO
             if ((src_sheet == null) || (dst_sheet == null))
                 return;
 
-            // 33 is the first data row of a band block (header row 31 plus 2). It must match the
-            // "+ 33" in the scan below, or the values would be read from rows other than the ones
-            // that were compared.
+            // 33 is the first data row of a band block (header row 31 plus 2). The scan below and
+            // the reads of its maxima both count from it.
             int offset = 31 + 2;
             // Each band takes 150 source rows. For example, rowIndex 2 gives header row 331 and
             // data rows 333 to 404.
-            int band_tail = 150;
+            int band_rows = 150;
 
             try
             {
                 int rowIndex;
                 int target_row = 0;
                 Microsoft.Office.Interop.Excel.Range usedRange = src_sheet.UsedRange;           //workSheet의 Data 사용범위
-                Microsoft.Office.Interop.Excel.Range formulaRange = usedRange.SpecialCells(Microsoft.Office.Interop.Excel.XlCellType.xlCellTypeLastCell, Type.Missing);  //실제 Data값이 있는 cell
-                Microsoft.Office.Interop.Excel.Range header = src_sheet.Range[src_sheet.Range["A1"], formulaRange];
+                Microsoft.Office.Interop.Excel.Range lastCell = usedRange.SpecialCells(Microsoft.Office.Interop.Excel.XlCellType.xlCellTypeLastCell, Type.Missing);  //실제 Data값이 있는 cell
+                Microsoft.Office.Interop.Excel.Range dataRange = src_sheet.Range[src_sheet.Range["A1"], lastCell];
 
                 // One bulk read avoids a COM call per cell. The array is 1-based and starts at A1,
                 // so its indices equal sheet row and column numbers. A band block past the last
                 // used cell indexes out of range and lands in the catch.
-                object[,] lte_data_vals = (object[,])header.Value;
+                object[,] lte_data_vals = (object[,])dataRange.Value;
 
                 foreach (Cellular.TargetPowers powers in powerSet)
                 {
@@ -68,64 +67,64 @@ namespace IXTEVIO
                     LteData target_power = new LteData();
                     LteData src_power = new LteData();
 
-                    double LH_power = 0;
-                    double A_LOW_power = 0;
-                    double TH_power = 0;
-                    int i_LH, i_A_LOW, i_TH;
-                    i_LH = i_A_LOW = i_TH = 0;
+                    double highPower = 0;
+                    double lowPower = 0;
+                    double midPower = 0;
+                    int iHigh, iLow, iMid;
+                    iHigh = iLow = iMid = 0;
 
                     bool bLTEBandExist = true;
 
                     // A hidden band header row means the band is not tested, so nothing is read or
                     // written for it.
-                    if (!src_sheet.Cells[31 + rowIndex * band_tail, 'B' - 65].EntireRow.Hidden)
+                    if (!src_sheet.Cells[31 + rowIndex * band_rows, 'B' - 65].EntireRow.Hidden)
                     {
                         // The block has 72 data rows. Hidden rows are left out of the search.
                         for (int i=0; i<(72); i++)
                         {
-                            if (!src_sheet.Cells[i + 33 + rowIndex * band_tail, 'T' - 65].EntireRow.Hidden)
+                            if (!src_sheet.Cells[i + offset + rowIndex * band_rows, 'T' - 65].EntireRow.Hidden)
                             {
                                 // A visible row with no value in column T is only logged. The scan
                                 // and the write both still run for this band.
-                                if (lte_data_vals[i + 33 + rowIndex * band_tail, 20] == null)
+                                if (lte_data_vals[i + offset + rowIndex * band_rows, 20] == null)
                                 {
                                     bLTEBandExist = false;
-                                    Console.WriteLine(powers.Band + "-> cell[{0},T] 의 값이 없습니다.", i + 33 + rowIndex * band_tail);
-                                    BkLogger.Logger.Instance.Warn(powers.Band + "-> cell[" + (i+33 + rowIndex * band_tail) + ",T] 의 값이 없습니다.");
+                                    Console.WriteLine(powers.Band + "-> cell[{0},T] 의 값이 없습니다.", i + offset + rowIndex * band_rows);
+                                    BkLogger.Logger.Instance.Warn(powers.Band + "-> cell[" + (i + offset + rowIndex * band_rows) + ",T] 의 값이 없습니다.");
                                 }
 
                                 double d = 0;
-                                if (lte_data_vals[i + 33 + rowIndex * band_tail, 20] != null)
+                                if (lte_data_vals[i + offset + rowIndex * band_rows, 20] != null)
                                 {
-                                    d = double.Parse(lte_data_vals[i + 33 + rowIndex * band_tail, 20].ToString());
+                                    d = double.Parse(lte_data_vals[i + offset + rowIndex * band_rows, 20].ToString());
                                     // The running maximum starts at 0 and uses strict ">". So the
                                     // first row wins on ties, and if no value is above 0 the index
                                     // stays 0, the first data row. double.Parse throws on
                                     // non-numeric text.
-                                    if (d > TH_power)
+                                    if (d > midPower)
                                     {
-                                        TH_power = d;
-                                        i_TH = i;
+                                        midPower = d;
+                                        iMid = i;
                                     }
                                 }
 
-                                if (lte_data_vals[i + 33 + rowIndex * band_tail, 9] != null)
+                                if (lte_data_vals[i + offset + rowIndex * band_rows, 9] != null)
                                 {
-                                    d = double.Parse(lte_data_vals[i + 33 + rowIndex * band_tail, 9].ToString());
-                                    if (d > A_LOW_power)
+                                    d = double.Parse(lte_data_vals[i + offset + rowIndex * band_rows, 9].ToString());
+                                    if (d > lowPower)
                                     {
-                                        A_LOW_power = d;
-                                        i_A_LOW = i;
+                                        lowPower = d;
+                                        iLow = i;
                                     }
                                 }
 
-                                if (lte_data_vals[i + 33 + rowIndex * band_tail, 31] != null)
+                                if (lte_data_vals[i + offset + rowIndex * band_rows, 31] != null)
                                 {
-                                    d = double.Parse(lte_data_vals[i + 33 + rowIndex * band_tail, 31].ToString());
-                                    if (d > LH_power)
+                                    d = double.Parse(lte_data_vals[i + offset + rowIndex * band_rows, 31].ToString());
+                                    if (d > highPower)
                                     {
-                                        LH_power = d;
-                                        i_LH = i;
+                                        highPower = d;
+                                        iHigh = i;
                                     }
                                 }
                             }
@@ -144,12 +143,12 @@ namespace IXTEVIO
                         // Each power comes from its own maximum row, and so do its settings. Index
                         // 0 holds column I, index 1 column T and index 2 column AE, and each column
                         // directly follows its six-column settings group in range.
-                        int[] maxRow = { i_A_LOW, i_TH, i_LH };
-                        object[] temp = { lte_data_vals[i_A_LOW + offset + rowIndex * band_tail, 9],
-                                          lte_data_vals[i_TH + offset + rowIndex * band_tail, 20],
-                                          lte_data_vals[i_LH + offset + rowIndex * band_tail, 31]
+                        int[] maxRow = { iLow, iMid, iHigh };
+                        object[] maxPowers = { lte_data_vals[iLow + offset + rowIndex * band_rows, 9],
+                                          lte_data_vals[iMid + offset + rowIndex * band_rows, 20],
+                                          lte_data_vals[iHigh + offset + rowIndex * band_rows, 31]
                                         };
-                        string[] range = {"C","D","E","F","G","H", 
+                        string[] settingColumns = {"C","D","E","F","G","H", 
                                           "N","O","P","Q","R","S" ,
                                           "Y" ,"Z" ,"AA","AB","AC","AD"};
                         for (int i = 0; i < 3; i++)
@@ -157,24 +156,24 @@ namespace IXTEVIO
                             target_power.LowMidHigh[i] = new LteData.Data();
 
 
-                            Microsoft.Office.Interop.Excel.Range Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_tail, range[i * 6 + 0]];
+                            Microsoft.Office.Interop.Excel.Range Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_rows, settingColumns[i * 6 + 0]];
                             // Value2[1,1] needs a merge area of more than one cell. A single cell
                             // returns a scalar, and indexing it throws.
                             target_power.LowMidHigh[i].Channel = (double)Cell.MergeArea.Value2[1, 1];
-                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_tail, range[i * 6 + 1]];
+                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_rows, settingColumns[i * 6 + 1]];
                             target_power.LowMidHigh[i].Frequency = (double)Cell.MergeArea.Value2[1, 1];
-                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_tail, range[i * 6 + 2]];
+                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_rows, settingColumns[i * 6 + 2]];
                             target_power.LowMidHigh[i].Bandwidth = (string)Cell.MergeArea.Value2[1, 1];
-                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_tail, range[i * 6 + 3]];
+                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_rows, settingColumns[i * 6 + 3]];
                             target_power.LowMidHigh[i].Modulation = (string)Cell.MergeArea.Value2[1, 1];
-                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_tail, range[i * 6 + 4]];
+                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_rows, settingColumns[i * 6 + 4]];
                             // These casts need a single-cell merge area. A multi-cell area returns
                             // an array, and the cast throws.
                             target_power.LowMidHigh[i].RbSize = (double)Cell.MergeArea.Value2;
-                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_tail, range[i * 6 + 5]];
+                            Cell = src_sheet.Cells[maxRow[i] + offset + rowIndex * band_rows, settingColumns[i * 6 + 5]];
                             target_power.LowMidHigh[i].RbOffset = (double)Cell.MergeArea.Value2;
                             // A missing power is written as 0.
-                            target_power.LowMidHigh[i].MeasuredPower = temp[i] != null ? double.Parse(temp[i].ToString()) : 0.0;
+                            target_power.LowMidHigh[i].MeasuredPower = maxPowers[i] != null ? double.Parse(maxPowers[i].ToString()) : 0.0;
 
                             src_power.LowMidHigh[i] = new LteData.Data();
                             // src_power shares the same Data objects as target_power rather than
@@ -201,14 +200,14 @@ namespace IXTEVIO
                             object[,] data = new object[5, 2];
                                 int cellOffset = (target_row * CellularWorksheet.bandOffset) + 2;
 
-                                data[0, 0] = "MCC Code";
-                                data[1, 0] = "MNC Code";
-                                data[2, 0] = "Tune Code";
-                                data[0, 1] = conf.MCCCode;
-                                data[1, 1] = conf.MNCCode;
-                                data[2, 1] = powers.TuneCode[0];
-                                data[3, 1] = powers.TuneCode[1];
-                                data[4, 1] = powers.TuneCode[2];
+                                data[(int)MCC_MNC.MCC_CODE, (int)INFO_ARRAY.INFO_TXT] = "MCC Code";
+                                data[(int)MCC_MNC.MNC_CODE, (int)INFO_ARRAY.INFO_TXT] = "MNC Code";
+                                data[2, (int)INFO_ARRAY.INFO_TXT] = "Tune Code";
+                                data[(int)MCC_MNC.MCC_CODE, (int)INFO_ARRAY.INFO_VALUE] = conf.MCCCode;
+                                data[(int)MCC_MNC.MNC_CODE, (int)INFO_ARRAY.INFO_VALUE] = conf.MNCCode;
+                                data[2, (int)INFO_ARRAY.INFO_VALUE] = powers.TuneCode[0];
+                                data[3, (int)INFO_ARRAY.INFO_VALUE] = powers.TuneCode[1];
+                                data[4, (int)INFO_ARRAY.INFO_VALUE] = powers.TuneCode[2];
 
                                 Cell = dst_sheet.Range["N" + cellOffset.ToString(), "O" + (cellOffset + 4).ToString()];
                                 Cell.Value2 = data;

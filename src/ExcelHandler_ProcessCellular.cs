@@ -35,14 +35,14 @@ namespace IXTEVIO
 
 
             // Sensor process starts
-            foreach (Cellular.Sensor.Setting settings in cellular.SensorConf.settings)
+            foreach (Cellular.Sensor.Setting setting in cellular.SensorConf.settings)
             {
-                if (settings.bActive == true)
+                if (setting.bActive == true)
                 {
-                    mainWindow.DisplayStatus("[Cellular] " + settings.SensorType + " >>> ");
+                    mainWindow.DisplayStatus("[Cellular] " + setting.SensorType + " >>> ");
 
-                    xWbSource = xApp.Workbooks.Open(Path.Combine(dataFileFolder, settings.DataFile));
-                    Logger.Instance.Debug(settings.DataFile);
+                    xWbSource = xApp.Workbooks.Open(Path.Combine(dataFileFolder, setting.DataFile));
+                    Logger.Instance.Debug(setting.DataFile);
 
                     for (int i = (int)CELLULAR_RESULT_SHEET.GSM;
                          i <= (int)CELLULAR_RESULT_SHEET.TABLET; i++)
@@ -57,33 +57,33 @@ namespace IXTEVIO
 
                             xWsResult.Activate();
 
-                            mainWindow.DisplayStatus("[Cellular] " + settings.SensorType + "\t" + confset.sourceTabName);
+                            mainWindow.DisplayStatus("[Cellular] " + setting.SensorType + "\t" + confset.sourceTabName);
 
                             if (confset.resultSheet == CELLULAR_RESULT_SHEET.GSM)
                             {
                                 ProcessGsmValue(cellular,
-                                                xWsSource, xWsResult, settings.SensorType);
+                                                xWsSource, xWsResult, setting.SensorType);
 
                                 // Bands are hidden only during the EX3DV4 pass, so other probes
                                 // fill values without changing row visibility.
-                                if (settings.SensorType == Cellular.Sensor.EX3DV4)
-                                    HideGsmBands(confset, xWsResult, 4, bLimb);
+                                if (setting.SensorType == Cellular.Sensor.EX3DV4)
+                                    HideGsmBands(confset, xWsResult, (int)POWER_UNIT.GSM_COUNT, bLimb);
                             }
                             else if (confset.resultSheet == CELLULAR_RESULT_SHEET.WCDMA)
                             {
                                 ProcessWcdmaValue(cellular,
-                                                  xWsSource, xWsResult, settings.SensorType);
+                                                  xWsSource, xWsResult, setting.SensorType);
 
-                                if (settings.SensorType == Cellular.Sensor.EX3DV4)
-                                    HideWcdmaBands(confset, xWsResult, 6, bLimb);
+                                if (setting.SensorType == Cellular.Sensor.EX3DV4)
+                                    HideWcdmaBands(confset, xWsResult, (int)POWER_UNIT.WCDMA_COUNT, bLimb);
                             }
                             else
                             {
                                 ProcessLteValue((CELLULAR_RESULT_SHEET)i, cellular, confset.targetPowerSet,
-                                                (Microsoft.Office.Interop.Excel._Worksheet)xWsSource,
-                                                (Microsoft.Office.Interop.Excel._Worksheet)xWsResult, settings.SensorType);
+                                                xWsSource,
+                                                xWsResult, setting.SensorType);
 
-                                if (settings.SensorType == Cellular.Sensor.EX3DV4)
+                                if (setting.SensorType == Cellular.Sensor.EX3DV4)
                                     HideLteBands(confset, xWsResult, bLimb);
                             }
                         }
@@ -101,9 +101,9 @@ namespace IXTEVIO
                     // Antenna Switching Configuration
                     if (cellular.antennaSwitching != "")
                     {
-                        xWbSource = xApp.Workbooks.Open(Path.Combine(dataFileFolder, settings.AsDataFile));
-                        Console.WriteLine("  " + settings.AsDataFile);
-                        Logger.Instance.Debug(settings.AsDataFile);
+                        xWbSource = xApp.Workbooks.Open(Path.Combine(dataFileFolder, setting.AsDataFile));
+                        Console.WriteLine("  " + setting.AsDataFile);
+                        Logger.Instance.Debug(setting.AsDataFile);
 
                         for (int i = (int)CELLULAR_RESULT_SHEET.AS_GSM;
                              i <= (int)CELLULAR_RESULT_SHEET.AS_TABLET; i++)
@@ -120,29 +120,29 @@ namespace IXTEVIO
                                 if (confset.resultSheet == CELLULAR_RESULT_SHEET.AS_GSM)
                                 {
                                     ProcessGsmValue(cellular,
-                                                    xWsSource, xWsResult, settings.SensorType,
+                                                    xWsSource, xWsResult, setting.SensorType,
                                                     true);
 
-                                    if (settings.SensorType == Cellular.Sensor.EX3DV4)
-                                        HideGsmBands(confset, xWsResult, 4, bLimb);
+                                    if (setting.SensorType == Cellular.Sensor.EX3DV4)
+                                        HideGsmBands(confset, xWsResult, (int)POWER_UNIT.GSM_COUNT, bLimb);
                                 }
                                 else if (confset.resultSheet == CELLULAR_RESULT_SHEET.AS_WCDMA)
                                 {
                                     ProcessWcdmaValue(cellular,
-                                                    xWsSource, xWsResult, settings.SensorType,
+                                                    xWsSource, xWsResult, setting.SensorType,
                                                     true);
 
-                                    if (settings.SensorType == Cellular.Sensor.EX3DV4)
-                                        HideWcdmaBands(confset, xWsResult, 6, bLimb);
+                                    if (setting.SensorType == Cellular.Sensor.EX3DV4)
+                                        HideWcdmaBands(confset, xWsResult, (int)POWER_UNIT.WCDMA_COUNT, bLimb);
                                 }
                                 else
                                 {
                                     ProcessLteValue((CELLULAR_RESULT_SHEET)i, cellular, confset.targetPowerSet,
-                                                    (Microsoft.Office.Interop.Excel._Worksheet)xWsSource,
-                                                    (Microsoft.Office.Interop.Excel._Worksheet)xWsResult, settings.SensorType,
+                                                    xWsSource,
+                                                    xWsResult, setting.SensorType,
                                                     true);
 
-                                    if (settings.SensorType == Cellular.Sensor.EX3DV4)
+                                    if (setting.SensorType == Cellular.Sensor.EX3DV4)
                                         HideLteBands(confset, xWsResult, bLimb);
                                 }
                             }
@@ -163,13 +163,13 @@ namespace IXTEVIO
                         }
                     }
                 }
-                else // (settings.bActive == false)
+                else // (setting.bActive == false)
                 {
                     foreach (Cellular.ToDoConfig confset in cellular.ToDoList)
                     {
                         Microsoft.Office.Interop.Excel._Worksheet xWsResult = xWbResult.Sheets[confset.resultTabName];
 
-                        mainWindow.DisplayStatus("[Cellular] Hiding " + settings.SensorType + " " + confset.resultTabName);
+                        mainWindow.DisplayStatus("[Cellular] Hiding " + setting.SensorType + " " + confset.resultTabName);
 
                         if (confset.resultSheet == CELLULAR_RESULT_SHEET.GSM || confset.resultSheet == CELLULAR_RESULT_SHEET.AS_GSM)
                         {
@@ -181,9 +181,9 @@ namespace IXTEVIO
                                 // their probe range hidden and deleted.
                                 if (confset.targetPowerSet.Find(tp => tp.BandType == (1 << bandtype)) != null)
                                 {
-                                    HideSensorRange(1, xWsResult, bandtype, settings.SensorType);
+                                    HideSensorRange(1, xWsResult, bandtype, setting.SensorType);
 
-                                    DeleteGsmSensorRange(xWsResult, bandtype, settings.SensorType, 1);
+                                    DeleteGsmSensorRange(xWsResult, bandtype, setting.SensorType, 1);
                                 }
                             }
                         }
@@ -196,9 +196,9 @@ namespace IXTEVIO
                                 // shifts every WCDMA match.
                                 if (confset.targetPowerSet.Find(tp => tp.BandType == (1 << (bandtype + (int)POWER_UNIT.GSM_COUNT))) != null)
                                 {
-                                    HideSensorRange(2, xWsResult, bandtype, settings.SensorType);
+                                    HideSensorRange(2, xWsResult, bandtype, setting.SensorType);
 
-                                    DeleteSensorRange(xWsResult, bandtype, settings.SensorType, 2);
+                                    DeleteSensorRange(xWsResult, bandtype, setting.SensorType, 2);
                                 }
                             }
                         }
@@ -208,14 +208,14 @@ namespace IXTEVIO
                             {
                                 // LTE targets hold the band value itself rather than a bit flag,
                                 // so the list entry is compared directly.
-                                if (confset.targetPowerSet.Find(tp => tp.BandType == (int)confset.lteBandList[band]) != null)
+                                if (confset.targetPowerSet.Find(tp => tp.BandType == confset.lteBandList[band]) != null)
                                 {
                                     // For LTE the sheet row from GetLteTargetRow is passed on,
                                     // while GSM and WCDMA pass the band index.
-                                    int row = GetLteTargetRow((int)confset.lteBandList[band]);
-                                    HideSensorRange(4, xWsResult, row, settings.SensorType);
+                                    int row = GetLteTargetRow(confset.lteBandList[band]);
+                                    HideSensorRange(4, xWsResult, row, setting.SensorType);
 
-                                    DeleteSensorRange(xWsResult, row, settings.SensorType, 3);
+                                    DeleteSensorRange(xWsResult, row, setting.SensorType, 3);
                                 }
                             }
                         }

@@ -20,7 +20,7 @@ namespace IXTEVIO
         {
             // Indexed by the worst-case row offset from row_start, so entry j names the mode of
             // sheet row 19 + j in a block. The groups (1 AMR, 1 RMC, 4 HSDPA, 5 HSUPA, 4 DC-HSDPA)
-            // line up with the bandCount steps 1, 2, 6, 11 and 15 below.
+            // line up with the modeRowCount steps 1, 2, 6, 11 and 15 below.
             string[] mode = { "AMR", "RMC", "HSDPA", "HSDPA", "HSDPA", "HSDPA", "HSUPA", "HSUPA", "HSUPA", "HSUPA", "HSUPA", "DC-HSDPA", "DC-HSDPA", "DC-HSDPA", "DC-HSDPA" };
             string[,] wcdmaMode = {{ "WCDMA 1 AMR", "WCDMA 1 RMC", "WCDMA 1 HSDPA", "WCDMA 1 HSUPA", "WCDMA 1 DC-HSDPA" },
                                    { "WCDMA 2 AMR", "WCDMA 2 RMC", "WCDMA 2 HSDPA", "WCDMA 2 HSUPA", "WCDMA 2 DC-HSDPA" },
@@ -48,11 +48,10 @@ namespace IXTEVIO
             int gap = 50;
             double [] powers = new double[6];
             int order = 0;
-            int band_index = 0;
 
             try
             {
-                for (int i = 0; i < 6; i++)
+                for (int i = 0; i < (int)POWER_UNIT.WCDMA_COUNT; i++)
                 {
                     // Block 2 is never used. Bands 0 and 1 map to blocks 0 and 1, and bands 2 to 5
                     // map to blocks 3 to 6. For example, band 2 writes to row 14 + 3 * 50 = 164.
@@ -63,8 +62,8 @@ namespace IXTEVIO
 
                     // Bands use bits 4 to 9 of selectedBand: band 0 tests 1 << 4 = 16 and band 5
                     // tests 1 << 9 = 512.
-                    int tmp_selected = (1 << (4 + i));
-                    if ((cellular.selectedBand & tmp_selected) != 0)
+                    int bandBit = (1 << (i + (int)POWER_UNIT.GSM_COUNT));
+                    if ((cellular.selectedBand & bandBit) != 0)
                     {
                         if (bAS)
                         {
@@ -140,52 +139,51 @@ namespace IXTEVIO
                 Range totalRange = src_sheet.Range[src_sheet.Range["A1"], lastLabel];
                 // Starts at 0 for each band, so only a positive measured power in a visible row can
                 // pick a worst-case row. If none qualifies, maxRow stays 0 and the mode reported is AMR.
-                double savedData = 0;
+                double maxPower = 0;
                 int maxRow = 0;
                 int row_start = 19;
-                int row_power = 17;
+                int row_channel = 17;
                 int row_freq = 18;
 
-                for (int i = 0; i < 6; i++)
+                for (int i = 0; i < (int)POWER_UNIT.WCDMA_COUNT; i++)
                 {
-                    int tmp_selected = (1 << (4 + i));
-                    if ((cellular.selectedBand & tmp_selected) != 0)
+                    int bandBit = (1 << (i + (int)POWER_UNIT.GSM_COUNT));
+                    if ((cellular.selectedBand & bandBit) != 0)
                     {
-                        band_index = i;
                         order = i > 1 ? i + 1 : i;
                         // Reset per band so one band's maximum cannot carry into the next.
-                        savedData = 0;
+                        maxPower = 0;
                         maxRow = 0;
-                        Range workingSheet = totalRange.Cells[11 + order * gap, "B"];
+                        Range cell = totalRange.Cells[11 + order * gap, "B"];
                         // A hidden label row marks the block as not in use, and then nothing is
                         // written for this band.
-                        if (workingSheet.EntireRow.Hidden == false)
+                        if (cell.EntireRow.Hidden == false)
                         {
-                            int bandCount = 1;
+                            int modeRowCount = 1;
                             // The highest threshold passed sets how many rows of the mode list are
                             // scanned. For example, a WCDMAMode of 5 scans 6 rows (AMR, RMC and
                             // four HSDPA rows), and anything above 15 scans all 15.
                             if (cellular.WCDMAMode > 15)
-                                bandCount = 15;
+                                modeRowCount = 15;
                             else if (cellular.WCDMAMode > 7)
-                                bandCount = 11;
+                                modeRowCount = 11;
                             else if (cellular.WCDMAMode > 3)
-                                bandCount = 6;
+                                modeRowCount = 6;
                             else if (cellular.WCDMAMode > 1)
-                                bandCount = 2;
+                                modeRowCount = 2;
                             else
-                                bandCount = 1;
+                                modeRowCount = 1;
 
-                            for (int j = 0; j < bandCount; j++)
+                            for (int j = 0; j < modeRowCount; j++)
                             {
-                                workingSheet = totalRange.Cells[j + row_start + order * gap, "E"];
+                                cell = totalRange.Cells[j + row_start + order * gap, "E"];
                                 // Hidden rows are left out of the worst-case search.
-                                if (workingSheet.EntireRow.Hidden == false)
+                                if (cell.EntireRow.Hidden == false)
                                 {
                                     // Strict comparison, so on a tie the first row found wins.
-                                    if (workingSheet.Value2 > savedData)
+                                    if (cell.Value2 > maxPower)
                                     {
-                                        savedData = (double)workingSheet.Value2;
+                                        maxPower = (double)cell.Value2;
                                         maxRow = j;
                                     }
                                 }
@@ -203,41 +201,41 @@ namespace IXTEVIO
                             // written as 0.
                             bottom.TuneupLimit = result == null ? 0 : GetTuneupLimit(result, sensor, cellular.upperlimit);
 
-                            // Go by the column, not the variable name: on the worst-case row, D
-                            // holds the low, E the mid and F the high measured power.
-                            Range tmpNum = totalRange.Cells[maxRow + row_start + order * gap, "D"];
-                            Range tmpFre = totalRange.Cells[maxRow + row_start + order * gap, "E"];
+                            // On the worst-case row, D holds the low, E the mid and F the high
+                            // measured power.
+                            Range lowPowerCell = totalRange.Cells[maxRow + row_start + order * gap, "D"];
+                            Range midPowerCell = totalRange.Cells[maxRow + row_start + order * gap, "E"];
 
-                            Range tmpChannel = totalRange.Cells[maxRow + row_start + order * gap, "F"];
+                            Range highPowerCell = totalRange.Cells[maxRow + row_start + order * gap, "F"];
 
                             // Row 17 of the block holds the low, mid and high channels in D to F,
                             // and row 18 holds the frequencies. With block 0 that is rows 17 and
                             // 18, and the mode rows start at 19.
-                            workingSheet = totalRange.Cells[row_power + order * gap, "D"];
+                            cell = totalRange.Cells[row_channel + order * gap, "D"];
                             // Value is tested before Value2 is read, so an empty cell gives 0
                             // instead of a null.
-                            bottom.Low.Channel = workingSheet.Value != null ? workingSheet.Value2 : 0;
+                            bottom.Low.Channel = cell.Value != null ? cell.Value2 : 0;
 
-                            workingSheet = totalRange.Cells[row_freq + order * gap, "D"];
-                            bottom.Low.Frequency = workingSheet.Value != null ? workingSheet.Value2 : 0;
+                            cell = totalRange.Cells[row_freq + order * gap, "D"];
+                            bottom.Low.Frequency = cell.Value != null ? cell.Value2 : 0;
 
-                            bottom.Low.MeasuredPower = tmpNum.Value != null ? tmpNum.Value2 : 0;
+                            bottom.Low.MeasuredPower = lowPowerCell.Value != null ? lowPowerCell.Value2 : 0;
 
-                            workingSheet = totalRange.Cells[row_power + order * gap, "E"];
-                            bottom.Mid.Channel = workingSheet.Value != null ? workingSheet.Value2 : 0;
+                            cell = totalRange.Cells[row_channel + order * gap, "E"];
+                            bottom.Mid.Channel = cell.Value != null ? cell.Value2 : 0;
 
-                            workingSheet = totalRange.Cells[row_freq + order * gap, "E"];
-                            bottom.Mid.Frequency = workingSheet.Value != null ? workingSheet.Value2 : 0;
+                            cell = totalRange.Cells[row_freq + order * gap, "E"];
+                            bottom.Mid.Frequency = cell.Value != null ? cell.Value2 : 0;
 
-                            bottom.Mid.MeasuredPower = tmpFre.Value != null ? tmpFre.Value2 : 0;
+                            bottom.Mid.MeasuredPower = midPowerCell.Value != null ? midPowerCell.Value2 : 0;
 
-                            workingSheet = totalRange.Cells[row_power + order * gap, "F"];
-                            bottom.High.Channel = workingSheet.Value != null ? workingSheet.Value2 : 0;
+                            cell = totalRange.Cells[row_channel + order * gap, "F"];
+                            bottom.High.Channel = cell.Value != null ? cell.Value2 : 0;
 
-                            workingSheet = totalRange.Cells[row_freq + order * gap, "F"];
-                            bottom.High.Frequency = workingSheet.Value != null ? workingSheet.Value2 : 0;
+                            cell = totalRange.Cells[row_freq + order * gap, "F"];
+                            bottom.High.Frequency = cell.Value != null ? cell.Value2 : 0;
 
-                            bottom.High.MeasuredPower = tmpChannel.Value != null ? tmpChannel.Value2 : 0;
+                            bottom.High.MeasuredPower = highPowerCell.Value != null ? highPowerCell.Value2 : 0;
 
                             int bottomSensorRow = 0;
                             // Both the top and bottom slots carry the same worst-case data for
@@ -250,33 +248,32 @@ namespace IXTEVIO
 
                             if (sensor == SENSOR_TYPE.BASIC)
                             {
-                                _Worksheet bottom_sheet = dst_sheet;
                                 object[,] conditions = new object[5, 2];
                                 // The code table starts two rows into the band's block on the
                                 // destination sheet.
-                                int iRow = band_index * (int)CellularWorksheet.bandOffset + 2;
-                                conditions[0, 0] = "MCC Code";
-                                conditions[1, 0] = "MNC Code";
-                                conditions[2, 0] = "Tune Code";
-                                conditions[0, 1] = cellular.MCCCode;
-                                conditions[1, 1] = cellular.MNCCode;
+                                int iRow = i * CellularWorksheet.bandOffset + 2;
+                                conditions[(int)MCC_MNC.MCC_CODE, (int)INFO_ARRAY.INFO_TXT] = "MCC Code";
+                                conditions[(int)MCC_MNC.MNC_CODE, (int)INFO_ARRAY.INFO_TXT] = "MNC Code";
+                                conditions[2, (int)INFO_ARRAY.INFO_TXT] = "Tune Code";
+                                conditions[(int)MCC_MNC.MCC_CODE, (int)INFO_ARRAY.INFO_VALUE] = cellular.MCCCode;
+                                conditions[(int)MCC_MNC.MNC_CODE, (int)INFO_ARRAY.INFO_VALUE] = cellular.MNCCode;
                                 Microsoft.Office.Interop.Excel.Range oRange =  null;
                                 // TuneCode needs at least three entries here. The labels and
                                 // values fill K and L, and the last two rows have a value in L but
                                 // no label in K.
                                 if (result != null)
                                 {
-                                    conditions[2, 1] = result.TuneCode[0];
-                                    conditions[3, 1] = result.TuneCode[1];
-                                    conditions[4, 1] = result.TuneCode[2];
-                                    oRange = bottom_sheet.Range["K" + iRow.ToString(), "L" + (iRow + 4).ToString()];
+                                    conditions[2, (int)INFO_ARRAY.INFO_VALUE] = result.TuneCode[0];
+                                    conditions[3, (int)INFO_ARRAY.INFO_VALUE] = result.TuneCode[1];
+                                    conditions[4, (int)INFO_ARRAY.INFO_VALUE] = result.TuneCode[2];
+                                    oRange = dst_sheet.Range["K" + iRow.ToString(), "L" + (iRow + 4).ToString()];
                                 }
                                 else
                                 {
                                     // With only two rows in the range, the 5 x 2 array is cut to
                                     // its first two rows, so only the MCC and MNC lines are
                                     // written.
-                                    oRange = bottom_sheet.Range["K" + iRow.ToString(), "L" + (iRow + 1).ToString()];
+                                    oRange = dst_sheet.Range["K" + iRow.ToString(), "L" + (iRow + 1).ToString()];
                                 }
                                 oRange.Value = conditions;
                                 oRange.BorderAround2(XlLineStyle.xlContinuous, XlBorderWeight.xlThin, XlColorIndex.xlColorIndexAutomatic, Type.Missing, XlThemeColor.xlThemeColorDark1);
@@ -295,66 +292,66 @@ namespace IXTEVIO
                                     // All sensor cases share the band's head row; only the body
                                     // row offset differs.
                                     WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
-                                        ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
-                                        (int)CellularWorksheet.Body.GripSensor + band_index * (int)CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Head.headRow + i * CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Body.GripSensor + i * CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
                                     // bottomSensorRow must match the body row just passed to the
                                     // writer, because the rows under it are hidden at the end.
-                                    bottomSensorRow = (int)CellularWorksheet.Body.GripSensor + band_index * (int)CellularWorksheet.bandOffset;
+                                    bottomSensorRow = CellularWorksheet.Body.GripSensor + i * CellularWorksheet.bandOffset;
                                     break;
                                 case SENSOR_TYPE.RCV:
                                     WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
-                                        ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
-                                        (int)CellularWorksheet.Body.Rcv + band_index * (int)CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Head.headRow + i * CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Body.Rcv + i * CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
-                                    bottomSensorRow = (int)CellularWorksheet.Body.Rcv + band_index * (int)CellularWorksheet.bandOffset;
+                                    bottomSensorRow = CellularWorksheet.Body.Rcv + i * CellularWorksheet.bandOffset;
                                     break;
                                 case SENSOR_TYPE.PROXIMITY_RCV:
                                     WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
-                                        ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
-                                        (int)CellularWorksheet.Body.ProximityRcv + band_index * (int)CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Head.headRow + i * CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Body.ProximityRcv + i * CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
-                                    bottomSensorRow = (int)CellularWorksheet.Body.ProximityRcv + band_index * (int)CellularWorksheet.bandOffset;
+                                    bottomSensorRow = CellularWorksheet.Body.ProximityRcv + i * CellularWorksheet.bandOffset;
                                     break;
                                 case SENSOR_TYPE.PROXIMITY:
                                     WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
-                                        ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
-                                        (int)CellularWorksheet.Body.Proximity + band_index * (int)CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Head.headRow + i * CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Body.Proximity + i * CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
-                                    bottomSensorRow = (int)CellularWorksheet.Body.Proximity + band_index * (int)CellularWorksheet.bandOffset;
+                                    bottomSensorRow = CellularWorksheet.Body.Proximity + i * CellularWorksheet.bandOffset;
                                     break;
                                 case SENSOR_TYPE.HOTSPOT:
                                     WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
-                                        ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
-                                        (int)CellularWorksheet.Body.Hotspot + band_index * (int)CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Head.headRow + i * CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Body.Hotspot + i * CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
-                                    bottomSensorRow = (int)CellularWorksheet.Body.Hotspot + band_index * (int)CellularWorksheet.bandOffset;
+                                    bottomSensorRow = CellularWorksheet.Body.Hotspot + i * CellularWorksheet.bandOffset;
                                     break;
                                 case SENSOR_TYPE.EARPHONE:
                                     WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
-                                        ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
-                                        (int)CellularWorksheet.Body.Earjack + band_index * (int)CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Head.headRow + i * CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Body.Earjack + i * CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
-                                    bottomSensorRow = (int)CellularWorksheet.Body.Earjack + band_index * (int)CellularWorksheet.bandOffset;
+                                    bottomSensorRow = CellularWorksheet.Body.Earjack + i * CellularWorksheet.bandOffset;
                                     break;
                                 case SENSOR_TYPE.USB:
                                     WriteCellular(cellular.SensorConf.settings[(int)sensor].bHead, dst_sheet,
-                                        ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
-                                        (int)CellularWorksheet.Body.USB + band_index * (int)CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Head.headRow + i * CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Body.USB + i * CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
-                                    bottomSensorRow = (int)CellularWorksheet.Body.USB + band_index * (int)CellularWorksheet.bandOffset;
+                                    bottomSensorRow = CellularWorksheet.Body.USB + i * CellularWorksheet.bandOffset;
                                     break;
                                 default:
                                     // Sensor types without their own case, including BASIC, use
                                     // the basic layout.
                                     WriteCellularBasic(dst_sheet, cellular,
-                                        ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset,
-                                        (int)CellularWorksheet.Body.basicRow + band_index * (int)CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Head.headRow + i * CellularWorksheet.bandOffset,
+                                        CellularWorksheet.Body.basicRow + i * CellularWorksheet.bandOffset,
                                         top, bottom, tmpDistance);
-                                    bottomSensorRow = (int)CellularWorksheet.Body.basicRow + band_index * (int)CellularWorksheet.bandOffset;
+                                    bottomSensorRow = CellularWorksheet.Body.basicRow + i * CellularWorksheet.bandOffset;
                                     break;
                             }
-                            int headRow = ((int)CellularWorksheet.Head.headRow) + band_index * (int)CellularWorksheet.bandOffset;
+                            int headRow = CellularWorksheet.Head.headRow + i * CellularWorksheet.bandOffset;
                             Microsoft.Office.Interop.Excel.Range hidden_row = null;
                             // At 25 or less WriteCellular fills the Plan A rows, so they stay visible.
                             if (tmpDistance <= 25)
