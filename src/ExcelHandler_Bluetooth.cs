@@ -8,98 +8,97 @@ namespace IXTEVIO
     {
         #region Print
         /// <summary>
-        /// Writes one section of the Bluetooth or Ant+ sheet: case1 0 is the conventional section,
+        /// Writes one section of the Bluetooth or Ant+ sheet: section 0 is the conventional section,
         /// 1 the revision section, 2 Ant+. Each is gated by its bit in wlanConf.appliance. With
         /// bHead the fixed three-row header block is written too. The body goes into the 19-row
         /// block of sensorType, then column E gets the starting values.
         /// </summary>
-        private int WriteBTValue(int case1, WLAN_Conf wlanConf, Excel.Workbook dstWb, object[,] srcValue, int sensorType, bool bHead)
+        private int WriteBTValue(int section, WLAN_Conf wlanConf, Excel.Workbook dstWb, object[,] srcValue, int sensorType, bool bHead)
         {
             Excel._Worksheet dstWorksheet = null;
             Excel.Range dstRange = null;
 
-            int appliance = 0;
+            int powerLimitIdx = 0;
 
-            int coffset = 0;
-            int col = 0;
+            int headRow = 0;
+            int maxRow = 0;
             int row = 0;
 
-            int interval = WLANWorksheet.bandOffset;
-            switch (case1)
+            switch (section)
             {
                 #region Conventional Header
                 case 0:
                     if ((wlanConf.appliance & 0x10) > 0)
                     {
                         //SRD
-                        coffset = 9;
+                        headRow = WLANWorksheet.Head.headRow;
                         // Each sensor position has its own 19-row block, so sensorType 2 starts at
                         // row 68.
-                        row = 30 + 19 * sensorType;
+                        row = WLANWorksheet.Body.Row[sensorType];
 
                         dstWorksheet = dstWb.Worksheets["Bluetooth"];
 
-                        col = GetMaxPowerRow(srcValue, 16, 4, 30);
+                        maxRow = GetMaxPowerRow(srcValue, 16, 4, 30);
                         // Every nine source rows from row 4 share one power-limit index: rows 4-12
                         // give 0, 13-21 give 1, 22-30 give 2.
-                        appliance = (col - 4) / 9;
+                        powerLimitIdx = (maxRow - 4) / 9;
                         object[,] mSRDClassic = new object[3, 7];
 
                         // Rounds the max-power row down to the first row of its three-row group,
-                        // counting from row 4. For example, col 11 gives (11-4)%3 = 1, so the
+                        // counting from row 4. For example, maxRow 11 gives (11-4)%3 = 1, so the
                         // group is rows 10 to 12.
-                        int mSRDBTPower = col - (col - 4) % 3;
+                        int groupRow = maxRow - (maxRow - 4) % 3;
 
                         //FrameBody part.
                         if (bHead)
                         {
                             object[,] mSRDClassicPart = new object[3, 6];
-                            mSRDClassicPart[0, 0] = srcValue[mSRDBTPower, 2];
-                            mSRDClassicPart[0, 1] = srcValue[mSRDBTPower + 1, 4];
-                            mSRDClassicPart[0, 2] = srcValue[mSRDBTPower + 1, 5];
-                            mSRDClassicPart[0, 3] = srcValue[mSRDBTPower + 1, 6];
-                            mSRDClassicPart[0, 5] = wlanConf.BT_PowerLimit[appliance];
+                            mSRDClassicPart[0, 0] = srcValue[groupRow, 2];
+                            mSRDClassicPart[0, 1] = srcValue[groupRow + 1, 4];
+                            mSRDClassicPart[0, 2] = srcValue[groupRow + 1, 5];
+                            mSRDClassicPart[0, 3] = srcValue[groupRow + 1, 6];
+                            mSRDClassicPart[0, 5] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
-                            mSRDClassicPart[1, 0] = srcValue[mSRDBTPower, 2];
-                            mSRDClassicPart[1, 1] = srcValue[mSRDBTPower, 4];
-                            mSRDClassicPart[1, 2] = srcValue[mSRDBTPower, 5];
-                            mSRDClassicPart[1, 3] = srcValue[mSRDBTPower, 6];
-                            mSRDClassicPart[1, 5] = wlanConf.BT_PowerLimit[appliance];
+                            mSRDClassicPart[1, 0] = srcValue[groupRow, 2];
+                            mSRDClassicPart[1, 1] = srcValue[groupRow, 4];
+                            mSRDClassicPart[1, 2] = srcValue[groupRow, 5];
+                            mSRDClassicPart[1, 3] = srcValue[groupRow, 6];
+                            mSRDClassicPart[1, 5] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
-                            mSRDClassicPart[2, 0] = srcValue[mSRDBTPower, 2];
-                            mSRDClassicPart[2, 1] = srcValue[mSRDBTPower + 2, 4];
-                            mSRDClassicPart[2, 2] = srcValue[mSRDBTPower + 2, 5];
-                            mSRDClassicPart[2, 3] = srcValue[mSRDBTPower + 2, 6];
-                            mSRDClassicPart[2, 5] = wlanConf.BT_PowerLimit[appliance];
+                            mSRDClassicPart[2, 0] = srcValue[groupRow, 2];
+                            mSRDClassicPart[2, 1] = srcValue[groupRow + 2, 4];
+                            mSRDClassicPart[2, 2] = srcValue[groupRow + 2, 5];
+                            mSRDClassicPart[2, 3] = srcValue[groupRow + 2, 6];
+                            mSRDClassicPart[2, 5] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
                             // Column F is read back so the whole B:G write leaves the sheet's
                             // existing F values in place.
-                            mSRDClassicPart[0, 4] = dstWorksheet.Cells[coffset, "F"].Formula;
-                            mSRDClassicPart[1, 4] = dstWorksheet.Cells[coffset + 1, "F"].Formula;
-                            mSRDClassicPart[2, 4] = dstWorksheet.Cells[coffset + 2, "F"].Formula;
+                            mSRDClassicPart[0, 4] = dstWorksheet.Cells[headRow, "F"].Formula;
+                            mSRDClassicPart[1, 4] = dstWorksheet.Cells[headRow + 1, "F"].Formula;
+                            mSRDClassicPart[2, 4] = dstWorksheet.Cells[headRow + 2, "F"].Formula;
 
-                            dstRange = dstWorksheet.Range["B" + coffset, "G" + (coffset + 2)];
+                            dstRange = dstWorksheet.Range["B" + headRow, "G" + (headRow + 2)];
                             dstRange.Value = mSRDClassicPart;
                         }
 
                         //FrameBody part.
-                        mSRDClassic[0, 0] = srcValue[mSRDBTPower, 2];
-                        mSRDClassic[0, 1] = srcValue[mSRDBTPower + 1, 4];
-                        mSRDClassic[0, 2] = srcValue[mSRDBTPower + 1, 5];
-                        mSRDClassic[0, 4] = srcValue[mSRDBTPower + 1, 6];
-                        mSRDClassic[0, 6] = wlanConf.BT_PowerLimit[appliance];
+                        mSRDClassic[0, 0] = srcValue[groupRow, 2];
+                        mSRDClassic[0, 1] = srcValue[groupRow + 1, 4];
+                        mSRDClassic[0, 2] = srcValue[groupRow + 1, 5];
+                        mSRDClassic[0, 4] = srcValue[groupRow + 1, 6];
+                        mSRDClassic[0, 6] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
-                        mSRDClassic[1, 0] = srcValue[mSRDBTPower, 2];
-                        mSRDClassic[1, 1] = srcValue[mSRDBTPower, 4];
-                        mSRDClassic[1, 2] = srcValue[mSRDBTPower, 5];
-                        mSRDClassic[1, 4] = srcValue[mSRDBTPower, 6];
-                        mSRDClassic[1, 6] = wlanConf.BT_PowerLimit[appliance];
+                        mSRDClassic[1, 0] = srcValue[groupRow, 2];
+                        mSRDClassic[1, 1] = srcValue[groupRow, 4];
+                        mSRDClassic[1, 2] = srcValue[groupRow, 5];
+                        mSRDClassic[1, 4] = srcValue[groupRow, 6];
+                        mSRDClassic[1, 6] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
-                        mSRDClassic[2, 0] = srcValue[mSRDBTPower, 2];
-                        mSRDClassic[2, 1] = srcValue[mSRDBTPower + 2, 4];
-                        mSRDClassic[2, 2] = srcValue[mSRDBTPower + 2, 5];
-                        mSRDClassic[2, 4] = srcValue[mSRDBTPower + 2, 6];
-                        mSRDClassic[2, 6] = wlanConf.BT_PowerLimit[appliance];
+                        mSRDClassic[2, 0] = srcValue[groupRow, 2];
+                        mSRDClassic[2, 1] = srcValue[groupRow + 2, 4];
+                        mSRDClassic[2, 2] = srcValue[groupRow + 2, 5];
+                        mSRDClassic[2, 4] = srcValue[groupRow + 2, 6];
+                        mSRDClassic[2, 6] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
                         // Column G is read back so the B:H write keeps the sheet's existing G
                         // values.
@@ -118,82 +117,81 @@ namespace IXTEVIO
                     {
                         dstWorksheet = dstWb.Worksheets["Bluetooth"];
 
-                        // Fixed header row of the revision section, as coffset 9 is for the
-                        // conventional one.
-                        int SRD_E_mode = 228;
+                        // The revision section is the second band block: header row 228 and,
+                        // with the same 19-row stride, body rows from 249, so sensorType 1 starts
+                        // at row 268.
+                        int revisionHeadRow = WLANWorksheet.bandOffset + WLANWorksheet.Head.headRow;
 
-                        // Same 19-row stride as the conventional section, starting at row 249, so
-                        // sensorType 1 starts at row 268.
-                        row = 249 + 19 * sensorType;
+                        row = WLANWorksheet.bandOffset + WLANWorksheet.Body.Row[sensorType];
 
-                        int mSRDBTPower = GetMaxPowerRow(srcValue, 16, 35, 58);
+                        maxRow = GetMaxPowerRow(srcValue, 16, 35, 58);
 
                         // Power-limit index is the three-row group number after row 34, plus 3.
                         // For example, row 41 gives (41-34)/3 + 3 = 5.
-                        appliance = (mSRDBTPower - 34) / 3 + 0x3;
+                        powerLimitIdx = (maxRow - 34) / 3 + 3;
 
                         object[,] mSRDClassic = new object[3, 7];
                         object[,] mSRDClassicPart;
 
                         // modeRow is the first row of the six-row block counted from row 34, and
-                        // mSRDBTPower2 the first row of the three-row group counted from row 4.
+                        // groupRow the first row of the three-row group counted from row 4.
                         // Since 34-4 is a multiple of three, the two stay aligned; row 41 gives
                         // modeRow 40 and group 40.
-                        int modeRow = mSRDBTPower - (mSRDBTPower - 34) % 6;
-                        int mSRDBTPower2 = mSRDBTPower - (mSRDBTPower - 4) % 3;
+                        int modeRow = maxRow - (maxRow - 34) % 6;
+                        int groupRow = maxRow - (maxRow - 4) % 3;
                         // Only the first report row gets the mode plus group label. ToString
                         // throws if either source cell is empty.
-                        string mSRDBTPower3 = srcValue[modeRow, 2].ToString() + " " + srcValue[mSRDBTPower2, 3].ToString();
+                        string modeLabel = srcValue[modeRow, 2].ToString() + " " + srcValue[groupRow, 3].ToString();
 
 
                         //FrameBody part.
                         if (bHead)
                         {
                             mSRDClassicPart = new object[3, 6];
-                            mSRDClassicPart[0, 0] = mSRDBTPower3;
-                            mSRDClassicPart[0, 1] = srcValue[mSRDBTPower2 + 1, 4];
-                            mSRDClassicPart[0, 2] = srcValue[mSRDBTPower2 + 1, 5];
-                            mSRDClassicPart[0, 3] = srcValue[mSRDBTPower2 + 1, 6];
-                            mSRDClassicPart[0, 5] = wlanConf.BT_PowerLimit[appliance];
+                            mSRDClassicPart[0, 0] = modeLabel;
+                            mSRDClassicPart[0, 1] = srcValue[groupRow + 1, 4];
+                            mSRDClassicPart[0, 2] = srcValue[groupRow + 1, 5];
+                            mSRDClassicPart[0, 3] = srcValue[groupRow + 1, 6];
+                            mSRDClassicPart[0, 5] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
                             mSRDClassicPart[1, 0] = srcValue[modeRow, 2];
-                            mSRDClassicPart[1, 1] = srcValue[mSRDBTPower2, 4];
-                            mSRDClassicPart[1, 2] = srcValue[mSRDBTPower2, 5];
-                            mSRDClassicPart[1, 3] = srcValue[mSRDBTPower2, 6];
-                            mSRDClassicPart[1, 5] = wlanConf.BT_PowerLimit[appliance];
+                            mSRDClassicPart[1, 1] = srcValue[groupRow, 4];
+                            mSRDClassicPart[1, 2] = srcValue[groupRow, 5];
+                            mSRDClassicPart[1, 3] = srcValue[groupRow, 6];
+                            mSRDClassicPart[1, 5] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
                             mSRDClassicPart[2, 0] = srcValue[modeRow, 2];
-                            mSRDClassicPart[2, 1] = srcValue[mSRDBTPower2 + 2, 4];
-                            mSRDClassicPart[2, 2] = srcValue[mSRDBTPower2 + 2, 5];
-                            mSRDClassicPart[2, 3] = srcValue[mSRDBTPower2 + 2, 6];
-                            mSRDClassicPart[2, 5] = wlanConf.BT_PowerLimit[appliance];
+                            mSRDClassicPart[2, 1] = srcValue[groupRow + 2, 4];
+                            mSRDClassicPart[2, 2] = srcValue[groupRow + 2, 5];
+                            mSRDClassicPart[2, 3] = srcValue[groupRow + 2, 6];
+                            mSRDClassicPart[2, 5] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
-                            mSRDClassicPart[0, 4] = dstWorksheet.Cells[SRD_E_mode, "F"].Formula;
-                            mSRDClassicPart[1, 4] = dstWorksheet.Cells[SRD_E_mode + 1, "F"].Formula;
-                            mSRDClassicPart[2, 4] = dstWorksheet.Cells[SRD_E_mode + 2, "F"].Formula;
+                            mSRDClassicPart[0, 4] = dstWorksheet.Cells[revisionHeadRow, "F"].Formula;
+                            mSRDClassicPart[1, 4] = dstWorksheet.Cells[revisionHeadRow + 1, "F"].Formula;
+                            mSRDClassicPart[2, 4] = dstWorksheet.Cells[revisionHeadRow + 2, "F"].Formula;
 
-                            dstRange = dstWorksheet.Range["B" + SRD_E_mode, "G" + (SRD_E_mode + 2)];
+                            dstRange = dstWorksheet.Range["B" + revisionHeadRow, "G" + (revisionHeadRow + 2)];
                             dstRange.Value = mSRDClassicPart;
                         }
 
                         //FrameBody part.
-                        mSRDClassic[0, 0] = mSRDBTPower3;
-                        mSRDClassic[0, 1] = srcValue[mSRDBTPower2 + 1, 4];
-                        mSRDClassic[0, 2] = srcValue[mSRDBTPower2 + 1, 5];
-                        mSRDClassic[0, 4] = srcValue[mSRDBTPower2 + 1, 6];
-                        mSRDClassic[0, 6] = wlanConf.BT_PowerLimit[appliance];
+                        mSRDClassic[0, 0] = modeLabel;
+                        mSRDClassic[0, 1] = srcValue[groupRow + 1, 4];
+                        mSRDClassic[0, 2] = srcValue[groupRow + 1, 5];
+                        mSRDClassic[0, 4] = srcValue[groupRow + 1, 6];
+                        mSRDClassic[0, 6] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
                         mSRDClassic[1, 0] = srcValue[modeRow, 2];
-                        mSRDClassic[1, 1] = srcValue[mSRDBTPower2, 4];
-                        mSRDClassic[1, 2] = srcValue[mSRDBTPower2, 5];
-                        mSRDClassic[1, 4] = srcValue[mSRDBTPower2, 6];
-                        mSRDClassic[1, 6] = wlanConf.BT_PowerLimit[appliance];
+                        mSRDClassic[1, 1] = srcValue[groupRow, 4];
+                        mSRDClassic[1, 2] = srcValue[groupRow, 5];
+                        mSRDClassic[1, 4] = srcValue[groupRow, 6];
+                        mSRDClassic[1, 6] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
                         mSRDClassic[2, 0] = srcValue[modeRow, 2];
-                        mSRDClassic[2, 1] = srcValue[mSRDBTPower2 + 2, 4];
-                        mSRDClassic[2, 2] = srcValue[mSRDBTPower2 + 2, 5];
-                        mSRDClassic[2, 4] = srcValue[mSRDBTPower2 + 2, 6];
-                        mSRDClassic[2, 6] = wlanConf.BT_PowerLimit[appliance];
+                        mSRDClassic[2, 1] = srcValue[groupRow + 2, 4];
+                        mSRDClassic[2, 2] = srcValue[groupRow + 2, 5];
+                        mSRDClassic[2, 4] = srcValue[groupRow + 2, 6];
+                        mSRDClassic[2, 6] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
                         mSRDClassic[0, 5] = dstWorksheet.Cells[row, "G"].Formula;
                         mSRDClassic[1, 5] = dstWorksheet.Cells[row + 1, "G"].Formula;
@@ -208,18 +206,14 @@ namespace IXTEVIO
                 case 2:
                     if ((wlanConf.appliance & 0x80) > 0)
                     {
-                        int bandOffset = WLANWorksheet.bandOffset;
-
                         dstWorksheet = dstWb.Worksheets["Ant+"];
 
                         // Ant+ uses fixed source rows 62 to 64 and source columns 2 to 4 instead
                         // of a max-power search, with power-limit index 11.
-                        appliance = 11;
-                        // Here col is the header row on the Ant+ sheet, playing the part coffset
-                        // plays in the conventional section.
-                        col = 9;
+                        powerLimitIdx = 11;
+                        headRow = WLANWorksheet.Head.headRow;
 
-                        row = 30 + 19 * sensorType;
+                        row = WLANWorksheet.Body.Row[sensorType];
 
                         //FrameBody part.
                         object[,] aSRDClassic = new object[3, 7];
@@ -233,25 +227,25 @@ namespace IXTEVIO
                             aSRDClassicPart[0, 1] = srcValue[63, 2];
                             aSRDClassicPart[0, 2] = srcValue[63, 3];
                             aSRDClassicPart[0, 3] = srcValue[63, 4];
-                            aSRDClassicPart[0, 5] = wlanConf.BT_PowerLimit[appliance];
+                            aSRDClassicPart[0, 5] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
                             aSRDClassicPart[1, 0] = "Ant+";
                             aSRDClassicPart[1, 1] = srcValue[62, 2];
                             aSRDClassicPart[1, 2] = srcValue[62, 3];
                             aSRDClassicPart[1, 3] = srcValue[62, 4];
-                            aSRDClassicPart[1, 5] = wlanConf.BT_PowerLimit[appliance];
+                            aSRDClassicPart[1, 5] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
                             aSRDClassicPart[2, 0] = "Ant+";
                             aSRDClassicPart[2, 1] = srcValue[64, 2];
                             aSRDClassicPart[2, 2] = srcValue[64, 3];
                             aSRDClassicPart[2, 3] = srcValue[64, 4];
-                            aSRDClassicPart[2, 5] = wlanConf.BT_PowerLimit[appliance];
+                            aSRDClassicPart[2, 5] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
-                            aSRDClassicPart[0, 4] = dstWorksheet.Cells[col, "F"].Formula;
-                            aSRDClassicPart[1, 4] = dstWorksheet.Cells[col + 1, "F"].Formula;
-                            aSRDClassicPart[2, 4] = dstWorksheet.Cells[col + 2, "F"].Formula;
+                            aSRDClassicPart[0, 4] = dstWorksheet.Cells[headRow, "F"].Formula;
+                            aSRDClassicPart[1, 4] = dstWorksheet.Cells[headRow + 1, "F"].Formula;
+                            aSRDClassicPart[2, 4] = dstWorksheet.Cells[headRow + 2, "F"].Formula;
 
-                            dstRange = dstWorksheet.Range["B" + col, "G" + (col + 2)];
+                            dstRange = dstWorksheet.Range["B" + headRow, "G" + (headRow + 2)];
                             dstRange.Value = aSRDClassicPart;
                         }
 
@@ -260,19 +254,19 @@ namespace IXTEVIO
                         aSRDClassic[0, 1] = srcValue[63, 2];
                         aSRDClassic[0, 2] = srcValue[63, 3];
                         aSRDClassic[0, 4] = srcValue[63, 4];
-                        aSRDClassic[0, 6] = wlanConf.BT_PowerLimit[appliance];
+                        aSRDClassic[0, 6] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
                         aSRDClassic[1, 0] = "Ant+";
                         aSRDClassic[1, 1] = srcValue[62, 2];
                         aSRDClassic[1, 2] = srcValue[62, 3];
                         aSRDClassic[1, 4] = srcValue[62, 4];
-                        aSRDClassic[1, 6] = wlanConf.BT_PowerLimit[appliance];
+                        aSRDClassic[1, 6] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
                         aSRDClassic[2, 0] = "Ant+";
                         aSRDClassic[2, 1] = srcValue[64, 2];
                         aSRDClassic[2, 2] = srcValue[64, 3];
                         aSRDClassic[2, 4] = srcValue[64, 4];
-                        aSRDClassic[2, 6] = wlanConf.BT_PowerLimit[appliance];
+                        aSRDClassic[2, 6] = wlanConf.BT_PowerLimit[powerLimitIdx];
 
                         aSRDClassic[0, 5] = dstWorksheet.Cells[row, "G"].Formula;
                         aSRDClassic[1, 5] = dstWorksheet.Cells[row + 1, "G"].Formula;
@@ -286,14 +280,14 @@ namespace IXTEVIO
             }
 
 
-            // dstWorksheet and row come from the case that ran. If case1 is not 0 to 2, or the
+            // dstWorksheet and row come from the case that ran. If section is not 0 to 2, or the
             // case's appliance bit is clear, dstWorksheet is still null here.
-            double tmpValue1 = 5;
-            if (sensorType == 0)
+            double startValue = 5;
+            if (sensorType == (int)SENSOR_TYPE.BASIC)
             {
-                // On the first sensor position, an active SensorList[1] gives starting values
+                // On the first sensor position, an active grip sensor gives starting values
                 // taken from GripDistance instead of the fixed 5.
-                if (wlanConf.SensorList[1].bActive)
+                if (wlanConf.SensorList[(int)SENSOR_TYPE.GRIP_SENSOR].bActive)
                 {
                     object[,] StartingPoint = new object[3, 2];
                     // Six three-row groups cover row to row+17, inside the 19-row sensor block.
@@ -312,9 +306,9 @@ namespace IXTEVIO
                 else
                 {
                     object[,] StartingPoint = new object[3, 1];
-                    StartingPoint[0, 0] = tmpValue1;
-                    StartingPoint[1, 0] = tmpValue1;
-                    StartingPoint[2, 0] = tmpValue1;
+                    StartingPoint[0, 0] = startValue;
+                    StartingPoint[1, 0] = startValue;
+                    StartingPoint[2, 0] = startValue;
 
                     dstRange = dstWorksheet.Range["E" + row, "E" + (row + 2)];
                     dstRange.Value = StartingPoint;
@@ -323,16 +317,16 @@ namespace IXTEVIO
             else
             {
                 object[,] StartingPoint = new object[3, 1];
-                StartingPoint[0, 0] = tmpValue1;
-                StartingPoint[1, 0] = tmpValue1;
-                StartingPoint[2, 0] = tmpValue1;
+                StartingPoint[0, 0] = startValue;
+                StartingPoint[1, 0] = startValue;
+                StartingPoint[2, 0] = startValue;
 
                 dstRange = dstWorksheet.Range["E" + row, "E" + (row + 2)];
                 dstRange.Value = StartingPoint;
             }
 
             // Returns the power-limit index used for this section.
-            return appliance;
+            return powerLimitIdx;
         }
         #endregion
 

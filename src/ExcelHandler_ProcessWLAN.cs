@@ -25,10 +25,10 @@ namespace IXTEVIO
             arr[1, 4] = dst_sheet.Cells[(headRow + 1), "F"].Formula;
             arr[2, 4] = dst_sheet.Cells[(headRow + 2), "F"].Formula;
 
-            Microsoft.Office.Interop.Excel.Range end_range;
+            Microsoft.Office.Interop.Excel.Range dstRange;
 
-            end_range = dst_sheet.Range[("B" + headRow.ToString()), "G" + (headRow + 2).ToString()];
-            end_range.set_Value(Type.Missing, arr);
+            dstRange = dst_sheet.Range[("B" + headRow.ToString()), "G" + (headRow + 2).ToString()];
+            dstRange.set_Value(Type.Missing, arr);
 
             // The second head block at rows headRow+3 to +5 repeats the same head values. It is
             // written only when antDistance is 25 or less.
@@ -46,8 +46,8 @@ namespace IXTEVIO
                 arr[1, 4] = dst_sheet.Cells[(headRow + 4), "F"].Formula;
                 arr[2, 4] = dst_sheet.Cells[(headRow + 5), "F"].Formula;
 
-                end_range = dst_sheet.Range["B" + (headRow + 3).ToString(), "G" + (headRow + 5).ToString()];
-                end_range.set_Value(Type.Missing, arr);
+                dstRange = dst_sheet.Range["B" + (headRow + 3).ToString(), "G" + (headRow + 5).ToString()];
+                dstRange.set_Value(Type.Missing, arr);
             }
 
             object[,] arr2 = new object[3, 7];
@@ -64,17 +64,17 @@ namespace IXTEVIO
             arr2[1, 5] = dst_sheet.Cells[(bodyRow + 1), "G"].Formula;
             arr2[2, 5] = dst_sheet.Cells[(bodyRow + 2), "G"].Formula;
             
-            end_range = dst_sheet.Range["B" + bodyRow.ToString(), "H" + (bodyRow + 2).ToString()];
-            end_range.set_Value(Type.Missing, arr2);
+            dstRange = dst_sheet.Range["B" + bodyRow.ToString(), "H" + (bodyRow + 2).ToString()];
+            dstRange.set_Value(Type.Missing, arr2);
 
 
-            if (conf.SensorConf.settings[1].bActive)
+            if (conf.SensorConf.settings[(int)cellularDef.MeasureCatagory.GripDistance].bActive)
             {
                 object[] objList = new object[18];
                 Cellular.GripDistance.Distance tmp;
                 // Each position i fills three rows starting at bodyRow+3i; position 2 fills
                 // bodyRow+6 through bodyRow+8. objList holds 18 slots, which fits six positions.
-                for (int i = 0; i < Enumerable.Count(Cellular.GripDistance.positions); i++)
+                for (int i = 0; i < Cellular.GripDistance.positions.Length; i++)
                 {
                     tmp = conf.Grip_Distance.distances.Find(x => x.position == Cellular.GripDistance.positions[i]);
                     if (tmp != null)
@@ -162,7 +162,7 @@ namespace IXTEVIO
                 mainWindow.DisplayStatus("Process WLAN 5G");
                 ProcessWLAN5G(wlanPower, srcWb, dstWb, sensorType);
 
-                ProcessBT(wlanPower, srcWb, dstWb, (SENSOR_TYPE)i, wlanPower.SensorList[i].bHead);
+                ProcessBT(wlanPower, srcWb, dstWb, sensorType, wlanPower.SensorList[i].bHead);
                 
                 srcWb.Close();
                 ReleaseExcelObject(srcWb);
@@ -190,14 +190,12 @@ namespace IXTEVIO
             // Range.Value returns a 1-based array spanning from A1 to the last used cell.
             object[,] srcData = range.Value;
             Microsoft.Office.Interop.Excel._Worksheet dstSheet = null;
-            bool onlyAntPlus = false;
+            bool bandShown = false;
 
-            // 0 : 2402.0
-            // 1 : 2440.0
-            // 2 : 2480.0
+            // The sections of WriteBTValue: 0 conventional, 1 revision, 2 Ant+.
             for (int i = 0; i < 3; i++)
             {
-                int dstPosition = WriteBTValue(i, wlanConf, dstWb, srcData, (int)sensorType, bHead);
+                int powerLimitIdx = WriteBTValue(i, wlanConf, dstWb, srcData, (int)sensorType, bHead);
                 int position = i;
                 dstSheet = dstWb.Worksheets["Bluetooth"];
 
@@ -213,20 +211,20 @@ namespace IXTEVIO
                 int bodyRow = WLANWorksheet.Body.Row[(int)sensorType] + position * WLANWorksheet.bandOffset;
 
                 string saddr, eaddr;
-                Microsoft.Office.Interop.Excel.Range range2 = null;
+                Microsoft.Office.Interop.Excel.Range hiddenRows = null;
 
                 // Below 13 the whole band block is hidden. For example, position 1 hides rows
                 // bandOffset+1 through 2*bandOffset.
-                if (wlanConf.BT_PowerLimit[dstPosition] < 13)
+                if (wlanConf.BT_PowerLimit[powerLimitIdx] < 13)
                 {
                     saddr = string.Format("A{0}", WLANWorksheet.bandOffset * position + 1);
                     eaddr = string.Format("A{0}", WLANWorksheet.bandOffset * (position + 1));
-                    range2 = dstSheet.Range[saddr, eaddr].EntireRow;
-                    range2.EntireRow.Hidden = true;
+                    hiddenRows = dstSheet.Range[saddr, eaddr].EntireRow;
+                    hiddenRows.EntireRow.Hidden = true;
                 }
                 else
                 {
-                    onlyAntPlus = true;
+                    bandShown = true;
                     // Keeps every third header row and hides the two rows after each. For example,
                     // with headerRow 10 this hides 11–12, 14–15, 17–18 and 20–21.
                     if (wlanConf.AntennaBottom <= 25)
@@ -236,13 +234,13 @@ namespace IXTEVIO
                             saddr = string.Format("A{0}", headerRow + j * 3 + 1);
                             eaddr = string.Format("A{0}", headerRow + j * 3 + 2);
 
-                            if (range2 == null)
+                            if (hiddenRows == null)
                             {
-                                range2 = dstSheet.Range[saddr, eaddr].EntireRow;
+                                hiddenRows = dstSheet.Range[saddr, eaddr].EntireRow;
                             }
                             else
                             {
-                                range2 = xApp.Union(range2, dstSheet.Range[saddr, eaddr].EntireRow);
+                                hiddenRows = xApp.Union(hiddenRows, dstSheet.Range[saddr, eaddr].EntireRow);
                             }
                         }
                     }
@@ -253,26 +251,26 @@ namespace IXTEVIO
                         {
                             saddr = string.Format("A{0}", headerRow + j * 6 + 1);
                             eaddr = string.Format("A{0}", headerRow + j * 6 + 5);
-                            if (range2 == null)
+                            if (hiddenRows == null)
                             {
-                                range2 = dstSheet.Range[saddr, eaddr].EntireRow;
+                                hiddenRows = dstSheet.Range[saddr, eaddr].EntireRow;
                             }
                             else
                             {
-                                range2 = xApp.Union(range2, dstSheet.Range[saddr, eaddr].EntireRow);
+                                hiddenRows = xApp.Union(hiddenRows, dstSheet.Range[saddr, eaddr].EntireRow);
                             }
                         }
                     }
 
-                    // Keeps one body row per position out of each group of three. range2 is never
+                    // Keeps one body row per position out of each group of three. hiddenRows is never
                     // null here because both header branches assign it first.
                     for (int j = 0; j < 6; j++)
                     {
                         saddr = string.Format("A{0}", bodyRow + j * 3 + 1);
                         eaddr = string.Format("A{0}", bodyRow + j * 3 + 2);
-                        range2 = xApp.Union(range2, dstSheet.Range[saddr, eaddr].EntireRow);
+                        hiddenRows = xApp.Union(hiddenRows, dstSheet.Range[saddr, eaddr].EntireRow);
                     }
-                    range2.EntireRow.Hidden = true;
+                    hiddenRows.EntireRow.Hidden = true;
                 }
 
                 // The flag is set by either Bluetooth band, so the Bluetooth sheet is hidden only
@@ -280,13 +278,13 @@ namespace IXTEVIO
                 // is judged on its own band.
                 if (i == 1)
                 {
-                    if (!onlyAntPlus)
+                    if (!bandShown)
                     {
                         dstSheet.Visible = XlSheetVisibility.xlSheetHidden;
                     }
-                    onlyAntPlus = false;
+                    bandShown = false;
                 }
-                else if (i == 2 && !onlyAntPlus)
+                else if (i == 2 && !bandShown)
                 {
                     dstSheet.Visible = XlSheetVisibility.xlSheetHidden;
                 }

@@ -18,15 +18,15 @@ namespace IXTEVIO
 
         private void ProcessWLAN24G(WLAN_Conf wlanConf, Excel.Workbook srcWb, Excel.Workbook dstWb, SENSOR_TYPE sensorType)
         {
-            int rowPerSheet = 17;
+            int rowsPerAntenna = 17;
 
             // Need to get data from raw data of three sheets
             // 1. WLAN 2.4 GHz 802.11ax Ant1
             // 2. WLAN 2.4 GHz 802.11ax Ant2
             // 3. WLAN 2.4 GHz 802.11ax Ant1+2
 
-            Excel._Worksheet srcWs = dstWb.Worksheets["WLAN 2.4GHz"];
-            srcWs.Activate();
+            Excel._Worksheet dstWs = dstWb.Worksheets["WLAN 2.4GHz"];
+            dstWs.Activate();
 
             Excel._Worksheet summarySheet = srcWb.Worksheets["WLAN 2.4 GHz Legacy"];
             Excel._Worksheet[] sheets = new Excel._Worksheet[3];
@@ -52,21 +52,21 @@ namespace IXTEVIO
 
 
             int maxRow = -1;
-            int maxCol = -1;
+            int maxAxRow = -1;
 
             // The combined Ant1+2 setup keeps its power values in different columns from the
             // single-antenna setups.
-            int[] upperColIdx = { 7, 7, 11 };
-            int[] lowerColIdx = { 9, 9, 13 };
+            int[] legacyPowerCol = { 7, 7, 11 };
+            int[] axPowerCol = { 9, 9, 13 };
 
             for (int i = 0; i < 3; i++)
             {
                 // The legacy summary stacks one 17-row block per antenna setup, and only rows 5 to
                 // 16 of each block are searched. For example, i = 1 searches rows 22 to 33.
-                maxRow = GetMaxPowerRow(summaryVal, upperColIdx[i], (i * rowPerSheet) + 5, (i * rowPerSheet) + rowPerSheet - 1);
+                maxRow = GetMaxPowerRow(summaryVal, legacyPowerCol[i], (i * rowsPerAntenna) + 5, (i * rowsPerAntenna) + rowsPerAntenna - 1);
 
                 // A blank power cell counts as 0.
-                double aggrPower = summarySheet.Cells[maxRow, upperColIdx[i]].Value != null ? summarySheet.Cells[maxRow, upperColIdx[i]].Value2 : 0;
+                double legacyPower = summarySheet.Cells[maxRow, legacyPowerCol[i]].Value != null ? summarySheet.Cells[maxRow, legacyPowerCol[i]].Value2 : 0;
 
                 range2 = sheets[i].UsedRange.SpecialCells(Excel.XlCellType.xlCellTypeLastCell);
                 cellRange2 = sheets[i].Range[sheets[i].Range["A1"], range2];
@@ -74,23 +74,23 @@ namespace IXTEVIO
                 object[,] sheetVal = cellRange2.Value;
 
                 // Every 802.11ax sheet is searched over the same rows, 5 to 37.
-                maxCol = GetMaxPowerRow(sheetVal, lowerColIdx[i], 5, 37);
+                maxAxRow = GetMaxPowerRow(sheetVal, axPowerCol[i], 5, 37);
 
-                double sheetPower = sheets[i].Cells[maxCol, lowerColIdx[i]].Value != null ? sheets[i].Cells[maxCol, lowerColIdx[i]].Value2 : 0;
+                double axPower = sheets[i].Cells[maxAxRow, axPowerCol[i]].Value != null ? sheets[i].Cells[maxAxRow, axPowerCol[i]].Value2 : 0;
                 for (int j = 0; j < 3; j++)
                     data[j].Reset();
 
                 // A tie goes to the 802.11ax data because the comparison is strict.
-                if (aggrPower > sheetPower) // pick up legacy modes
+                if (legacyPower > axPower) // pick up legacy modes
                 {
                     GetWLAN24legacyData(summaryVal, maxRow, i, ref data);
                 }
                 else
                 {
-                    GetWLAN24axData(sheetVal, maxCol, i, ref data);
+                    GetWLAN24axData(sheetVal, maxAxRow, i, ref data);
                 }
 
-                WriteWLAN24(wlanConf, srcWs, i, data, sensorType);
+                WriteWLAN24(wlanConf, dstWs, i, data, sensorType);
             }
         }
 

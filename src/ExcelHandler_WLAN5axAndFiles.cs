@@ -39,7 +39,7 @@ namespace IXTEVIO
             };
 
             // The row distance between the first rows of neighbouring groups in the chosen layout.
-            int plus_data = 0;
+            int groupStride = 0;
             // This is tested before the generic layouts because rows 20-37 overlap the 40MHz
             // range. With bw_idx 2 and maxRow in 20-38, the 160MHz split wins. With bw_idx 2
             // outside that range, the generic row layouts below read column set 2.
@@ -48,14 +48,14 @@ namespace IXTEVIO
                 // Two 6-row groups: idx*6+20 to idx*6+25 gives rows 20-25 and 26-31.
                 if (maxRow < 32) // 20-31
                 {
-                    plus_data = 6;
+                    groupStride = 6;
                     for (int idx = 0; idx < 2; idx++)
                     {
                         if (ant_idx == 2) // manual
                         {
                             // The manual and auto branches differ only in which column table they
                             // index.
-                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc_Manual[bw_idx, 6], idx * plus_data + 20, (idx) * plus_data + 25);
+                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc_Manual[bw_idx, 6], idx * groupStride + 20, (idx) * groupStride + 25);
 
                             // Mode always comes from the block's first row, here row 20, for every
                             // group. Frequency and channel come from each group's first row. Tone,
@@ -63,8 +63,8 @@ namespace IXTEVIO
                             modeData[idx].Mode = ax_Value[20, data_loc_Manual[bw_idx, 0]] != null ? ax_Value[20, data_loc_Manual[bw_idx, 0]].ToString() : "";
                             // Parsing uses the current culture, so the decimal separator must
                             // match the machine's locale.
-                            modeData[idx].Frequency = (ax_Value[idx * plus_data + 20, data_loc_Manual[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * plus_data + 20, data_loc_Manual[bw_idx, 1]].ToString()) : 0;
-                            modeData[idx].Channel = (ax_Value[idx * plus_data + 20, data_loc_Manual[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * plus_data + 20, data_loc_Manual[bw_idx, 2]].ToString()) : 0;
+                            modeData[idx].Frequency = (ax_Value[idx * groupStride + 20, data_loc_Manual[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * groupStride + 20, data_loc_Manual[bw_idx, 1]].ToString()) : 0;
+                            modeData[idx].Channel = (ax_Value[idx * groupStride + 20, data_loc_Manual[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * groupStride + 20, data_loc_Manual[bw_idx, 2]].ToString()) : 0;
                             modeData[idx].Tone = ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 3]] != null ? ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 3]].ToString() : "";
                             modeData[idx].RU = ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 4]] != null ? ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 4]].ToString() : "";
                             modeData[idx].DataRate = ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 5]] != null ? ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 5]].ToString() : "";
@@ -74,11 +74,11 @@ namespace IXTEVIO
                         }
                         else // auto
                         {
-                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc[bw_idx, 6], idx * plus_data + 20, (idx) * plus_data + 25);
+                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc[bw_idx, 6], idx * groupStride + 20, (idx) * groupStride + 25);
 
                             modeData[idx].Mode = ax_Value[20, data_loc[bw_idx, 0]] != null ? ax_Value[20, data_loc[bw_idx, 0]].ToString() : "";
-                            modeData[idx].Frequency = (ax_Value[idx * plus_data + 20, data_loc[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * plus_data + 20, data_loc[bw_idx, 1]].ToString()) : 0;
-                            modeData[idx].Channel = (ax_Value[idx * plus_data + 20, data_loc[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * plus_data + 20, data_loc[bw_idx, 2]].ToString()) : 0;
+                            modeData[idx].Frequency = (ax_Value[idx * groupStride + 20, data_loc[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * groupStride + 20, data_loc[bw_idx, 1]].ToString()) : 0;
+                            modeData[idx].Channel = (ax_Value[idx * groupStride + 20, data_loc[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * groupStride + 20, data_loc[bw_idx, 2]].ToString()) : 0;
                             modeData[idx].Tone = ax_Value[maxingRow[idx], data_loc[bw_idx, 3]] != null ? ax_Value[maxingRow[idx], data_loc[bw_idx, 3]].ToString() : "";
                             modeData[idx].RU = ax_Value[maxingRow[idx], data_loc[bw_idx, 4]] != null ? ax_Value[maxingRow[idx], data_loc[bw_idx, 4]].ToString() : "";
                             modeData[idx].DataRate = ax_Value[maxingRow[idx], data_loc[bw_idx, 5]] != null ? ax_Value[maxingRow[idx], data_loc[bw_idx, 5]].ToString() : "";
@@ -126,16 +126,16 @@ namespace IXTEVIO
                 // which gives rows 5-9, 10-14 and 15-19. Mode always comes from row 5.
                 if (maxRow < 20)        //20MHz, Row - 5~19 (multi-sheet)
                 {
-                    plus_data = 5;
+                    groupStride = 5;
                     for (int idx = 0; idx < 3; idx++)
                     {
                         if (ant_idx == 2) // manual
                         {
-                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc_Manual[bw_idx, 6], idx * plus_data + 5, (idx + 1) * plus_data + 4);
+                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc_Manual[bw_idx, 6], idx * groupStride + 5, (idx + 1) * groupStride + 4);
 
                             modeData[idx].Mode = ax_Value[5, data_loc_Manual[bw_idx, 0]] != null ? ax_Value[5, data_loc_Manual[bw_idx, 0]].ToString() : "";
-                            modeData[idx].Frequency = (ax_Value[idx * plus_data + 5, data_loc_Manual[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * plus_data + 5, data_loc_Manual[bw_idx, 1]].ToString()) : 0;
-                            modeData[idx].Channel = (ax_Value[idx * plus_data + 5, data_loc_Manual[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * plus_data + 5, data_loc_Manual[bw_idx, 2]].ToString()) : 0;
+                            modeData[idx].Frequency = (ax_Value[idx * groupStride + 5, data_loc_Manual[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * groupStride + 5, data_loc_Manual[bw_idx, 1]].ToString()) : 0;
+                            modeData[idx].Channel = (ax_Value[idx * groupStride + 5, data_loc_Manual[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * groupStride + 5, data_loc_Manual[bw_idx, 2]].ToString()) : 0;
                             modeData[idx].Tone = ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 3]] != null ? ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 3]].ToString() : "";
                             modeData[idx].RU = ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 4]] != null ? ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 4]].ToString() : "";
                             modeData[idx].DataRate = ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 5]] != null ? ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 5]].ToString() : "";
@@ -145,11 +145,11 @@ namespace IXTEVIO
                         }
                         else // auto
                         {
-                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc[bw_idx, 6], idx * plus_data + 5, (idx + 1) * plus_data + 4);
+                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc[bw_idx, 6], idx * groupStride + 5, (idx + 1) * groupStride + 4);
 
                             modeData[idx].Mode = ax_Value[5, data_loc[bw_idx, 0]] != null ? ax_Value[5, data_loc[bw_idx, 0]].ToString() : "";
-                            modeData[idx].Frequency = (ax_Value[idx * plus_data + 5, data_loc[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * plus_data + 5, data_loc[bw_idx, 1]].ToString()) : 0;
-                            modeData[idx].Channel = (ax_Value[idx * plus_data + 5, data_loc[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * plus_data + 5, data_loc[bw_idx, 2]].ToString()) : 0;
+                            modeData[idx].Frequency = (ax_Value[idx * groupStride + 5, data_loc[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * groupStride + 5, data_loc[bw_idx, 1]].ToString()) : 0;
+                            modeData[idx].Channel = (ax_Value[idx * groupStride + 5, data_loc[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * groupStride + 5, data_loc[bw_idx, 2]].ToString()) : 0;
                             modeData[idx].Tone = ax_Value[maxingRow[idx], data_loc[bw_idx, 3]] != null ? ax_Value[maxingRow[idx], data_loc[bw_idx, 3]].ToString() : "";
                             modeData[idx].RU = ax_Value[maxingRow[idx], data_loc[bw_idx, 4]] != null ? ax_Value[maxingRow[idx], data_loc[bw_idx, 4]].ToString() : "";
                             modeData[idx].DataRate = ax_Value[maxingRow[idx], data_loc[bw_idx, 5]] != null ? ax_Value[maxingRow[idx], data_loc[bw_idx, 5]].ToString() : "";
@@ -164,16 +164,16 @@ namespace IXTEVIO
                 {
                     // 40MHz has three 6-row groups: rows 20-25, 26-31 and 32-37. Mode always comes
                     // from row 20.
-                    plus_data = 6;
+                    groupStride = 6;
                     for (int idx = 0; idx < 3; idx++)
                     {
                         if (ant_idx == 2) // manual
                         {
-                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc_Manual[bw_idx, 6], idx * plus_data + 20, (idx) * plus_data + 25);
+                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc_Manual[bw_idx, 6], idx * groupStride + 20, (idx) * groupStride + 25);
 
                             modeData[idx].Mode = ax_Value[20, data_loc_Manual[bw_idx, 0]] != null ? ax_Value[20, data_loc_Manual[bw_idx, 0]].ToString() : "";
-                            modeData[idx].Frequency = (ax_Value[idx * plus_data + 20, data_loc_Manual[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * plus_data + 20, data_loc_Manual[bw_idx, 1]].ToString()) : 0;
-                            modeData[idx].Channel = (ax_Value[idx * plus_data + 20, data_loc_Manual[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * plus_data + 20, data_loc_Manual[bw_idx, 2]].ToString()) : 0;
+                            modeData[idx].Frequency = (ax_Value[idx * groupStride + 20, data_loc_Manual[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * groupStride + 20, data_loc_Manual[bw_idx, 1]].ToString()) : 0;
+                            modeData[idx].Channel = (ax_Value[idx * groupStride + 20, data_loc_Manual[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * groupStride + 20, data_loc_Manual[bw_idx, 2]].ToString()) : 0;
                             modeData[idx].Tone = ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 3]] != null ? ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 3]].ToString() : "";
                             modeData[idx].RU = ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 4]] != null ? ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 4]].ToString() : "";
                             modeData[idx].DataRate = ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 5]] != null ? ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 5]].ToString() : "";
@@ -182,11 +182,11 @@ namespace IXTEVIO
                         }
                         else // auto
                         {
-                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc[bw_idx, 6], idx * plus_data + 20, (idx) * plus_data + 25);
+                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc[bw_idx, 6], idx * groupStride + 20, (idx) * groupStride + 25);
 
                             modeData[idx].Mode = ax_Value[20, data_loc[bw_idx, 0]] != null ? ax_Value[20, data_loc[bw_idx, 0]].ToString() : "";
-                            modeData[idx].Frequency = (ax_Value[idx * plus_data + 20, data_loc[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * plus_data + 20, data_loc[bw_idx, 1]].ToString()) : 0;
-                            modeData[idx].Channel = (ax_Value[idx * plus_data + 20, data_loc[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * plus_data + 20, data_loc[bw_idx, 2]].ToString()) : 0;
+                            modeData[idx].Frequency = (ax_Value[idx * groupStride + 20, data_loc[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * groupStride + 20, data_loc[bw_idx, 1]].ToString()) : 0;
+                            modeData[idx].Channel = (ax_Value[idx * groupStride + 20, data_loc[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * groupStride + 20, data_loc[bw_idx, 2]].ToString()) : 0;
                             modeData[idx].Tone = ax_Value[maxingRow[idx], data_loc[bw_idx, 3]] != null ? ax_Value[maxingRow[idx], data_loc[bw_idx, 3]].ToString() : "";
                             modeData[idx].RU = ax_Value[maxingRow[idx], data_loc[bw_idx, 4]] != null ? ax_Value[maxingRow[idx], data_loc[bw_idx, 4]].ToString() : "";
                             modeData[idx].DataRate = ax_Value[maxingRow[idx], data_loc[bw_idx, 5]] != null ? ax_Value[maxingRow[idx], data_loc[bw_idx, 5]].ToString() : "";
@@ -201,16 +201,16 @@ namespace IXTEVIO
                 {
                     // 80MHz has two 7-row groups. idx*7+38 to idx*7+44 gives rows 38-44 and 45-51.
                     // Mode always comes from row 38.
-                    plus_data = 7;
+                    groupStride = 7;
                     for (int idx = 0; idx < 2; idx++)
                     {
                         if (ant_idx == 2) // manual
                         {
-                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc_Manual[bw_idx, 6], idx * plus_data + 38, (idx) * plus_data + 44);
+                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc_Manual[bw_idx, 6], idx * groupStride + 38, (idx) * groupStride + 44);
 
                             modeData[idx].Mode = ax_Value[38, data_loc_Manual[bw_idx, 0]] != null ? ax_Value[38, data_loc_Manual[bw_idx, 0]].ToString() : "";
-                            modeData[idx].Frequency = (ax_Value[idx * plus_data + 38, data_loc_Manual[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * plus_data + 38, data_loc_Manual[bw_idx, 1]].ToString()) : 0;
-                            modeData[idx].Channel = (ax_Value[idx * plus_data + 38, data_loc_Manual[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * plus_data + 38, data_loc_Manual[bw_idx, 2]].ToString()) : 0;
+                            modeData[idx].Frequency = (ax_Value[idx * groupStride + 38, data_loc_Manual[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * groupStride + 38, data_loc_Manual[bw_idx, 1]].ToString()) : 0;
+                            modeData[idx].Channel = (ax_Value[idx * groupStride + 38, data_loc_Manual[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * groupStride + 38, data_loc_Manual[bw_idx, 2]].ToString()) : 0;
                             modeData[idx].Tone = ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 3]] != null ? ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 3]].ToString() : "";
                             modeData[idx].RU = ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 4]] != null ? ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 4]].ToString() : "";
                             modeData[idx].DataRate = ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 5]] != null ? ax_Value[maxingRow[idx], data_loc_Manual[bw_idx, 5]].ToString() : "";
@@ -219,11 +219,11 @@ namespace IXTEVIO
                         }
                         else // auto
                         {
-                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc[bw_idx, 6], idx * plus_data + 38, (idx) * plus_data + 44);
+                            maxingRow[idx] = GetMaxPowerRow(ax_Value, data_loc[bw_idx, 6], idx * groupStride + 38, (idx) * groupStride + 44);
 
                             modeData[idx].Mode = ax_Value[38, data_loc[bw_idx, 0]] != null ? ax_Value[38, data_loc[bw_idx, 0]].ToString() : "";
-                            modeData[idx].Frequency = (ax_Value[idx * plus_data + 38, data_loc[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * plus_data + 38, data_loc[bw_idx, 1]].ToString()) : 0;
-                            modeData[idx].Channel = (ax_Value[idx * plus_data + 38, data_loc[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * plus_data + 38, data_loc[bw_idx, 2]].ToString()) : 0;
+                            modeData[idx].Frequency = (ax_Value[idx * groupStride + 38, data_loc[bw_idx, 1]] != null) ? Double.Parse(ax_Value[idx * groupStride + 38, data_loc[bw_idx, 1]].ToString()) : 0;
+                            modeData[idx].Channel = (ax_Value[idx * groupStride + 38, data_loc[bw_idx, 2]] != null) ? Double.Parse(ax_Value[idx * groupStride + 38, data_loc[bw_idx, 2]].ToString()) : 0;
                             modeData[idx].Tone = ax_Value[maxingRow[idx], data_loc[bw_idx, 3]] != null ? ax_Value[maxingRow[idx], data_loc[bw_idx, 3]].ToString() : "";
                             modeData[idx].RU = ax_Value[maxingRow[idx], data_loc[bw_idx, 4]] != null ? ax_Value[maxingRow[idx], data_loc[bw_idx, 4]].ToString() : "";
                             modeData[idx].DataRate = ax_Value[maxingRow[idx], data_loc[bw_idx, 5]] != null ? ax_Value[maxingRow[idx], data_loc[bw_idx, 5]].ToString() : "";
@@ -331,11 +331,11 @@ namespace IXTEVIO
         {
             // Sheets.Count is read again on every pass. Sheets also counts chart sheets, not only
             // worksheets.
-            for (int sheetCount = 0; sheetCount < workbook.Sheets.Count; sheetCount++)
+            for (int sheetIdx = 0; sheetIdx < workbook.Sheets.Count; sheetIdx++)
             {
-                // Excel collections are 1-based, so index sheetCount + 1 covers sheets 1 to Count.
-                // Using sheetCount alone would ask for sheet 0 and fail.
-                if (workbook.Sheets[sheetCount + 1].Name == toFindSheetName)
+                // Excel collections are 1-based, so index sheetIdx + 1 covers sheets 1 to Count.
+                // Using sheetIdx alone would ask for sheet 0 and fail.
+                if (workbook.Sheets[sheetIdx + 1].Name == toFindSheetName)
                 {
                     return true;
                 }

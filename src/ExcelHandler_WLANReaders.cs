@@ -13,9 +13,8 @@ namespace IXTEVIO
         private void GetWLAN24legacyData(Object[,] legacy_value, int maxRow, int ant_idx, ref WLANData[] data)
         {
             int len = 17;
-            int[] last3Idx, colIdx_a, colIdx_b;
-            int[] a = new int[3];
-            last3Idx = a;
+            int[] tripleRows, colIdx_a, colIdx_b;
+            tripleRows = new int[3];
             colIdx_a = new int[6] { 2, 3, 4, 5, 7, 8 };
             // Same as colIdx_a except that ant_idx 2 keeps its powers in columns 11 and 12; only
             // entries 4 and 5 are read.
@@ -26,51 +25,50 @@ namespace IXTEVIO
             switch (maxRow % len % 3)
             {
                 case 2:
-                    last3Idx[0] = maxRow;
-                    last3Idx[1] = maxRow + 1;
-                    last3Idx[2] = maxRow + 2;
+                    tripleRows[0] = maxRow;
+                    tripleRows[1] = maxRow + 1;
+                    tripleRows[2] = maxRow + 2;
                     break;
 
                 case 0:
-                    last3Idx[0] = maxRow - 1;
-                    last3Idx[1] = maxRow;
-                    last3Idx[2] = maxRow + 1;
+                    tripleRows[0] = maxRow - 1;
+                    tripleRows[1] = maxRow;
+                    tripleRows[2] = maxRow + 1;
                     break;
 
                 case 1:
-                    last3Idx[0] = maxRow - 2;
-                    last3Idx[1] = maxRow - 1;
-                    last3Idx[2] = maxRow;
+                    tripleRows[0] = maxRow - 2;
+                    tripleRows[1] = maxRow - 1;
+                    tripleRows[2] = maxRow;
                     break;
             }
 
             for (int i = 0; i < 3; i++)
             {
                 // Mode is always taken from the first row of the triple.
-                data[i].Mode = legacy_value[last3Idx[0], colIdx_a[0]] != null ? legacy_value[last3Idx[0], colIdx_a[0]].ToString() : "";
-                data[i].Frequency = legacy_value[last3Idx[i], colIdx_a[1]] != null ? double.Parse(legacy_value[last3Idx[i], colIdx_a[1]].ToString()) : 0;
-                data[i].Channel = legacy_value[last3Idx[i], colIdx_a[2]] != null ? double.Parse(legacy_value[last3Idx[i], colIdx_a[2]].ToString()) : 0;
-                data[i].DataRate = legacy_value[last3Idx[i], colIdx_a[3]] != null ? legacy_value[last3Idx[i], colIdx_a[3]].ToString() : "";
+                data[i].Mode = legacy_value[tripleRows[0], colIdx_a[0]] != null ? legacy_value[tripleRows[0], colIdx_a[0]].ToString() : "";
+                data[i].Frequency = legacy_value[tripleRows[i], colIdx_a[1]] != null ? double.Parse(legacy_value[tripleRows[i], colIdx_a[1]].ToString()) : 0;
+                data[i].Channel = legacy_value[tripleRows[i], colIdx_a[2]] != null ? double.Parse(legacy_value[tripleRows[i], colIdx_a[2]].ToString()) : 0;
+                data[i].DataRate = legacy_value[tripleRows[i], colIdx_a[3]] != null ? legacy_value[tripleRows[i], colIdx_a[3]].ToString() : "";
                 if (ant_idx == 2)
                 {
-                    data[i].avePower = legacy_value[last3Idx[i], colIdx_b[4]] != null ? double.Parse(legacy_value[last3Idx[i], colIdx_b[4]].ToString()) : 0;
-                    data[i].tuneupPower = legacy_value[last3Idx[i], colIdx_b[5]] != null ? double.Parse(legacy_value[last3Idx[i], colIdx_b[5]].ToString()) : 0;
+                    data[i].avePower = legacy_value[tripleRows[i], colIdx_b[4]] != null ? double.Parse(legacy_value[tripleRows[i], colIdx_b[4]].ToString()) : 0;
+                    data[i].tuneupPower = legacy_value[tripleRows[i], colIdx_b[5]] != null ? double.Parse(legacy_value[tripleRows[i], colIdx_b[5]].ToString()) : 0;
                 }
                 else
                 {
-                    data[i].avePower = legacy_value[last3Idx[i], colIdx_a[4]] != null ? double.Parse(legacy_value[last3Idx[i], colIdx_a[4]].ToString()) : 0;
-                    data[i].tuneupPower = legacy_value[last3Idx[i], colIdx_a[5]] != null ? double.Parse(legacy_value[last3Idx[i], colIdx_a[5]].ToString()) : 0;
+                    data[i].avePower = legacy_value[tripleRows[i], colIdx_a[4]] != null ? double.Parse(legacy_value[tripleRows[i], colIdx_a[4]].ToString()) : 0;
+                    data[i].tuneupPower = legacy_value[tripleRows[i], colIdx_a[5]] != null ? double.Parse(legacy_value[tripleRows[i], colIdx_a[5]].ToString()) : 0;
                 }
             }
         }
 
         private void GetWLAN24axData(Object[,] ax_Value, int maxRow, int ant_idx, ref WLANData[] modeData)
         {
-            int[] middleRows;
+            int[] maxRows;
             int[] colIdxA, colIdxB;
 
-            int[] a = new int[3];
-            middleRows = a;
+            maxRows = new int[3];
             colIdxA = new int[8] { 2, 3, 4, 5, 6, 7, 9, 10 };
             colIdxB = new int[8] { 2, 3, 4, 5, 6, 7, 13, 14 };
             int m;
@@ -85,23 +83,23 @@ namespace IXTEVIO
                     // Frequency and channel come from the group's first row, while tone, RU, data
                     // rate and powers come from the row GetMaxPowerRow picks in the antenna's
                     // average power column within the group.
-                    middleRows[i] = GetMaxPowerRow(ax_Value, ant_idx == 2 ? colIdxB[6] : colIdxA[6], i * 5 + 5, (i + 1) * 5 + 4);
+                    maxRows[i] = GetMaxPowerRow(ax_Value, ant_idx == 2 ? colIdxB[6] : colIdxA[6], i * 5 + 5, (i + 1) * 5 + 4);
                     // Mode is read from the first row of the layout for every group.
                     modeData[i].Mode = ax_Value[StartRow, colIdxA[0]] != null ? ax_Value[StartRow, colIdxA[0]].ToString() : "";
                     modeData[i].Frequency = ax_Value[i * 5 + 5, colIdxA[1]] != null ? double.Parse(ax_Value[i * 5 + 5, colIdxA[1]].ToString()) : 0;
                     modeData[i].Channel = ax_Value[i * 5 + 5, colIdxA[2]] != null ? double.Parse(ax_Value[i * 5 + 5, colIdxA[2]].ToString()) : 0;
-                    modeData[i].Tone = ax_Value[middleRows[i], colIdxA[3]] != null ? ax_Value[middleRows[i], colIdxA[3]].ToString() : "";
-                    modeData[i].RU = ax_Value[middleRows[i], colIdxA[4]] != null ? ax_Value[middleRows[i], colIdxA[4]].ToString() : "";
-                    modeData[i].DataRate = ax_Value[middleRows[i], colIdxA[5]] != null ? ax_Value[middleRows[i], colIdxA[5]].ToString() : "";
+                    modeData[i].Tone = ax_Value[maxRows[i], colIdxA[3]] != null ? ax_Value[maxRows[i], colIdxA[3]].ToString() : "";
+                    modeData[i].RU = ax_Value[maxRows[i], colIdxA[4]] != null ? ax_Value[maxRows[i], colIdxA[4]].ToString() : "";
+                    modeData[i].DataRate = ax_Value[maxRows[i], colIdxA[5]] != null ? ax_Value[maxRows[i], colIdxA[5]].ToString() : "";
                     if (ant_idx == 2)
                     {
-                        modeData[i].avePower = ax_Value[middleRows[i], colIdxB[6]] != null ? double.Parse(ax_Value[middleRows[i], colIdxB[6]].ToString()) : 0;
-                        modeData[i].tuneupPower = ax_Value[middleRows[i], colIdxB[7]] != null ? double.Parse(ax_Value[middleRows[i], colIdxB[7]].ToString()) : 0;
+                        modeData[i].avePower = ax_Value[maxRows[i], colIdxB[6]] != null ? double.Parse(ax_Value[maxRows[i], colIdxB[6]].ToString()) : 0;
+                        modeData[i].tuneupPower = ax_Value[maxRows[i], colIdxB[7]] != null ? double.Parse(ax_Value[maxRows[i], colIdxB[7]].ToString()) : 0;
                     }
                     else
                     {
-                        modeData[i].avePower = ax_Value[middleRows[i], colIdxA[6]] != null ? double.Parse(ax_Value[middleRows[i], colIdxA[6]].ToString()) : 0;
-                        modeData[i].tuneupPower = ax_Value[middleRows[i], colIdxA[7]] != null ? double.Parse(ax_Value[middleRows[i], colIdxA[7]].ToString()) : 0;
+                        modeData[i].avePower = ax_Value[maxRows[i], colIdxA[6]] != null ? double.Parse(ax_Value[maxRows[i], colIdxA[6]].ToString()) : 0;
+                        modeData[i].tuneupPower = ax_Value[maxRows[i], colIdxA[7]] != null ? double.Parse(ax_Value[maxRows[i], colIdxA[7]].ToString()) : 0;
                     }
                 }
             }
@@ -110,22 +108,22 @@ namespace IXTEVIO
                 StartRow = 20;
                 for (m = 0; m < 3; m++)
                 {
-                    middleRows[m] = GetMaxPowerRow(ax_Value, ant_idx == 2 ? colIdxB[6] : colIdxA[6], m * 6 + 20, m * 6 + 25);
+                    maxRows[m] = GetMaxPowerRow(ax_Value, ant_idx == 2 ? colIdxB[6] : colIdxA[6], m * 6 + 20, m * 6 + 25);
                     modeData[m].Mode = ax_Value[StartRow, colIdxA[0]] != null ? ax_Value[StartRow, colIdxA[0]].ToString() : "";
                     modeData[m].Frequency = ax_Value[m * 6 + 20, colIdxA[1]] != null ? double.Parse(ax_Value[m * 6 + 20, colIdxA[1]].ToString()) : 0;
                     modeData[m].Channel = ax_Value[m * 6 + 20, colIdxA[2]] != null ? double.Parse(ax_Value[m * 6 + 20, colIdxA[2]].ToString()) : 0;
-                    modeData[m].Tone = ax_Value[middleRows[m], colIdxA[3]] != null ? ax_Value[middleRows[m], colIdxA[3]].ToString() : "";
-                    modeData[m].RU = ax_Value[middleRows[m], colIdxA[4]] != null ? ax_Value[middleRows[m], colIdxA[4]].ToString() : "";
-                    modeData[m].DataRate = ax_Value[middleRows[m], colIdxA[5]] != null ? ax_Value[middleRows[m], colIdxA[5]].ToString() : "";
+                    modeData[m].Tone = ax_Value[maxRows[m], colIdxA[3]] != null ? ax_Value[maxRows[m], colIdxA[3]].ToString() : "";
+                    modeData[m].RU = ax_Value[maxRows[m], colIdxA[4]] != null ? ax_Value[maxRows[m], colIdxA[4]].ToString() : "";
+                    modeData[m].DataRate = ax_Value[maxRows[m], colIdxA[5]] != null ? ax_Value[maxRows[m], colIdxA[5]].ToString() : "";
                     if (ant_idx == 2)
                     {
-                        modeData[m].avePower = ax_Value[middleRows[m], colIdxB[6]] != null ? double.Parse(ax_Value[middleRows[m], colIdxB[6]].ToString()) : 0;
-                        modeData[m].tuneupPower = ax_Value[middleRows[m], colIdxB[7]] != null ? double.Parse(ax_Value[middleRows[m], colIdxB[7]].ToString()) : 0;
+                        modeData[m].avePower = ax_Value[maxRows[m], colIdxB[6]] != null ? double.Parse(ax_Value[maxRows[m], colIdxB[6]].ToString()) : 0;
+                        modeData[m].tuneupPower = ax_Value[maxRows[m], colIdxB[7]] != null ? double.Parse(ax_Value[maxRows[m], colIdxB[7]].ToString()) : 0;
                     }
                     else
                     {
-                        modeData[m].avePower = ax_Value[middleRows[m], colIdxA[6]] != null ? double.Parse(ax_Value[middleRows[m], colIdxA[6]].ToString()) : 0;
-                        modeData[m].tuneupPower = ax_Value[middleRows[m], colIdxA[7]] != null ? double.Parse(ax_Value[middleRows[m], colIdxA[7]].ToString()) : 0;
+                        modeData[m].avePower = ax_Value[maxRows[m], colIdxA[6]] != null ? double.Parse(ax_Value[maxRows[m], colIdxA[6]].ToString()) : 0;
+                        modeData[m].tuneupPower = ax_Value[maxRows[m], colIdxA[7]] != null ? double.Parse(ax_Value[maxRows[m], colIdxA[7]].ToString()) : 0;
                     }
                 }
             }
@@ -145,9 +143,9 @@ namespace IXTEVIO
 
             // The value array of a multi-cell range is 1-based, so array indices equal the sheet
             // row and column numbers used throughout.
-            Range usedRange = legacy_sheet.UsedRange.SpecialCells(XlCellType.xlCellTypeLastCell, Type.Missing);
-            Range last = legacy_sheet.get_Range("A1", usedRange);
-            Object[,] legacy_Value = (Object[,])last.get_Value(Type.Missing);
+            Range lastCell = legacy_sheet.UsedRange.SpecialCells(XlCellType.xlCellTypeLastCell, Type.Missing);
+            Range dataRange = legacy_sheet.get_Range("A1", lastCell);
+            Object[,] legacy_Value = (Object[,])dataRange.get_Value(Type.Missing);
             WLANData[] modeData = new WLANData[3];
             for (int i = 0; i < 3; i++)
             {
@@ -159,8 +157,8 @@ namespace IXTEVIO
             // Indexed [ant_idx, bw_idx]: the column compared for each antenna and bandwidth. The
             // legacy search spans rows ant_idx * 23 + 5 to ant_idx * 23 + 22, e.g. 28 to 45 for
             // ant_idx 1.
-            int[,] bwCheckInIndex = new int[3, 3] { { 7, 22, 37 }, { 7, 22, 37 }, { 11, 26, 41 } };
-            int[,] bwCheckOutIndex = new int[3, 3] { { 9, 22, 35 }, { 9, 22, 35 }, { 13, 30, 47 } };
+            int[,] legacyPowerCol = new int[3, 3] { { 7, 22, 37 }, { 7, 22, 37 }, { 11, 26, 41 } };
+            int[,] axPowerCol = new int[3, 3] { { 9, 22, 35 }, { 9, 22, 35 }, { 13, 30, 47 } };
             // Last row searched in each band group's 802.11ax layout; the search starts at row 5.
             int[] bandRowMax = { 59, 59, 38 };
 
@@ -168,17 +166,17 @@ namespace IXTEVIO
             {
                 for (int ant_idx = 0; ant_idx < 3; ant_idx++)
                 {
-                    maxLegacyRow = GetMaxPowerRow(legacy_Value, bwCheckInIndex[ant_idx, bw_idx], ant_idx * length + 5, ant_idx * length + 22);
+                    maxLegacyRow = GetMaxPowerRow(legacy_Value, legacyPowerCol[ant_idx, bw_idx], ant_idx * length + 5, ant_idx * length + 22);
                     // An empty cell counts as 0 power; text that is not a number makes
                     // double.Parse throw.
-                    double maxLegacyValue = legacy_Value[maxLegacyRow, bwCheckInIndex[ant_idx, bw_idx]] != null ? double.Parse(legacy_Value[maxLegacyRow, bwCheckInIndex[ant_idx, bw_idx]].ToString()) : 0;
+                    double maxLegacyValue = legacy_Value[maxLegacyRow, legacyPowerCol[ant_idx, bw_idx]] != null ? double.Parse(legacy_Value[maxLegacyRow, legacyPowerCol[ant_idx, bw_idx]].ToString()) : 0;
 
                     // Each antenna has its own 802.11ax sheet, read again for every bandwidth.
-                    usedRange = ax_sheets[ant_idx].UsedRange.SpecialCells(XlCellType.xlCellTypeLastCell, Type.Missing);
-                    last = ax_sheets[ant_idx].get_Range("A1", usedRange);
-                    Object[,] ax_valueArray = (Object[,])last.get_Value(Type.Missing);
-                    maxAxRow = GetMaxPowerRow(ax_valueArray, bwCheckOutIndex[ant_idx, bw_idx], 5, bandRowMax[bw_idx]);
-                    double maxAxValue = ax_valueArray[maxAxRow, bwCheckOutIndex[ant_idx, bw_idx]] != null ? double.Parse(ax_valueArray[maxAxRow, bwCheckOutIndex[ant_idx, bw_idx]].ToString()) : 0;
+                    lastCell = ax_sheets[ant_idx].UsedRange.SpecialCells(XlCellType.xlCellTypeLastCell, Type.Missing);
+                    dataRange = ax_sheets[ant_idx].get_Range("A1", lastCell);
+                    Object[,] ax_valueArray = (Object[,])dataRange.get_Value(Type.Missing);
+                    maxAxRow = GetMaxPowerRow(ax_valueArray, axPowerCol[ant_idx, bw_idx], 5, bandRowMax[bw_idx]);
+                    double maxAxValue = ax_valueArray[maxAxRow, axPowerCol[ant_idx, bw_idx]] != null ? double.Parse(ax_valueArray[maxAxRow, axPowerCol[ant_idx, bw_idx]].ToString()) : 0;
                     // Clear all three slots first; the readers leave slots marked -1 untouched, so
                     // values from the previous bandwidth or antenna would otherwise be written.
                     for (int i = 0; i < 3; i++)
@@ -203,10 +201,9 @@ namespace IXTEVIO
 
         private void GetWLAN5legacyData(Object[,] legacy_Value, int maxRow, int bw_idx, int ant_idx, ref WLANData[] data)
         {
-            int[] last3Idx;
+            int[] tripleRows;
 
-            int[] a = new int[3];
-            last3Idx = a;
+            tripleRows = new int[3];
             // One row of column numbers per bandwidth, each 15 columns further right. Entries 0-3
             // are mode, frequency, channel and data rate; entries 4-5 are average and tune-up
             // power.
@@ -227,48 +224,48 @@ namespace IXTEVIO
                 {
                     case 2:
                         {
-                            last3Idx[0] = maxRow;
-                            last3Idx[1] = maxRow + 1;
-                            last3Idx[2] = maxRow + 2;
+                            tripleRows[0] = maxRow;
+                            tripleRows[1] = maxRow + 1;
+                            tripleRows[2] = maxRow + 2;
                             // Offset 20 starts the last triple of a block, which holds only two
                             // rows (20 and 21), so the third channel is marked -1; e.g. maxRow 43
                             // (43 % 23 = 20) gives 43, 44, -1.
                             if ((maxRow % len) == 20)
                             {
-                                last3Idx[0] = maxRow;
-                                last3Idx[1] = maxRow + 1;
-                                last3Idx[2] = -1;
+                                tripleRows[0] = maxRow;
+                                tripleRows[1] = maxRow + 1;
+                                tripleRows[2] = -1;
                             }
                             break;
                         }
 
                     case 0:
                         {
-                            last3Idx[0] = maxRow - 1;
-                            last3Idx[1] = maxRow;
-                            last3Idx[2] = maxRow + 1;
+                            tripleRows[0] = maxRow - 1;
+                            tripleRows[1] = maxRow;
+                            tripleRows[2] = maxRow + 1;
                             // Offset 21 is the second row of that short triple, so the same two
                             // rows are picked.
                             if ((maxRow % len) == 21)
                             {
-                                last3Idx[0] = maxRow - 1;
-                                last3Idx[1] = maxRow;
-                                last3Idx[2] = -1;
+                                tripleRows[0] = maxRow - 1;
+                                tripleRows[1] = maxRow;
+                                tripleRows[2] = -1;
                             }
                             break;
                         }
 
                     case 1:
                         {
-                            last3Idx[0] = maxRow - 2;
-                            last3Idx[1] = maxRow - 1;
-                            last3Idx[2] = maxRow;
+                            tripleRows[0] = maxRow - 2;
+                            tripleRows[1] = maxRow - 1;
+                            tripleRows[2] = maxRow;
                             // Offset 22 is a single-row group, so only maxRow itself is read.
                             if ((maxRow % len) == 22)
                             {
-                                last3Idx[0] = maxRow;
-                                last3Idx[1] = -1;
-                                last3Idx[2] = -1;
+                                tripleRows[0] = maxRow;
+                                tripleRows[1] = -1;
+                                tripleRows[2] = -1;
                             }
                             break;
                         }
@@ -283,9 +280,9 @@ namespace IXTEVIO
                 maxRow -= ant_idx * len;
                 if (5 <= maxRow && maxRow < 8)
                 {
-                    last3Idx[0] = 5;
-                    last3Idx[1] = 6;
-                    last3Idx[2] = 7;
+                    tripleRows[0] = 5;
+                    tripleRows[1] = 6;
+                    tripleRows[2] = 7;
                     for (int i = 0; i < 3; i++)
                     {
                         data[i].ModeIndex = WLAN5_MODE.a;
@@ -293,9 +290,9 @@ namespace IXTEVIO
                 }
                 else if (8 <= maxRow && maxRow < 11)
                 {
-                    last3Idx[0] = 8;
-                    last3Idx[1] = 9;
-                    last3Idx[2] = 10;
+                    tripleRows[0] = 8;
+                    tripleRows[1] = 9;
+                    tripleRows[2] = 10;
                     for (int i = 0; i < 3; i++)
                     {
                         data[i].ModeIndex = WLAN5_MODE.n20;
@@ -304,9 +301,9 @@ namespace IXTEVIO
                 }
                 else if (11 <= maxRow && maxRow < 13)
                 {
-                    last3Idx[0] = 11;
-                    last3Idx[1] = 12;
-                    last3Idx[2] = -1;
+                    tripleRows[0] = 11;
+                    tripleRows[1] = 12;
+                    tripleRows[2] = -1;
                     for (int i = 0; i < 3; i++)
                     {
                         data[i].ModeIndex = WLAN5_MODE.n40;
@@ -314,9 +311,9 @@ namespace IXTEVIO
                 }
                 else if (13 <= maxRow && maxRow < 16)
                 {
-                    last3Idx[0] = 13;
-                    last3Idx[1] = 14;
-                    last3Idx[2] = 15;
+                    tripleRows[0] = 13;
+                    tripleRows[1] = 14;
+                    tripleRows[2] = 15;
                     for (int i = 0; i < 3; i++)
                     {
                         data[i].ModeIndex = WLAN5_MODE.ac20;
@@ -324,9 +321,9 @@ namespace IXTEVIO
                 }
                 else if (16 <= maxRow && maxRow < 18)
                 {
-                    last3Idx[0] = 16;
-                    last3Idx[1] = 17;
-                    last3Idx[2] = -1;
+                    tripleRows[0] = 16;
+                    tripleRows[1] = 17;
+                    tripleRows[2] = -1;
                     for (int i = 0; i < 3; i++)
                     {
                         data[i].ModeIndex = WLAN5_MODE.ac40;
@@ -334,39 +331,39 @@ namespace IXTEVIO
                 }
                 else if (maxRow == 18)
                 {
-                    last3Idx[0] = 18;
-                    last3Idx[1] = -1;
-                    last3Idx[2] = -1;
+                    tripleRows[0] = 18;
+                    tripleRows[1] = -1;
+                    tripleRows[2] = -1;
                     for (int i = 0; i < 3; i++)
                     {
                         data[i].ModeIndex = WLAN5_MODE.ac80;
                     }
                 }
                 for (int i = 0; i < 3; i++)
-                    if (last3Idx[i] != -1)
-                        last3Idx[i] += ant_idx * len;
+                    if (tripleRows[i] != -1)
+                        tripleRows[i] += ant_idx * len;
             }
 
             for (int i = 0; i < 3; i++)
             {
                 // Slots marked -1 are skipped and keep the values Reset gave them, so WriteWLAN5
                 // sees them as unused.
-                if (last3Idx[i] != -1)
+                if (tripleRows[i] != -1)
                 {
                     // Mode is always read from the first row of the group.
-                    data[i].Mode = legacy_Value[last3Idx[0], modeColIndex_a[bw_idx, 0]] != null ? legacy_Value[last3Idx[0], modeColIndex_a[bw_idx, 0]].ToString() : "";
-                    data[i].Frequency = legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 1]] != null ? double.Parse(legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 1]].ToString()) : 0;
-                    data[i].Channel = legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 2]] != null ? double.Parse(legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 2]].ToString()) : 0;
-                    data[i].DataRate = legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 3]] != null ? legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 3]].ToString() : "";
+                    data[i].Mode = legacy_Value[tripleRows[0], modeColIndex_a[bw_idx, 0]] != null ? legacy_Value[tripleRows[0], modeColIndex_a[bw_idx, 0]].ToString() : "";
+                    data[i].Frequency = legacy_Value[tripleRows[i], modeColIndex_a[bw_idx, 1]] != null ? double.Parse(legacy_Value[tripleRows[i], modeColIndex_a[bw_idx, 1]].ToString()) : 0;
+                    data[i].Channel = legacy_Value[tripleRows[i], modeColIndex_a[bw_idx, 2]] != null ? double.Parse(legacy_Value[tripleRows[i], modeColIndex_a[bw_idx, 2]].ToString()) : 0;
+                    data[i].DataRate = legacy_Value[tripleRows[i], modeColIndex_a[bw_idx, 3]] != null ? legacy_Value[tripleRows[i], modeColIndex_a[bw_idx, 3]].ToString() : "";
                     if (ant_idx == 2)
                     {
-                        data[i].avePower = legacy_Value[last3Idx[i], modeColIndex_b[bw_idx, 4]] != null ? double.Parse(legacy_Value[last3Idx[i], modeColIndex_b[bw_idx, 4]].ToString()) : 0;
-                        data[i].tuneupPower = legacy_Value[last3Idx[i], modeColIndex_b[bw_idx, 5]] != null ? double.Parse(legacy_Value[last3Idx[i], modeColIndex_b[bw_idx, 5]].ToString()) : 0;
+                        data[i].avePower = legacy_Value[tripleRows[i], modeColIndex_b[bw_idx, 4]] != null ? double.Parse(legacy_Value[tripleRows[i], modeColIndex_b[bw_idx, 4]].ToString()) : 0;
+                        data[i].tuneupPower = legacy_Value[tripleRows[i], modeColIndex_b[bw_idx, 5]] != null ? double.Parse(legacy_Value[tripleRows[i], modeColIndex_b[bw_idx, 5]].ToString()) : 0;
                     }
                     else
                     {
-                        data[i].avePower = legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 4]] != null ? double.Parse(legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 4]].ToString()) : 0;
-                        data[i].tuneupPower = legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 5]] != null ? double.Parse(legacy_Value[last3Idx[i], modeColIndex_a[bw_idx, 5]].ToString()) : 0;
+                        data[i].avePower = legacy_Value[tripleRows[i], modeColIndex_a[bw_idx, 4]] != null ? double.Parse(legacy_Value[tripleRows[i], modeColIndex_a[bw_idx, 4]].ToString()) : 0;
+                        data[i].tuneupPower = legacy_Value[tripleRows[i], modeColIndex_a[bw_idx, 5]] != null ? double.Parse(legacy_Value[tripleRows[i], modeColIndex_a[bw_idx, 5]].ToString()) : 0;
                     }
                 }
             }

@@ -19,13 +19,13 @@ namespace IXTEVIO
             int[] idxes = { 1, 0, 2 };
             // Each antenna takes bandOffset rows, so antenna n's head and body blocks sit n *
             // bandOffset rows below antenna 0's.
-            int bandRow = ant_idx * WLANWorksheet.bandOffset + WLANWorksheet.Head.headRow;
+            int headRow = ant_idx * WLANWorksheet.bandOffset + WLANWorksheet.Head.headRow;
             int bodyRow = ant_idx * WLANWorksheet.bandOffset + WLANWorksheet.Body.Row[(int)sensorType];
             Excel.Range rng = null;
             // The head block is written and coloured only when head is enabled for this sensor.
             // The body block is always written.
-            bool active = wlanConf.SensorList[(int)sensorType].bHead;
-            if (active)
+            bool bHead = wlanConf.SensorList[(int)sensorType].bHead;
+            if (bHead)
             {
                 object[,] values2 = new object[3, 9];
                 for (int i = 0; i < 3; i++)
@@ -37,11 +37,11 @@ namespace IXTEVIO
                     values2[i, 4] = lowMidHigh[idxes[i]].Frequency;
                     values2[i, 5] = lowMidHigh[idxes[i]].Channel;
                     values2[i, 6] = lowMidHigh[idxes[i]].avePower;
-                    values2[i, 7] = dst_sheet.Cells[bandRow + i, "I"].Formula;
+                    values2[i, 7] = dst_sheet.Cells[headRow + i, "I"].Formula;
                     values2[i, 8] = lowMidHigh[idxes[i]].tuneupPower;
                 }
-                // This is a 3 x 9 block, B to J, over rows bandRow to bandRow + 2.
-                rng = dst_sheet.Range[String.Format("B{0}", bandRow), String.Format("J{0}", bandRow + 2)];
+                // This is a 3 x 9 block, B to J, over rows headRow to headRow + 2.
+                rng = dst_sheet.Range[String.Format("B{0}", headRow), String.Format("J{0}", headRow + 2)];
                 rng.Value = values2;
                 rng.Font.Color = ColorTranslator.ToOle(Color.Black);
             }
@@ -67,9 +67,9 @@ namespace IXTEVIO
 
             // Only sensor type 0 can take grip distances, and only when sensor 1 is active.
             // Otherwise every row gets the low channel's distance.
-            if ((int)sensorType == 0)
+            if (sensorType == SENSOR_TYPE.BASIC)
             {
-                if (wlanConf.SensorList[1].bActive)
+                if (wlanConf.SensorList[(int)SENSOR_TYPE.GRIP_SENSOR].bActive)
                 {
                     object[,] gdColumn = new object[3, 2];
                     for (int d = 0; d < 6; d++)
@@ -125,8 +125,8 @@ namespace IXTEVIO
                 // from an earlier run was reset to black when the rows were written.
                 if (tuneuppower != lowMidHigh[1].tuneupPower)
                 {
-                    if (active)
-                        dst_sheet.Cells[bandRow, WLANWorksheet.Head.TuneupLimit].Font.Color = ColorTranslator.ToOle(Color.Red);
+                    if (bHead)
+                        dst_sheet.Cells[headRow, WLANWorksheet.Head.TuneupLimit].Font.Color = ColorTranslator.ToOle(Color.Red);
                     dst_sheet.Cells[bodyRow, WLANWorksheet.Body.TuneupLimit].Font.Color = ColorTranslator.ToOle(Color.Red);
                 }
             }
@@ -146,8 +146,8 @@ namespace IXTEVIO
 
                 if (tuneuppower != lowMidHigh[0].tuneupPower)
                 {
-                    if (active)
-                        dst_sheet.Cells[bandRow + 1, WLANWorksheet.Head.TuneupLimit].Font.Color = ColorTranslator.ToOle(Color.Red);
+                    if (bHead)
+                        dst_sheet.Cells[headRow + 1, WLANWorksheet.Head.TuneupLimit].Font.Color = ColorTranslator.ToOle(Color.Red);
                     dst_sheet.Cells[bodyRow + 1, WLANWorksheet.Body.TuneupLimit].Font.Color = ColorTranslator.ToOle(Color.Red);
                 }
             }
@@ -167,8 +167,8 @@ namespace IXTEVIO
 
                 if (tuneuppower != lowMidHigh[2].tuneupPower)
                 {
-                    if (active)
-                        dst_sheet.Cells[bandRow + 2, WLANWorksheet.Head.TuneupLimit].Font.Color = ColorTranslator.ToOle(Color.Red);
+                    if (bHead)
+                        dst_sheet.Cells[headRow + 2, WLANWorksheet.Head.TuneupLimit].Font.Color = ColorTranslator.ToOle(Color.Red);
                     dst_sheet.Cells[bodyRow + 2, WLANWorksheet.Body.TuneupLimit].Font.Color = ColorTranslator.ToOle(Color.Red);
                 }
             }
@@ -180,8 +180,8 @@ namespace IXTEVIO
             {
                 for (int i = 0; i < 4; i++)
                 {
-                    string start = String.Format("A{0}", bandRow + i * 3 + 1);
-                    string end = String.Format("A{0}", bandRow + i * 3 + 2);
+                    string start = String.Format("A{0}", headRow + i * 3 + 1);
+                    string end = String.Format("A{0}", headRow + i * 3 + 2);
                     if (hiddenRng == null)
                         hiddenRng = dst_sheet.Range[start, end].EntireRow;
                     else
@@ -192,8 +192,8 @@ namespace IXTEVIO
             {
                 for (int i = 0; i < 2; i++)
                 {
-                    string start = String.Format("A{0}", bandRow + i * 6 + 1);
-                    string end = String.Format("A{0}", bandRow + i * 6 + 5);
+                    string start = String.Format("A{0}", headRow + i * 6 + 1);
+                    string end = String.Format("A{0}", headRow + i * 6 + 5);
                     if (hiddenRng == null)
                         hiddenRng = dst_sheet.Range[start, end].EntireRow;
                     else

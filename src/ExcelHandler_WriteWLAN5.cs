@@ -28,8 +28,8 @@ namespace IXTEVIO
             // Each band holds three antenna blocks of bandOffset rows. For example, band_idx 1 and
             // ant_idx 2 give block 5, so the head rows start 5 * bandOffset rows below headRow. An
             // ant_idx above 2 would land in the next band's block.
-            int DST_XL_Row = (band_idx * 3 + ant_idx) * WLANWorksheet.bandOffset + WLANWorksheet.Head.headRow;
-            int DST_XL_Row2 = (band_idx * 3 + ant_idx) * WLANWorksheet.bandOffset + WLANWorksheet.Body.Row[(int)sensorType];
+            int headRow = (band_idx * 3 + ant_idx) * WLANWorksheet.bandOffset + WLANWorksheet.Head.headRow;
+            int bodyRow = (band_idx * 3 + ant_idx) * WLANWorksheet.bandOffset + WLANWorksheet.Body.Row[(int)sensorType];
             double targetPw = 0;
             CheckTargetPowerValue(band_idx, ant_idx, lowMidHigh, sensorType, wlanConf);
 
@@ -40,24 +40,24 @@ namespace IXTEVIO
             object[,] objData = new object[3, 10];
             object[,] objData_H = new object[3, 9];
             Excel.Range excelRange = null;
-            int hd;
+            int ch;
 
             if (lowMidHigh[1].Mode == "")   // only one power value. e.g) 1.2.3.4 ADG.
             {
-                hd = 0;
+                ch = 0;
                 if (bHead)
                 {
-                    objData_H[0, 0] = lowMidHigh[hd].Mode;
-                    objData_H[0, 1] = lowMidHigh[hd].Tone;
-                    objData_H[0, 2] = lowMidHigh[hd].RU;
-                    objData_H[0, 3] = lowMidHigh[hd].DataRate;
-                    objData_H[0, 4] = lowMidHigh[hd].Frequency;
-                    objData_H[0, 5] = lowMidHigh[hd].Channel;
-                    objData_H[0, 6] = lowMidHigh[hd].avePower;
-                    objData_H[0, 8] = lowMidHigh[hd].tuneupPower;
-                    objData_H[0, 7] = dst_sheet.Cells[DST_XL_Row, "I"].Formula;
+                    objData_H[0, 0] = lowMidHigh[ch].Mode;
+                    objData_H[0, 1] = lowMidHigh[ch].Tone;
+                    objData_H[0, 2] = lowMidHigh[ch].RU;
+                    objData_H[0, 3] = lowMidHigh[ch].DataRate;
+                    objData_H[0, 4] = lowMidHigh[ch].Frequency;
+                    objData_H[0, 5] = lowMidHigh[ch].Channel;
+                    objData_H[0, 6] = lowMidHigh[ch].avePower;
+                    objData_H[0, 8] = lowMidHigh[ch].tuneupPower;
+                    objData_H[0, 7] = dst_sheet.Cells[headRow, "I"].Formula;
 
-                    excelRange = dst_sheet.Range[$"B{DST_XL_Row}", $"J{DST_XL_Row}"];
+                    excelRange = dst_sheet.Range[$"B{headRow}", $"J{headRow}"];
                     excelRange.set_Value(Missing.Value, objData_H);
                     // This must run before the tune-up check below; done afterwards, it would
                     // overwrite a red mark on the head row.
@@ -65,19 +65,19 @@ namespace IXTEVIO
                 }
                 Array.Clear(objData_H, 0, 27);
 
-                objData[0, 0] = lowMidHigh[hd].Mode;
-                objData[0, 1] = lowMidHigh[hd].Tone;
-                objData[0, 2] = lowMidHigh[hd].RU;
-                objData[0, 3] = lowMidHigh[hd].DataRate;
-                objData[0, 4] = lowMidHigh[hd].Frequency;
-                objData[0, 5] = lowMidHigh[hd].Channel;
-                objData[0, 7] = lowMidHigh[hd].avePower;
-                objData[0, 9] = lowMidHigh[hd].tuneupPower;
-                objData[0, 8] = dst_sheet.Cells[DST_XL_Row2, "J"].Formula;
+                objData[0, 0] = lowMidHigh[ch].Mode;
+                objData[0, 1] = lowMidHigh[ch].Tone;
+                objData[0, 2] = lowMidHigh[ch].RU;
+                objData[0, 3] = lowMidHigh[ch].DataRate;
+                objData[0, 4] = lowMidHigh[ch].Frequency;
+                objData[0, 5] = lowMidHigh[ch].Channel;
+                objData[0, 7] = lowMidHigh[ch].avePower;
+                objData[0, 9] = lowMidHigh[ch].tuneupPower;
+                objData[0, 8] = dst_sheet.Cells[bodyRow, "J"].Formula;
 
                 // Slot 6 (column H) is left null, so this write blanks H. The distance is written
                 // into H afterwards, so that write must stay after this one.
-                excelRange = dst_sheet.Range[$"B{DST_XL_Row2}", $"K{DST_XL_Row2}"];
+                excelRange = dst_sheet.Range[$"B{bodyRow}", $"K{bodyRow}"];
                 excelRange.set_Value(Missing.Value, objData);
                 excelRange.Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Black);
 
@@ -90,20 +90,20 @@ namespace IXTEVIO
                         {
                             // Six grip distances go in, one per group of three rows, each one less
                             // than configured. For example, a GripDistance of 10 at i = 2 writes 9
-                            // to row DST_XL_Row2 + 6. The other rows of each group are written
+                            // to row bodyRow + 6. The other rows of each group are written
                             // empty. GripDistance must hold at least six values.
                             objGripDist[i * 3, 0] = (wlanConf.GripDistance[i] - 1);
                         }
                         // The range is one column wide, so only the first column of the 18 x 2
                         // array is written.
-                        excelRange = dst_sheet.Range[$"H{DST_XL_Row2}", $"H{DST_XL_Row2 + 17}"];
+                        excelRange = dst_sheet.Range[$"H{bodyRow}", $"H{bodyRow + 17}"];
                         excelRange.set_Value(Missing.Value, objGripDist);
                     }
                     else // Scree only
                     {
                         object[,] objScreenDist = new object[3, 2];
                         objScreenDist[0, 0] = lowMidHigh[0].Distance;
-                        excelRange = dst_sheet.Range[$"H{DST_XL_Row2}", $"H{DST_XL_Row2 + 2}"];
+                        excelRange = dst_sheet.Range[$"H{bodyRow}", $"H{bodyRow + 2}"];
                         excelRange.set_Value(Missing.Value, objScreenDist);
                     }
                 }
@@ -111,7 +111,7 @@ namespace IXTEVIO
                 {
                     object[,] objScreenDist = new object[3, 2];
                     objScreenDist[0, 0] = lowMidHigh[0].Distance;
-                    excelRange = dst_sheet.Range[$"H{DST_XL_Row2}", $"H{DST_XL_Row2 + 2}"];
+                    excelRange = dst_sheet.Range[$"H{bodyRow}", $"H{bodyRow + 2}"];
                     excelRange.set_Value(Missing.Value, objScreenDist);
                 }
 
@@ -135,8 +135,8 @@ namespace IXTEVIO
                     if (targetPw != lowMidHigh[0].tuneupPower)
                     {
                         if (bHead)
-                            dst_sheet.Cells[DST_XL_Row, WLANWorksheet.Head.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
-                        dst_sheet.Cells[DST_XL_Row2, WLANWorksheet.Body.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
+                            dst_sheet.Cells[headRow, WLANWorksheet.Head.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
+                        dst_sheet.Cells[bodyRow, WLANWorksheet.Body.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
                     }
                 }
             }
@@ -144,64 +144,64 @@ namespace IXTEVIO
             {
                 // With a mid channel present, the mid channel goes in the first row of the block
                 // and the low channel in the second. The high channel, if any, goes in the third.
-                hd = 1;
+                ch = 1;
                 Array.Clear(objData_H, 0, 27);
                 if (bHead)
                 {
-                    objData_H[0, 0] = lowMidHigh[hd].Mode;
-                    objData_H[0, 1] = lowMidHigh[hd].Tone;
-                    objData_H[0, 2] = lowMidHigh[hd].RU;
-                    objData_H[0, 3] = lowMidHigh[hd].DataRate;
-                    objData_H[0, 4] = lowMidHigh[hd].Frequency;
-                    objData_H[0, 5] = lowMidHigh[hd].Channel;
-                    objData_H[0, 6] = lowMidHigh[hd].avePower;
-                    objData_H[0, 8] = lowMidHigh[hd].tuneupPower;
+                    objData_H[0, 0] = lowMidHigh[ch].Mode;
+                    objData_H[0, 1] = lowMidHigh[ch].Tone;
+                    objData_H[0, 2] = lowMidHigh[ch].RU;
+                    objData_H[0, 3] = lowMidHigh[ch].DataRate;
+                    objData_H[0, 4] = lowMidHigh[ch].Frequency;
+                    objData_H[0, 5] = lowMidHigh[ch].Channel;
+                    objData_H[0, 6] = lowMidHigh[ch].avePower;
+                    objData_H[0, 8] = lowMidHigh[ch].tuneupPower;
 
-                    hd = 0;     // low ch.
-                    objData_H[1, 0] = lowMidHigh[hd].Mode;
-                    objData_H[1, 1] = lowMidHigh[hd].Tone;
-                    objData_H[1, 2] = lowMidHigh[hd].RU;
-                    objData_H[1, 3] = lowMidHigh[hd].DataRate;
-                    objData_H[1, 4] = lowMidHigh[hd].Frequency;
-                    objData_H[1, 5] = lowMidHigh[hd].Channel;
-                    objData_H[1, 6] = lowMidHigh[hd].avePower;
-                    objData_H[1, 8] = lowMidHigh[hd].tuneupPower;
-                    objData_H[0, 7] = dst_sheet.Cells[DST_XL_Row, "I"].Formula;
-                    objData_H[1, 7] = dst_sheet.Cells[DST_XL_Row + 1, "I"].Formula;
+                    ch = 0;     // low ch.
+                    objData_H[1, 0] = lowMidHigh[ch].Mode;
+                    objData_H[1, 1] = lowMidHigh[ch].Tone;
+                    objData_H[1, 2] = lowMidHigh[ch].RU;
+                    objData_H[1, 3] = lowMidHigh[ch].DataRate;
+                    objData_H[1, 4] = lowMidHigh[ch].Frequency;
+                    objData_H[1, 5] = lowMidHigh[ch].Channel;
+                    objData_H[1, 6] = lowMidHigh[ch].avePower;
+                    objData_H[1, 8] = lowMidHigh[ch].tuneupPower;
+                    objData_H[0, 7] = dst_sheet.Cells[headRow, "I"].Formula;
+                    objData_H[1, 7] = dst_sheet.Cells[headRow + 1, "I"].Formula;
 
-                    excelRange = dst_sheet.Range[$"B{DST_XL_Row}", $"J{DST_XL_Row + 1}"];
+                    excelRange = dst_sheet.Range[$"B{headRow}", $"J{headRow + 1}"];
                     excelRange.set_Value(Missing.Value, objData_H);
                     excelRange.Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Black);
                 }
                 Array.Clear(objData, 0, 30);
                 // Write Data
-                hd = 1;     // mid ch.
-                objData[0, 0] = lowMidHigh[hd].Mode;
-                objData[0, 1] = lowMidHigh[hd].Tone;
-                objData[0, 2] = lowMidHigh[hd].RU;
-                objData[0, 3] = lowMidHigh[hd].DataRate;
-                objData[0, 4] = lowMidHigh[hd].Frequency;
-                objData[0, 5] = lowMidHigh[hd].Channel;
-                objData[0, 7] = lowMidHigh[hd].avePower;
-                objData[0, 9] = lowMidHigh[hd].tuneupPower;
-                hd = 0;
-                objData[1, 0] = lowMidHigh[hd].Mode;
-                objData[1, 1] = lowMidHigh[hd].Tone;
-                objData[1, 2] = lowMidHigh[hd].RU;
-                objData[1, 3] = lowMidHigh[hd].DataRate;
-                objData[1, 4] = lowMidHigh[hd].Frequency;
-                objData[1, 5] = lowMidHigh[hd].Channel;
-                objData[1, 7] = lowMidHigh[hd].avePower;
-                objData[1, 9] = lowMidHigh[hd].tuneupPower;
-                objData[0, 8] = dst_sheet.Cells[DST_XL_Row2, "J"].Formula;
-                objData[1, 8] = dst_sheet.Cells[DST_XL_Row2 + 1, "J"].Formula;
+                ch = 1;     // mid ch.
+                objData[0, 0] = lowMidHigh[ch].Mode;
+                objData[0, 1] = lowMidHigh[ch].Tone;
+                objData[0, 2] = lowMidHigh[ch].RU;
+                objData[0, 3] = lowMidHigh[ch].DataRate;
+                objData[0, 4] = lowMidHigh[ch].Frequency;
+                objData[0, 5] = lowMidHigh[ch].Channel;
+                objData[0, 7] = lowMidHigh[ch].avePower;
+                objData[0, 9] = lowMidHigh[ch].tuneupPower;
+                ch = 0;
+                objData[1, 0] = lowMidHigh[ch].Mode;
+                objData[1, 1] = lowMidHigh[ch].Tone;
+                objData[1, 2] = lowMidHigh[ch].RU;
+                objData[1, 3] = lowMidHigh[ch].DataRate;
+                objData[1, 4] = lowMidHigh[ch].Frequency;
+                objData[1, 5] = lowMidHigh[ch].Channel;
+                objData[1, 7] = lowMidHigh[ch].avePower;
+                objData[1, 9] = lowMidHigh[ch].tuneupPower;
+                objData[0, 8] = dst_sheet.Cells[bodyRow, "J"].Formula;
+                objData[1, 8] = dst_sheet.Cells[bodyRow + 1, "J"].Formula;
 
-                excelRange = dst_sheet.Range[$"B{DST_XL_Row2}", $"K{DST_XL_Row2 + 1}"];
+                excelRange = dst_sheet.Range[$"B{bodyRow}", $"K{bodyRow + 1}"];
                 excelRange.set_Value(Missing.Value, objData);
                 excelRange.Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Black);
 
-                hd = 1;
-                mode = GetWlan5Mode(lowMidHigh[hd].Mode);
+                ch = 1;
+                mode = GetWlan5Mode(lowMidHigh[ch].Mode);
                 if (mode != -1)
                 {
                     if (mode < 7 || lowMidHigh[1].Tone == "SU")
@@ -212,15 +212,15 @@ namespace IXTEVIO
                         targetPw = wlanConf.SensorList[(int)sensorType].Wlan5_ANTs[ant_idx].axPwTones5[mode - 7, toneIdx] + wlanConf.upperlimit;
                     }
 
-                    if (targetPw != lowMidHigh[hd].tuneupPower)
+                    if (targetPw != lowMidHigh[ch].tuneupPower)
                     {
                         if (bHead)
-                            dst_sheet.Cells[DST_XL_Row, WLANWorksheet.Head.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
-                        dst_sheet.Cells[DST_XL_Row2, WLANWorksheet.Body.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
+                            dst_sheet.Cells[headRow, WLANWorksheet.Head.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
+                        dst_sheet.Cells[bodyRow, WLANWorksheet.Body.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
                     }
                 }
-                hd = 0;
-                mode = GetWlan5Mode(lowMidHigh[hd].Mode);
+                ch = 0;
+                mode = GetWlan5Mode(lowMidHigh[ch].Mode);
                 if (mode != -1)
                 {
                     if (mode < 7 || lowMidHigh[1].Tone == "SU")
@@ -231,11 +231,11 @@ namespace IXTEVIO
                         targetPw = wlanConf.SensorList[(int)sensorType].Wlan5_ANTs[ant_idx].axPwTones5[mode - 7, toneIdx] + wlanConf.upperlimit;
                     }
 
-                    if (targetPw != lowMidHigh[hd].tuneupPower)
+                    if (targetPw != lowMidHigh[ch].tuneupPower)
                     {
                         if (bHead)
-                            dst_sheet.Cells[DST_XL_Row + 1, WLANWorksheet.Head.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
-                        dst_sheet.Cells[DST_XL_Row2 + 1, WLANWorksheet.Body.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
+                            dst_sheet.Cells[headRow + 1, WLANWorksheet.Head.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
+                        dst_sheet.Cells[bodyRow + 1, WLANWorksheet.Body.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
                     }
                 }
 
@@ -244,44 +244,44 @@ namespace IXTEVIO
                 if (lowMidHigh[2].Mode != "")       // High Band Antenna Check
                 {
                     Array.Clear(objData_H, 0, 27);
-                    hd = 2;
+                    ch = 2;
                     int rowOffset = 2;
 
                     if (bHead)
                     {
-                        objData_H[0, 0] = lowMidHigh[hd].Mode;
-                        objData_H[0, 1] = lowMidHigh[hd].Tone;
-                        objData_H[0, 2] = lowMidHigh[hd].RU;
-                        objData_H[0, 3] = lowMidHigh[hd].DataRate;
-                        objData_H[0, 4] = lowMidHigh[hd].Frequency;
-                        objData_H[0, 5] = lowMidHigh[hd].Channel;
-                        objData_H[0, 6] = lowMidHigh[hd].avePower;
-                        objData_H[0, 8] = lowMidHigh[hd].tuneupPower;
-                        objData_H[0, 7] = dst_sheet.Cells[DST_XL_Row + rowOffset, "I"].Formula;
+                        objData_H[0, 0] = lowMidHigh[ch].Mode;
+                        objData_H[0, 1] = lowMidHigh[ch].Tone;
+                        objData_H[0, 2] = lowMidHigh[ch].RU;
+                        objData_H[0, 3] = lowMidHigh[ch].DataRate;
+                        objData_H[0, 4] = lowMidHigh[ch].Frequency;
+                        objData_H[0, 5] = lowMidHigh[ch].Channel;
+                        objData_H[0, 6] = lowMidHigh[ch].avePower;
+                        objData_H[0, 8] = lowMidHigh[ch].tuneupPower;
+                        objData_H[0, 7] = dst_sheet.Cells[headRow + rowOffset, "I"].Formula;
 
-                        excelRange = dst_sheet.Range[$"B{DST_XL_Row + rowOffset}", $"J{DST_XL_Row + rowOffset}"];
+                        excelRange = dst_sheet.Range[$"B{headRow + rowOffset}", $"J{headRow + rowOffset}"];
                         excelRange.set_Value(Missing.Value, objData_H);
                         excelRange.Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Black);
                     }
                     Array.Clear(objData, 0, 30);
 
                     // Write Data
-                    hd = 2;
-                    objData[0, 0] = lowMidHigh[hd].Mode;
-                    objData[0, 1] = lowMidHigh[hd].Tone;
-                    objData[0, 2] = lowMidHigh[hd].RU;
-                    objData[0, 3] = lowMidHigh[hd].DataRate;
-                    objData[0, 4] = lowMidHigh[hd].Frequency;
-                    objData[0, 5] = lowMidHigh[hd].Channel;
-                    objData[0, 7] = lowMidHigh[hd].avePower;
-                    objData[0, 9] = lowMidHigh[hd].tuneupPower;
-                    objData[0, 8] = dst_sheet.Cells[DST_XL_Row2 + rowOffset, "J"].Formula;
+                    ch = 2;
+                    objData[0, 0] = lowMidHigh[ch].Mode;
+                    objData[0, 1] = lowMidHigh[ch].Tone;
+                    objData[0, 2] = lowMidHigh[ch].RU;
+                    objData[0, 3] = lowMidHigh[ch].DataRate;
+                    objData[0, 4] = lowMidHigh[ch].Frequency;
+                    objData[0, 5] = lowMidHigh[ch].Channel;
+                    objData[0, 7] = lowMidHigh[ch].avePower;
+                    objData[0, 9] = lowMidHigh[ch].tuneupPower;
+                    objData[0, 8] = dst_sheet.Cells[bodyRow + rowOffset, "J"].Formula;
 
-                    excelRange = dst_sheet.Range[$"B{DST_XL_Row2 + rowOffset}", $"K{DST_XL_Row2 + rowOffset}"];
+                    excelRange = dst_sheet.Range[$"B{bodyRow + rowOffset}", $"K{bodyRow + rowOffset}"];
                     excelRange.set_Value(Missing.Value, objData);
                     excelRange.Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Black);
 
-                    mode = GetWlan5Mode(lowMidHigh[hd].Mode);
+                    mode = GetWlan5Mode(lowMidHigh[ch].Mode);
                     if (mode != -1)
                     {
                         if (mode < 7 || lowMidHigh[1].Tone == "SU")
@@ -292,11 +292,11 @@ namespace IXTEVIO
                             targetPw = wlanConf.SensorList[(int)sensorType].Wlan5_ANTs[ant_idx].axPwTones5[mode - 7, toneIdx] + wlanConf.upperlimit;
                         }
 
-                        if (targetPw != lowMidHigh[hd].tuneupPower)
+                        if (targetPw != lowMidHigh[ch].tuneupPower)
                         {
                             if (bHead)
-                                dst_sheet.Cells[DST_XL_Row + 2, WLANWorksheet.Head.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
-                            dst_sheet.Cells[DST_XL_Row2 + 2, WLANWorksheet.Body.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
+                                dst_sheet.Cells[headRow + 2, WLANWorksheet.Head.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
+                            dst_sheet.Cells[bodyRow + 2, WLANWorksheet.Body.TuneupLimit].Font.Color = System.Drawing.ColorTranslator.ToOle(System.Drawing.Color.Red);
                         }
                     }
                 }
@@ -317,7 +317,7 @@ namespace IXTEVIO
                             if (lowMidHigh[2].Mode != "")
                                 objArr[i * 3 + 2, 0] = (wlanConf.GripDistance[i] - 1);
                         }
-                        excelRange = dst_sheet.Range[$"H{DST_XL_Row2}", $"H{DST_XL_Row2 + 17}"];
+                        excelRange = dst_sheet.Range[$"H{bodyRow}", $"H{bodyRow + 17}"];
                         excelRange.set_Value(Missing.Value, objArr);
                     }
                     else // Scree only
@@ -327,7 +327,7 @@ namespace IXTEVIO
                         objScreenDist[1, 0] = lowMidHigh[0].Distance;
                         if (lowMidHigh[2].Mode != "")
                             objScreenDist[2, 0] = lowMidHigh[0].Distance;
-                        excelRange = dst_sheet.Range[$"H{DST_XL_Row2}", $"H{DST_XL_Row2 + 2}"];
+                        excelRange = dst_sheet.Range[$"H{bodyRow}", $"H{bodyRow + 2}"];
                         excelRange.set_Value(Missing.Value, objScreenDist);
                     }
                 }
@@ -338,7 +338,7 @@ namespace IXTEVIO
                     objScreenDist[1, 0] = lowMidHigh[0].Distance;
                     if (lowMidHigh[2].Mode != "")
                         objScreenDist[2, 0] = lowMidHigh[0].Distance;
-                    excelRange = dst_sheet.Range[$"H{DST_XL_Row2}", $"H{DST_XL_Row2 + 2}"];
+                    excelRange = dst_sheet.Range[$"H{bodyRow}", $"H{bodyRow + 2}"];
                     excelRange.set_Value(Missing.Value, objScreenDist);
                 }
             }
@@ -351,10 +351,10 @@ namespace IXTEVIO
             // the second and third head rows written above.
             if (wlanConf.AntennaBottom <= 25)
             {
-                for (hd = 0; hd < 4; hd++)
+                for (ch = 0; ch < 4; ch++)
                 {
-                    rowID_from = $"A{DST_XL_Row + hd * 3 + 1}";
-                    rowID_to = $"A{DST_XL_Row + hd * 3 + 2}";
+                    rowID_from = $"A{headRow + ch * 3 + 1}";
+                    rowID_to = $"A{headRow + ch * 3 + 2}";
                     if (excelRange == null)
                         excelRange = dst_sheet.Range[rowID_from, rowID_to].EntireRow;
                     else
@@ -363,10 +363,10 @@ namespace IXTEVIO
             }
             else
             {
-                for (hd = 0; hd < 2; hd++)
+                for (ch = 0; ch < 2; ch++)
                 {
-                    rowID_from = $"A{DST_XL_Row + hd * 6 + 1}";
-                    rowID_to = $"A{DST_XL_Row + hd * 6 + 5}";
+                    rowID_from = $"A{headRow + ch * 6 + 1}";
+                    rowID_to = $"A{headRow + ch * 6 + 5}";
                     if (excelRange == null)
                         excelRange = dst_sheet.Range[rowID_from, rowID_to].EntireRow;
                     else
@@ -376,10 +376,10 @@ namespace IXTEVIO
             // In the body, the second and third rows of each of the six groups are hidden (+1,+2
             // up to +16,+17), so only one row per group stays visible. excelRange is never null
             // here, because each branch above sets it at least once.
-            for (hd = 0; hd < 6; hd++)
+            for (ch = 0; ch < 6; ch++)
             {
-                rowID_from = $"A{DST_XL_Row2 + hd * 3 + 1}";
-                rowID_to = $"A{DST_XL_Row2 + hd * 3 + 2}";
+                rowID_from = $"A{bodyRow + ch * 3 + 1}";
+                rowID_to = $"A{bodyRow + ch * 3 + 2}";
                 excelRange = xApp.Union(excelRange, dst_sheet.Range[rowID_from, rowID_to].EntireRow);
             }
             // Hidden is set once, on the collected union, for all these rows together.

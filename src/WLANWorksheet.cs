@@ -7,14 +7,13 @@ namespace IXTEVIO
     /// </summary>
     public static class WLANWorksheet
     {
-        // WriteBTValue writes the second Bluetooth block's head at row 228 and its body at 249,
-        // i.e. 9 + 219 and 30 + 219.
+        // The second Bluetooth block (the revision section) has its head at row 228 and its body
+        // at 249, i.e. 9 + 219 and 30 + 219.
         public const int bandOffset = 219;
 
         public static class Head
         {
-            // WriteBTValue: "Fixed header row of the revision section, as coffset 9 is for the
-            // conventional one."
+            // The head table's first row in the first block.
             public const int headRow = 9;
             // Tune-up power, the last column of the B:J head write.
             public const string TuneupLimit = "J";
@@ -22,7 +21,7 @@ namespace IXTEVIO
 
         public static class Body
         {
-            // "Each sensor position has its own 19-row block, so sensorType 2 starts at row 68";
+            // Each sensor position has its own 19-row block, so sensorType 2 starts at row 68;
             // entries 8 and 9 are the two slots after the eight sensors.
             public static readonly int[] Row = { 30, 49, 68, 87, 106, 125, 144, 163, 182, 201 };
             // Tune-up power, the last column of the B:K body write.
