@@ -7,8 +7,7 @@ namespace IXTEVIO
     /// </summary>
     public static class GsmSrcInfo
     {
-        // Blocks of 50 rows with a label row 11 and a target row 14, as the WCDMA tab
-        // (ProcessWcdmaValue: "Each band owns a 50-row block ... its target-power row is row 14").
+        // Blocks of 50 rows with a label row 11 and a target row 14, as on the WCDMA tab.
         public const int gsmBandOffset = 50;
         /// <summary>
         /// Its column B row is hidden when the band is not measured.
@@ -19,7 +18,7 @@ namespace IXTEVIO
         /// </summary>
         public const int normalRow = 14;
         // The strongest mode is searched on the normal row, in the columns the mode targets are
-        // written to ("mode i (GPRS) goes to column 6 + i (F-I) and mode i + 4 (EGPRS) to 10 + i").
+        // written to: mode i (GPRS) in column 6 + i (F-I), mode i + 4 (EGPRS) in 10 + i (J-M).
         public static readonly string[] framePowerItem = { "F", "G", "H", "I", "J", "K", "L", "M" };
         /// <summary>
         /// Measured power of mode i in the Low/Mid/High rows: the same columns F-M.
@@ -39,7 +38,7 @@ namespace IXTEVIO
 
         public static class Head
         {
-            // The worked examples use head row 10 ("Example with headOffset 10", ProcessGsmValue).
+            // The writers' worked examples use head row 10.
             public const int headRow = 10;
         }
 

@@ -105,28 +105,28 @@ namespace IXTEVIO
                     }
 
                     Range lastCell = sheet.UsedRange.SpecialCells(XlCellType.xlCellTypeLastCell);
-                    Range f_dataRange = sheet.Range[sheet.Range["A1"], lastCell];
-                    object[,] src_value = f_dataRange.Value;
+                    Range dataRange = sheet.Range[sheet.Range["A1"], lastCell];
+                    object[,] src_value = dataRange.Value;
 
                     Worksheet dst_sheet = null;
                     dst_sheet = dstWb.Sheets[band.strBand];
 
                     NRData[] lowMidHigh = null;
-                    int cType = 0;
+                    int bandType = 0;
                     // This mapping must match the idx switch in HideNrBand and the table order in
                     // GetNrData. Any other band uses type 0.
                     switch (band.strBand)
                     {
                         case "n77":
-                            cType = 1;
+                            bandType = 1;
                             break;
                         case "n78":
-                            cType = 2;
+                            bandType = 2;
                             break;
                     }
                     // The tune-up limit is the band target plus the shared upper limit, e.g. 23 +
                     // 1 gives 24.
-                    lowMidHigh = GetNrData(cType, src_value, band.TargetPw + nrConf.upperlimit);
+                    lowMidHigh = GetNrData(bandType, src_value, band.TargetPw + nrConf.upperlimit);
                     // i is the SCS index. WriteNr receives it to pick the per-SCS position on the
                     // band sheet.
                     WriteNr(nrConf, band.strBand, dst_sheet, i, lowMidHigh, sensorType, AntennaBottom);
@@ -163,25 +163,25 @@ namespace IXTEVIO
                     }
 
                     Range lastCell = sheet.UsedRange.SpecialCells(XlCellType.xlCellTypeLastCell);
-                    Range f_dataRange = sheet.Range[sheet.Range["A1"], lastCell];
-                    object[,] src_value = f_dataRange.Value;
+                    Range dataRange = sheet.Range[sheet.Range["A1"], lastCell];
+                    object[,] src_value = dataRange.Value;
 
                     Worksheet dst_sheet = null;
                     // The antenna-switching report writes to the band sheet with the "AS_" prefix.
                     dst_sheet = dstWb.Sheets["AS_" + band.strBand];
 
                     NRData[] lowMidHigh = null;
-                    int cType = 0;
+                    int bandType = 0;
                     switch (band.strBand)
                     {
                         case "n77":
-                            cType = 1;
+                            bandType = 1;
                             break;
                         case "n78":
-                            cType = 2;
+                            bandType = 2;
                             break;
                     }
-                    lowMidHigh = GetNrData(cType, src_value, band.TargetPw + nrConf.upperlimit);
+                    lowMidHigh = GetNrData(bandType, src_value, band.TargetPw + nrConf.upperlimit);
                     WriteNr(nrConf, band.strBand, dst_sheet, i, lowMidHigh, sensorType, AntennaBottom);
                 }
             }
@@ -214,38 +214,38 @@ namespace IXTEVIO
                     }
 
                     Range lastCell = sheet.UsedRange.SpecialCells(XlCellType.xlCellTypeLastCell);
-                    Range f_dataRange = sheet.Range[sheet.Range["A1"], lastCell];
-                    object[,] src_value = f_dataRange.Value;
+                    Range dataRange = sheet.Range[sheet.Range["A1"], lastCell];
+                    object[,] src_value = dataRange.Value;
 
                     Worksheet dst_sheet = null;
                     // The high-power report writes to the band sheet with the "HPUE_" prefix.
                     dst_sheet = dstWb.Sheets["HPUE_" + band.strBand];
 
                     NRData[] lowMidHigh = null;
-                    int cType = 0;
+                    int bandType = 0;
                     switch (band.strBand)
                     {
                         case "n77":
-                            cType = 1;
+                            bandType = 1;
                             break;
                         case "n78":
-                            cType = 2;
+                            bandType = 2;
                             break;
                     }
-                    lowMidHigh = GetNrData(cType, src_value, band.TargetPw + nrConf.upperlimit);
+                    lowMidHigh = GetNrData(bandType, src_value, band.TargetPw + nrConf.upperlimit);
                     WriteNr(nrConf, band.strBand, dst_sheet, i, lowMidHigh, sensorType, AntennaBottom);
                 }
             }
             return true;
         }
 
-        private NRData[] GetNrData(int chn_type, object[,] src_value, double TuneupLimit)
+        private NRData[] GetNrData(int bandType, object[,] src_value, double TuneupLimit)
         {
-            // Tables are indexed by chn_type: 0 for other bands (3 channels), 1 for n77 (7), 2 for
-            // n78 (5). Each row of rowInfo and colInfo must have rowCount[chn_type] entries.
-            int[] rowCount = { 3, 7, 5 };
+            // Tables are indexed by bandType: 0 for other bands (3 channels), 1 for n77 (7), 2 for
+            // n78 (5). Each row of powerCol and colInfo must have channelCount[bandType] entries.
+            int[] channelCount = { 3, 7, 5 };
             //각대역의 ch List
-            int[][] rowInfo = { new int[] { 12, 60, 108 },
+            int[][] powerCol = { new int[] { 12, 60, 108 },
                                     new int[] { 12, 28, 44, 60, 76, 92, 108 },
                                     new int[] { 12, 28, 60, 76, 108 }
                                     };
@@ -256,45 +256,45 @@ namespace IXTEVIO
             int chInterval = 77;
             int chStart = 9;
 
-            NRData[] lowMidHigh = new NRData[rowCount[chn_type]];
-            // Every slot is filled first, so a channel with no max row (ch < 0) still returns an
-            // NRData with default values instead of null.
-            for (int i = 0; i < rowCount[chn_type]; i++) lowMidHigh[i] = new NRData();
+            NRData[] lowMidHigh = new NRData[channelCount[bandType]];
+            // Every slot is filled first, so a channel with no max row (maxRow < 0) still returns
+            // an NRData with default values instead of null.
+            for (int i = 0; i < channelCount[bandType]; i++) lowMidHigh[i] = new NRData();
 
-            for (int i = 0; i < rowCount[chn_type]; ++i)
+            for (int i = 0; i < channelCount[bandType]; ++i)
             {
-                int ch = Get5GNrMaxRow(src_value, rowInfo[chn_type][i]);
-                if (ch >= 0)
+                int maxRow = Get5GNrMaxRow(src_value, powerCol[bandType][i]);
+                if (maxRow >= 0)
                 {
-                    // The sheet repeats in 77-row blocks starting at row 9. For ch = 100, mc = 91
-                    // / 77 = 1 and ri = 86, the block's first row.
-                    int mc = (ch - chStart) / chInterval;
-                    int ri = (mc * chInterval) + chStart;
-                    int pc = 0;
+                    // The sheet repeats in 77-row blocks starting at row 9. For maxRow = 100,
+                    // blockIdx = 91 / 77 = 1 and blockRow = 86, the block's first row.
+                    int blockIdx = (maxRow - chStart) / chInterval;
+                    int blockRow = (blockIdx * chInterval) + chStart;
+                    int waveformRow = 0;
 
-                    // Within a block, rows up to 39 below ri read the waveform from ri and later
-                    // rows from ri + 40. For ch = 100 this gives pc = 86; for ch = 130 it gives pc
-                    // = 126.
-                    if (ch - ri <= 39)
-                        pc = ri;
+                    // Within a block, rows up to 39 below blockRow read the waveform from blockRow
+                    // and later rows from blockRow + 40. For maxRow = 100 this gives waveformRow =
+                    // 86; for maxRow = 130 it gives waveformRow = 126.
+                    if (maxRow - blockRow <= 39)
+                        waveformRow = blockRow;
                     else
-                        pc = ri + 40;
+                        waveformRow = blockRow + 40;
 
-                    int cf = colInfo[chn_type][i];
-                    // src_value comes from Range.Value and is 1-based, so ch, ri and pc are sheet
-                    // row numbers. Waveform, BandWidth, Modulation and SCS cells must be
+                    int firstCol = colInfo[bandType][i];
+                    // src_value comes from Range.Value and is 1-based, so maxRow, blockRow and
+                    // waveformRow are sheet row numbers. Waveform, BandWidth, Modulation and SCS cells must be
                     // non-empty; empty numeric cells become 0.
-                    lowMidHigh[i].Waveform = src_value[pc, cf + 4].ToString();
-                    lowMidHigh[i].Channel = src_value[ri, cf + 1] == null ? 0 : double.Parse(src_value[ri, cf + 1].ToString());
-                    lowMidHigh[i].BandWidth = src_value[ri, cf + 3].ToString();
-                    lowMidHigh[i].Frequency = src_value[ri, cf + 2] == null ? 0 : double.Parse(src_value[ri, cf + 2].ToString());
+                    lowMidHigh[i].Waveform = src_value[waveformRow, firstCol + 4].ToString();
+                    lowMidHigh[i].Channel = src_value[blockRow, firstCol + 1] == null ? 0 : double.Parse(src_value[blockRow, firstCol + 1].ToString());
+                    lowMidHigh[i].BandWidth = src_value[blockRow, firstCol + 3].ToString();
+                    lowMidHigh[i].Frequency = src_value[blockRow, firstCol + 2] == null ? 0 : double.Parse(src_value[blockRow, firstCol + 2].ToString());
                     // Power, modulation and RB values come from the max-power row itself, while
                     // channel, frequency, bandwidth and SCS come from the block's first row.
-                    lowMidHigh[i].MeasuredPower = src_value[ch, cf + 9] == null ? 0 : double.Parse(src_value[ch, cf + 9].ToString());
-                    lowMidHigh[i].Modulation = src_value[ch, cf + 5].ToString();
-                    lowMidHigh[i].RB_Offset = src_value[ch, cf + 8] == null ? 0 : int.Parse(src_value[ch, cf + 8].ToString());
-                    lowMidHigh[i].RB_Size = src_value[ch, cf + 7] == null ? 0 : int.Parse(src_value[ch, cf + 7].ToString());
-                    lowMidHigh[i].SCS = src_value[ri, cf].ToString();
+                    lowMidHigh[i].MeasuredPower = src_value[maxRow, firstCol + 9] == null ? 0 : double.Parse(src_value[maxRow, firstCol + 9].ToString());
+                    lowMidHigh[i].Modulation = src_value[maxRow, firstCol + 5].ToString();
+                    lowMidHigh[i].RB_Offset = src_value[maxRow, firstCol + 8] == null ? 0 : int.Parse(src_value[maxRow, firstCol + 8].ToString());
+                    lowMidHigh[i].RB_Size = src_value[maxRow, firstCol + 7] == null ? 0 : int.Parse(src_value[maxRow, firstCol + 7].ToString());
+                    lowMidHigh[i].SCS = src_value[blockRow, firstCol].ToString();
                     lowMidHigh[i].TuneUp_Limit = TuneupLimit;
                 }
             }

@@ -11,17 +11,17 @@ namespace IXTEVIO
 
         /// <summary>
         /// Removes one spacing's table from a band sheet. Every table on the sheet takes
-        /// bandOffset[idx] rows, stacked in spacing order, so table scsIdx covers rows
+        /// bandOffset[bandType] rows, stacked in spacing order, so table scsIdx covers rows
         /// bandOffset*scsIdx+1 through bandOffset*(scsIdx+1). For example, an offset of 40 and
         /// scsIdx 2 give rows 81 to 120.
         /// </summary>
         private void NrDeleteTable(Workbook dstWb, string sheetName, string band, int scsIdx)
         {
-            int idx = NrGetBandType(band);
+            int bandType = NrGetBandType(band);
             Worksheet dstWs = dstWb.Sheets[sheetName];
             // Rows in the used range are unhidden before the whole rows are deleted.
             dstWs.UsedRange.EntireRow.Hidden = false;
-            Range rangeToDel = dstWs.Range[dstWs.Cells[NRWorksheet.bandOffset[idx] * scsIdx + 1, 1], dstWs.Cells[NRWorksheet.bandOffset[idx] * (scsIdx + 1), 1]].EntireRow;
+            Range rangeToDel = dstWs.Range[dstWs.Cells[NRWorksheet.bandOffset[bandType] * scsIdx + 1, 1], dstWs.Cells[NRWorksheet.bandOffset[bandType] * (scsIdx + 1), 1]].EntireRow;
             // Rows below move up after this, so every later table on the sheet now starts one
             // table height higher; the callers therefore delete from the last table backwards.
             rangeToDel.Delete(true);
@@ -183,8 +183,7 @@ namespace IXTEVIO
                     NRBand addBand = Conf.sensorList[0].bandList.Find(x => x.strBand == antNew);
                     // A failed template copy ends the whole update; deletions and inserts already
                     // made stay in the workbook.
-                    var good = NrCopyTemplate(addBand, dstWb, true, false);
-                    if (!good)
+                    if (!NrCopyTemplate(addBand, dstWb, true, false))
                         return;
 
                     mainWindow.DisplayStatus("[5G NR] Added band " + addBand.strBand);
@@ -200,9 +199,9 @@ namespace IXTEVIO
             NRConf revisionConf = new NRConf();
             ReadNRfromXml(revisionConfFile, revisionConf);
 
-            foreach (var antOld in revisionConf.hpueList)
+            foreach (var hpueOld in revisionConf.hpueList)
             {
-                string temp = Conf.hpueList.Find(x => x == antOld);
+                string temp = Conf.hpueList.Find(x => x == hpueOld);
                 if (temp != null)
                 {
                     var oldBand = revisionConf.sensorList[0].bandList.Find(x => x.strBand == temp);
@@ -225,9 +224,9 @@ namespace IXTEVIO
                 }              
                 else
                 {
-                    mainWindow.DisplayStatus("[5G NR] delete " + antOld);
+                    mainWindow.DisplayStatus("[5G NR] delete " + hpueOld);
                     // The band left the HPUE list, so its whole HPUE_ sheet is dropped.
-                    dstWb.Sheets["HPUE_" + antOld].Delete();
+                    dstWb.Sheets["HPUE_" + hpueOld].Delete();
                 }
             }
             // Remove few HPUE
@@ -254,9 +253,9 @@ namespace IXTEVIO
                 }
             }
             // Find Added band, scs
-            foreach (var antNew in Conf.hpueList)
+            foreach (var hpueNew in Conf.hpueList)
             {
-                string temp = revisionConf.hpueList.Find(x => x == antNew);
+                string temp = revisionConf.hpueList.Find(x => x == hpueNew);
                 if (temp != null)
                 {
                     var newBand = Conf.sensorList[0].bandList.Find(x => x.strBand == temp);
@@ -278,10 +277,9 @@ namespace IXTEVIO
                 else
                 {
                     // band 추가됨.
-                    NRBand addBand = Conf.sensorList[0].bandList.Find(x => x.strBand == antNew);
+                    NRBand addBand = Conf.sensorList[0].bandList.Find(x => x.strBand == hpueNew);
                     // A failed copy stops any further additions; earlier changes are kept.
-                    var good = NrCopyTemplate(addBand, dstWb, false, true);
-                    if (!good)
+                    if (!NrCopyTemplate(addBand, dstWb, false, true))
                         return;
 
                     mainWindow.DisplayStatus("[5G NR] Added band " + addBand.strBand);
@@ -388,9 +386,8 @@ namespace IXTEVIO
                     else
                     {
                         // band 추가됨.
-                        var good = NrCopyTemplate(Conf.sensorList[0].bandList[bandIdx], dstWb, false, false);
                         // Stops at the first failed copy, so later new bands are not added.
-                        if (!good)
+                        if (!NrCopyTemplate(Conf.sensorList[0].bandList[bandIdx], dstWb, false, false))
                             return;
                         mainWindow.DisplayStatus("[5G NR] Added band " + bandName.ToString());
                     }

@@ -70,8 +70,7 @@ namespace IXTEVIO
                 // succeed before filling starts.
                 foreach (NRBand aband in nrConf.sensorList[0].bandList)
                 {
-                    bool ret = NrCopyTemplate(aband, xWorkbook, false, false);
-                    if (false == ret)
+                    if (false == NrCopyTemplate(aband, xWorkbook, false, false))
                     {
                         mainWindow.DisplayStatus("[Error!] failed to copy 5G template " + aband.strBand + ": " + xWorkbook.Name);
                         xWorkbook.Close(false);

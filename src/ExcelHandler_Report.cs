@@ -17,7 +17,7 @@ namespace IXTEVIO
         {
             string src_path;
             string src_sheet_name = "n1";
-            int body_copy_range;
+            int bodyTitleOffset;
             int iBandIndex = 0;
             string dst_sheet_name;
 
@@ -29,20 +29,20 @@ namespace IXTEVIO
                 case "n77":
                     iBandIndex = 1;
                     src_sheet_name = "n77";
-                    // body_copy_range is the row offset from the head title to the body title
+                    // bodyTitleOffset is the row offset from the head title to the body title
                     // inside one block. It is indexed by band like bandOffset.
-                    body_copy_range = NRWorksheet.Body.BodyTitle[iBandIndex];
+                    bodyTitleOffset = NRWorksheet.Body.BodyTitle[iBandIndex];
                     break;
                 case "n78":
                     iBandIndex = 2;
                     src_sheet_name = "n78";
-                    body_copy_range = NRWorksheet.Body.BodyTitle[iBandIndex];
+                    bodyTitleOffset = NRWorksheet.Body.BodyTitle[iBandIndex];
                     break;
                 case "n1":
                 // Any band other than n77 or n78 uses the n1 template and band index 0.
                 default:
                     src_sheet_name = "n1";
-                    body_copy_range = NRWorksheet.Body.BodyTitle[0];
+                    bodyTitleOffset = NRWorksheet.Body.BodyTitle[0];
                     break;
             }
 
@@ -57,8 +57,8 @@ namespace IXTEVIO
             Worksheet source = (Worksheet)srcWb.Sheets[src_sheet_name];     // original worksheet
             // The last used cell gives the bottom-right corner of the copy. The copy starts at row
             // 2, so template row 1 is not copied.
-            Range xlRange = source.UsedRange.SpecialCells(XlCellType.xlCellTypeLastCell);           // SAR table copy
-            Range copyRange = source.Range[source.Cells[2, 1], source.Cells[xlRange.Row, xlRange.Column]];
+            Range lastCell = source.UsedRange.SpecialCells(XlCellType.xlCellTypeLastCell);           // SAR table copy
+            Range copyRange = source.Range[source.Cells[2, 1], source.Cells[lastCell.Row, lastCell.Column]];
 
             // Blocks are stacked every bandOffset rows, template row 2 at row 2 of its block as in
             // NrCopyTemplate and WriteNr: table_index 2 with an offset of 40 starts at row 82.
@@ -67,11 +67,11 @@ namespace IXTEVIO
             // there, and every one below it, moves down one block.
             Worksheet dstWs = dstWb.Sheets[dst_sheet_name];
             dstWs.Range[dstWs.Cells[startRow, 1], dstWs.Cells[startRow + NRWorksheet.bandOffset[iBandIndex] - 1, 1]].EntireRow.Insert();
-            Range destRange = ((dynamic)dstWb.Sheets[dst_sheet_name]).Cells[startRow, 1];
+            Range destRange = dstWs.Cells[startRow, 1];
             copyRange.Copy(destRange);
 
-            ((dynamic)dstWb.Sheets[dst_sheet_name]).Cells[startRow, 1] = string.Format("5G NR {0} Head SAR", band);
-            ((dynamic)dstWb.Sheets[dst_sheet_name]).Cells[startRow + body_copy_range, 1] = string.Format("5G NR {0} Body SAR", band);
+            dstWs.Cells[startRow, 1] = string.Format("5G NR {0} Head SAR", band);
+            dstWs.Cells[startRow + bodyTitleOffset, 1] = string.Format("5G NR {0} Body SAR", band);
 
             BkLogger.Logger.Instance.Info(dst_sheet_name + " insert copy to " + startRow.ToString());
 
@@ -81,13 +81,13 @@ namespace IXTEVIO
         }
 
         /// <summary>
-        /// Blanks one sensor's part of block target_Index. It clears three rows of B:H at the
+        /// Blanks one sensor's part of block tableIndex. It clears three rows of B:H at the
         /// sensor's first row, plus column G from there to two rows above the next sensor's first
         /// row. A sensor type with no case leaves topLeft empty, and nothing is cleared.
         /// </summary>
-        private void ClearSensorRange(_Worksheet dst_sheet, int target_Index, SENSOR_TYPE sensorType, int bandType)
+        private void ClearSensorRange(_Worksheet dst_sheet, int tableIndex, SENSOR_TYPE sensorType, int bandType)
         {
-            Range r1 = null;
+            Range clearRange = null;
             string topLeft = "";
             string bottomRight = "";
             string col;
@@ -98,67 +98,67 @@ namespace IXTEVIO
                 case SENSOR_TYPE.GRIP_SENSOR:
                     // For example, block 1 with an offset of 40 and a sensor row of 10 gives
                     // B50:H52.
-                    topLeft = string.Format("B{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 1]);
-                    bottomRight = string.Format("H{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 1] + 2);
-                    r1 = dst_sheet.Range[topLeft, bottomRight];
-                    topLeft = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 1]);
-                    bottomRight = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 2] - 2);
-                    r1 = xApp.Union(r1, dst_sheet.get_Range(topLeft, bottomRight));
+                    topLeft = string.Format("B{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 1]);
+                    bottomRight = string.Format("H{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 1] + 2);
+                    clearRange = dst_sheet.Range[topLeft, bottomRight];
+                    topLeft = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 1]);
+                    bottomRight = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 2] - 2);
+                    clearRange = xApp.Union(clearRange, dst_sheet.get_Range(topLeft, bottomRight));
                     break;
                 case SENSOR_TYPE.RCV:
-                    topLeft = string.Format("B{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 2]);
-                    bottomRight = string.Format("H{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 2] + 2);
-                    r1 = dst_sheet.Range[topLeft, bottomRight];
-                    topLeft = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 2]);
-                    bottomRight = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 3] - 2);
-                    r1 = xApp.Union(r1, dst_sheet.get_Range(topLeft, bottomRight));
+                    topLeft = string.Format("B{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 2]);
+                    bottomRight = string.Format("H{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 2] + 2);
+                    clearRange = dst_sheet.Range[topLeft, bottomRight];
+                    topLeft = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 2]);
+                    bottomRight = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 3] - 2);
+                    clearRange = xApp.Union(clearRange, dst_sheet.get_Range(topLeft, bottomRight));
                     break;
                 case SENSOR_TYPE.PROXIMITY_RCV:
-                    topLeft = string.Format("B{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 3]);
-                    bottomRight = string.Format("H{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 3] + 2);
-                    r1 = dst_sheet.Range[topLeft, bottomRight];
-                    topLeft = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 3]);
-                    bottomRight = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 4] - 2);
-                    r1 = xApp.Union(r1, dst_sheet.get_Range(topLeft, bottomRight));
+                    topLeft = string.Format("B{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 3]);
+                    bottomRight = string.Format("H{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 3] + 2);
+                    clearRange = dst_sheet.Range[topLeft, bottomRight];
+                    topLeft = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 3]);
+                    bottomRight = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 4] - 2);
+                    clearRange = xApp.Union(clearRange, dst_sheet.get_Range(topLeft, bottomRight));
                     break;
                 case SENSOR_TYPE.PROXIMITY:
-                    topLeft = string.Format("B{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 4]);
-                    bottomRight = string.Format("H{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 4] + 2);
-                    r1 = dst_sheet.Range[topLeft, bottomRight];
-                    topLeft = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 4]);
-                    bottomRight = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 5] - 2);
-                    r1 = xApp.Union(r1, dst_sheet.get_Range(topLeft, bottomRight));
+                    topLeft = string.Format("B{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 4]);
+                    bottomRight = string.Format("H{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 4] + 2);
+                    clearRange = dst_sheet.Range[topLeft, bottomRight];
+                    topLeft = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 4]);
+                    bottomRight = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 5] - 2);
+                    clearRange = xApp.Union(clearRange, dst_sheet.get_Range(topLeft, bottomRight));
                     break;
                 case SENSOR_TYPE.HOTSPOT:
-                    topLeft = string.Format("B{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 5]);
-                    bottomRight = string.Format("H{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 5] + 2);
-                    r1 = dst_sheet.Range[topLeft, bottomRight];
-                    topLeft = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 5]);
-                    bottomRight = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 6] - 2);
-                    r1 = xApp.Union(r1, dst_sheet.get_Range(topLeft, bottomRight));
+                    topLeft = string.Format("B{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 5]);
+                    bottomRight = string.Format("H{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 5] + 2);
+                    clearRange = dst_sheet.Range[topLeft, bottomRight];
+                    topLeft = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 5]);
+                    bottomRight = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 6] - 2);
+                    clearRange = xApp.Union(clearRange, dst_sheet.get_Range(topLeft, bottomRight));
 
                     break;
                 case SENSOR_TYPE.EARPHONE:
-                    topLeft = string.Format("B{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 6]);
-                    bottomRight = string.Format("H{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 6] + 2);
-                    r1 = dst_sheet.Range[topLeft, bottomRight];
-                    topLeft = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 6]);
-                    bottomRight = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 7] - 2);
-                    r1 = xApp.Union(r1, dst_sheet.get_Range(topLeft, bottomRight));
+                    topLeft = string.Format("B{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 6]);
+                    bottomRight = string.Format("H{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 6] + 2);
+                    clearRange = dst_sheet.Range[topLeft, bottomRight];
+                    topLeft = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 6]);
+                    bottomRight = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 7] - 2);
+                    clearRange = xApp.Union(clearRange, dst_sheet.get_Range(topLeft, bottomRight));
                     break;
                 case SENSOR_TYPE.USB:
-                    topLeft = string.Format("B{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 7]);
-                    bottomRight = string.Format("H{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 7] + 2);
-                    r1 = dst_sheet.Range[topLeft, bottomRight];
-                    topLeft = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 7]);
-                    bottomRight = col + string.Format("{0}", target_Index * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 8] - 2);
-                    r1 = xApp.Union(r1, dst_sheet.get_Range(topLeft, bottomRight));
+                    topLeft = string.Format("B{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 7]);
+                    bottomRight = string.Format("H{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 7] + 2);
+                    clearRange = dst_sheet.Range[topLeft, bottomRight];
+                    topLeft = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 7]);
+                    bottomRight = col + string.Format("{0}", tableIndex * NRWorksheet.bandOffset[bandType] + NRWorksheet.Body.Row[bandType, 8] - 2);
+                    clearRange = xApp.Union(clearRange, dst_sheet.get_Range(topLeft, bottomRight));
                     break;
             }
 
             // if exist clear range, clear
             if (topLeft != "" && bottomRight != "")
-                r1.ClearContents();
+                clearRange.ClearContents();
         }
 
 
@@ -171,7 +171,7 @@ namespace IXTEVIO
             int target_Index;
             string strBand;
             // sensorList must hold at least this many entries.
-            int n_token = 8;
+            int sensorCount = 8;
 
             foreach (_Worksheet sheet in dstWb.Sheets)
             {
@@ -185,7 +185,7 @@ namespace IXTEVIO
                     // name that starts with "_" is kept whole.
                     if (strBand.IndexOf("_") > 0)
                         strBand = strBand.Substring(strBand.IndexOf("_") + 1);
-                    for (int sensor = 0; sensor < n_token; sensor++)
+                    for (int sensor = 0; sensor < sensorCount; sensor++)
                     {
                         // Sensor 0's band list is the reference. It must contain every band that
                         // has a visible sheet, or FindIndex returns -1 and the indexing below

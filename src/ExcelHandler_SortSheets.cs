@@ -15,12 +15,12 @@ namespace IXTEVIO
         /// </summary>
         private void SortSheets(Excel.Workbook workbook)
         {
-            for (int sCount = 1; sCount < workbook.Sheets.Count - 2; sCount++)
+            for (int start = 1; start < workbook.Sheets.Count - 2; start++)
             {
-                for (int j = sCount; j < workbook.Sheets.Count - 2; j++)
+                for (int j = start; j < workbook.Sheets.Count - 2; j++)
                 {
 
-                    //allarms are sorted by alarm id,1-9,10-99,100-999;
+                    // Band sheets (n1, n77, ...) are sorted by band number.
                     string sheetName = workbook.Sheets[j].Name;
                     if (sheetName.IndexOf("_") < 0)
                     {
@@ -32,8 +32,8 @@ namespace IXTEVIO
                                 string num2 = workbook.Sheets[i].Name.Substring(1);
 
 
-                                // Ids compare as integers, so "A9" goes before "A10", where a
-                                // string compare would put "A10" first. int.Parse throws unless
+                                // Band numbers compare as integers, so "n9" goes before "n10", where
+                                // a string compare would put "n10" first. int.Parse throws unless
                                 // everything after the first character is an integer, so every
                                 // such sheet in range needs that form.
                                 if (int.Parse(num1) > int.Parse(num2))
@@ -49,12 +49,12 @@ namespace IXTEVIO
                 }
             }
 
-            for (int Light = 1; Light < workbook.Sheets.Count - 2; Light++)
+            for (int start = 1; start < workbook.Sheets.Count - 2; start++)
             {
-                for (int j = Light; j < workbook.Sheets.Count - 2; j++)
+                for (int j = start; j < workbook.Sheets.Count - 2; j++)
                 {
 
-                    //Light are sorted by alarm id ascendingly. The ids are  1-9,10-99,100-999
+                    // AS_ band sheets are sorted by band number.
                     string sheetName = workbook.Sheets[j].Name;
                     if (sheetName.IndexOf("AS_") >= 0)
                     {
@@ -76,12 +76,12 @@ namespace IXTEVIO
                 }
             }
 
-            for (int Hooter = 1; Hooter < workbook.Sheets.Count - 2; Hooter++)
+            for (int start = 1; start < workbook.Sheets.Count - 2; start++)
             {
-                for (int j = Hooter; j < workbook.Sheets.Count - 2; j++)
+                for (int j = start; j < workbook.Sheets.Count - 2; j++)
                 {
 
-                    //Hooters are sorted by alarm id ascendingly.The ids are  1-9,10-99,100-999
+                    // HPUE_ band sheets are sorted by band number.
                     string sheetName = workbook.Sheets[j].Name;
 
                     if (sheetName.IndexOf("HPUE_") >= 0)

@@ -22,72 +22,72 @@ namespace IXTEVIO
         /// row, then the entries below it, then the ones above it. With low, mid and high that
         /// gives rows mid, low, high.
         /// </summary>
-        private void WriteNr(NRConf nrConf, string band, _Worksheet dst_sheet, int idx, NRData[] lowMidHigh, SENSOR_TYPE sensorType, double AntennaBottom)
+        private void WriteNr(NRConf nrConf, string band, _Worksheet dst_sheet, int scsIdx, NRData[] lowMidHigh, SENSOR_TYPE sensorType, double AntennaBottom)
         {
             Microsoft.Office.Interop.Excel.Range rng = null;
 
-            object[,] data1 = new object[lowMidHigh.Count(), 11];
+            object[,] headData = new object[lowMidHigh.Count(), 11];
             int head_startRow = 0;
             int body_startRow = 0;
             switch (band)
             {
                 case "n77":
-                    head_startRow = idx * NRWorksheet.bandOffset[1] + NRWorksheet.Head.headRow;
-                    body_startRow = idx * NRWorksheet.bandOffset[1] + NRWorksheet.Body.Row[1, (int)sensorType];
+                    head_startRow = scsIdx * NRWorksheet.bandOffset[1] + NRWorksheet.Head.headRow;
+                    body_startRow = scsIdx * NRWorksheet.bandOffset[1] + NRWorksheet.Body.Row[1, (int)sensorType];
                     break;
                 case "n78":
-                    head_startRow = idx * NRWorksheet.bandOffset[2] + NRWorksheet.Head.headRow;
-                    body_startRow = idx * NRWorksheet.bandOffset[2] + NRWorksheet.Body.Row[2, (int)sensorType];
+                    head_startRow = scsIdx * NRWorksheet.bandOffset[2] + NRWorksheet.Head.headRow;
+                    body_startRow = scsIdx * NRWorksheet.bandOffset[2] + NRWorksheet.Body.Row[2, (int)sensorType];
                     break;
                 default:
-                    head_startRow = idx * NRWorksheet.bandOffset[0] + NRWorksheet.Head.headRow;
-                    body_startRow = idx * NRWorksheet.bandOffset[0] + NRWorksheet.Body.Row[0, (int)sensorType];
+                    head_startRow = scsIdx * NRWorksheet.bandOffset[0] + NRWorksheet.Head.headRow;
+                    body_startRow = scsIdx * NRWorksheet.bandOffset[0] + NRWorksheet.Body.Row[0, (int)sensorType];
                     break;
             }
             if (nrConf.sensorList[(int)sensorType].bHead)
             {
-                CopyNrHeadToObject(lowMidHigh.Count() / 2, lowMidHigh, 0, ref data1);
-                data1[0, 9] = dst_sheet.Cells[head_startRow, NRWorksheet.Head.MeasuredSAR].Formula;
+                CopyNrHeadToObject(lowMidHigh.Count() / 2, lowMidHigh, 0, ref headData);
+                headData[0, 9] = dst_sheet.Cells[head_startRow, NRWorksheet.Head.MeasuredSAR].Formula;
                 for (int i = 0; i < (lowMidHigh.Count() / 2); i++)
                 {
-                    CopyNrHeadToObject(i, lowMidHigh, i + 1, ref data1);
-                    data1[i + 1, 9] = dst_sheet.Cells[head_startRow + i + 1, NRWorksheet.Head.MeasuredSAR].Formula;
+                    CopyNrHeadToObject(i, lowMidHigh, i + 1, ref headData);
+                    headData[i + 1, 9] = dst_sheet.Cells[head_startRow + i + 1, NRWorksheet.Head.MeasuredSAR].Formula;
                 }
                 for (int i = (lowMidHigh.Count() / 2) + 1; i < lowMidHigh.Count(); i++)
                 {
-                    CopyNrHeadToObject(i, lowMidHigh, i, ref data1);
-                    data1[i, 9] = dst_sheet.Cells[head_startRow + i, NRWorksheet.Head.MeasuredSAR].Formula;
+                    CopyNrHeadToObject(i, lowMidHigh, i, ref headData);
+                    headData[i, 9] = dst_sheet.Cells[head_startRow + i, NRWorksheet.Head.MeasuredSAR].Formula;
                 }
-                // B to L is 11 columns, the width of data1, over three rows. Assigning the whole
-                // block rewrites column index 9, so that column was filled from the sheet's
+                // B to L is 11 columns, the width of headData, over three rows. Assigning the
+                // whole block rewrites column index 9, so that column was filled from the sheet's
                 // current values first.
                 rng = dst_sheet.Range["B" + head_startRow.ToString(), "L" + (head_startRow + 2).ToString()];
-                rng.Value = data1;
+                rng.Value = headData;
             }
 
-            object[,] data2 = new object[lowMidHigh.Count(), 12];
-            CopyNrBodyToObject(lowMidHigh.Count() / 2, lowMidHigh, 0, ref data2);
-            data2[0, 10] = dst_sheet.Cells[body_startRow, NRWorksheet.Body.MeasuredSAR].Formula;
+            object[,] bodyData = new object[lowMidHigh.Count(), 12];
+            CopyNrBodyToObject(lowMidHigh.Count() / 2, lowMidHigh, 0, ref bodyData);
+            bodyData[0, 10] = dst_sheet.Cells[body_startRow, NRWorksheet.Body.MeasuredSAR].Formula;
             for (int i = 0; i < (lowMidHigh.Count() / 2); i++)
             {
-                CopyNrBodyToObject(i, lowMidHigh, i + 1, ref data2);
-                data2[i + 1, 10] = dst_sheet.Cells[body_startRow + i + 1, NRWorksheet.Body.MeasuredSAR].Formula;
+                CopyNrBodyToObject(i, lowMidHigh, i + 1, ref bodyData);
+                bodyData[i + 1, 10] = dst_sheet.Cells[body_startRow + i + 1, NRWorksheet.Body.MeasuredSAR].Formula;
             }
             for (int i = (lowMidHigh.Count() / 2) + 1; i < lowMidHigh.Count(); i++)
             {
-                CopyNrBodyToObject(i, lowMidHigh, i, ref data2);
-                data2[i, 10] = dst_sheet.Cells[body_startRow + i, NRWorksheet.Body.MeasuredSAR].Formula;
+                CopyNrBodyToObject(i, lowMidHigh, i, ref bodyData);
+                bodyData[i, 10] = dst_sheet.Cells[body_startRow + i, NRWorksheet.Body.MeasuredSAR].Formula;
             }
-            // B to M is 12 columns, the width of data2. Its column index 10 was read back from the
-            // sheet for the same reason.
+            // B to M is 12 columns, the width of bodyData. Its column index 10 was read back from
+            // the sheet for the same reason.
             rng = dst_sheet.Range["B" + body_startRow.ToString(), "M" + (body_startRow + 2).ToString()];
-            rng.Value = data2;
+            rng.Value = bodyData;
 
-            if ((int)sensorType == 0)
+            if (sensorType == SENSOR_TYPE.BASIC)
             {
-                if (nrConf.sensorList[1].bActive)
+                if (nrConf.sensorList[(int)SENSOR_TYPE.GRIP_SENSOR].bActive)
                 {
-                    object[,] data3 = new object[lowMidHigh.Count(), 1];
+                    object[,] distanceData = new object[lowMidHigh.Count(), 1];
                     // Six consecutive blocks of Count rows get one grip distance each, in the
                     // order front, rear, right, left, top, bottom as read from the XML. With Count
                     // 3 and body_startRow 20, front fills J20-J22 and rear fills J23-J25.
@@ -95,59 +95,59 @@ namespace IXTEVIO
                     {
                         for (int j = 0; j < lowMidHigh.Count(); j++)
                         {
-                            data3[j, 0] = nrConf.GripDistance[i] - 1;
+                            distanceData[j, 0] = nrConf.GripDistance[i] - 1;
                         }
                         rng = dst_sheet.Range["J" + (body_startRow + (i * lowMidHigh.Count())).ToString(),
                                        "J" + (body_startRow + ((i + 1) * lowMidHigh.Count() - 1)).ToString()];
-                        rng.Value = data3;
+                        rng.Value = distanceData;
                         Logger.Instance.Debug("J" + (body_startRow + (i * lowMidHigh.Count())).ToString() + " - J" +
                                               (body_startRow + ((i + 1) * lowMidHigh.Count() - 1)).ToString());
                     }
                 }
                 else
                 {
-                    object[,] data3 = new object[lowMidHigh.Count(), 1];
-                    for (int i = 0; i < lowMidHigh.Count(); i++) data3[i, 0] = nrConf.distance;
+                    object[,] distanceData = new object[lowMidHigh.Count(), 1];
+                    for (int i = 0; i < lowMidHigh.Count(); i++) distanceData[i, 0] = nrConf.distance;
                     rng = dst_sheet.Range["J" + body_startRow.ToString(),
                                     "J" + (body_startRow + lowMidHigh.Count() - 1).ToString()];
-                    rng.Value = data3;
+                    rng.Value = distanceData;
                 }
             }
             else
             {
-                object[,] data3 = new object[lowMidHigh.Count(), 1];
-                for (int i = 0; i < lowMidHigh.Count(); i++) data3[i, 0] = nrConf.distance;
+                object[,] distanceData = new object[lowMidHigh.Count(), 1];
+                for (int i = 0; i < lowMidHigh.Count(); i++) distanceData[i, 0] = nrConf.distance;
                 rng = dst_sheet.Range["J" + body_startRow.ToString(), "J" + (body_startRow + lowMidHigh.Count() - 1).ToString()];
-                rng.Value = data3;
+                rng.Value = distanceData;
             }
 
-            if ((int)sensorType == 0)
+            if (sensorType == SENSOR_TYPE.BASIC)
             {
                 rng = null;
-                object[,] data4 = new object[5, 2];
-                data4[0, 0] = "MCC Code";
-                data4[1, 0] = "MNC Code";
-                data4[2, 0] = "Tune Code";
-                data4[0, 1] = nrConf.MCCCode;
-                data4[1, 1] = nrConf.MNCCode;
+                object[,] codeData = new object[5, 2];
+                codeData[(int)MCC_MNC.MCC_CODE, (int)INFO_ARRAY.INFO_TXT] = "MCC Code";
+                codeData[(int)MCC_MNC.MNC_CODE, (int)INFO_ARRAY.INFO_TXT] = "MNC Code";
+                codeData[2, (int)INFO_ARRAY.INFO_TXT] = "Tune Code";
+                codeData[(int)MCC_MNC.MCC_CODE, (int)INFO_ARRAY.INFO_VALUE] = nrConf.MCCCode;
+                codeData[(int)MCC_MNC.MNC_CODE, (int)INFO_ARRAY.INFO_VALUE] = nrConf.MNCCode;
                 NRBand nrBand = nrConf.sensorList[0].bandList.Find(x => x.strBand == band);
                 if (nrBand != null)
                 {
-                    data4[2, 1] = nrBand.TuneCode[0];
-                    data4[3, 1] = nrBand.TuneCode[1];
-                    data4[4, 1] = nrBand.TuneCode[2];
-                    // This is five rows, P to Q, matching data4. The Tune Code label sits only on
+                    codeData[2, (int)INFO_ARRAY.INFO_VALUE] = nrBand.TuneCode[0];
+                    codeData[3, (int)INFO_ARRAY.INFO_VALUE] = nrBand.TuneCode[1];
+                    codeData[4, (int)INFO_ARRAY.INFO_VALUE] = nrBand.TuneCode[2];
+                    // This is five rows, P to Q, matching codeData. The Tune Code label sits only on
                     // the first of its three rows.
                     rng = dst_sheet.Range["P" + (head_startRow - 7).ToString(), "Q" + (head_startRow - 3).ToString()];
                 }
                 else
                 {
                     // Without a band entry the range is only two rows, so only the MCC and MNC
-                    // rows of data4 are written.
+                    // rows of codeData are written.
                     rng = dst_sheet.Range["P" + (head_startRow - 7).ToString(), "Q" + (head_startRow - 6).ToString()];
                 }
 
-                rng.Value = data4;
+                rng.Value = codeData;
                 rng.BorderAround2(XlLineStyle.xlContinuous, XlBorderWeight.xlThin,
                                    XlColorIndex.xlColorIndexAutomatic, Type.Missing,
                                    XlThemeColor.xlThemeColorDark1);
@@ -168,12 +168,12 @@ namespace IXTEVIO
             {
                 for (int i = 0; i < 4; i++)
                 {
-                    string hideOffset = string.Format("A{0}", (head_startRow + (i * lowMidHigh.Count()) + 1));
+                    string hideFirst = string.Format("A{0}", (head_startRow + (i * lowMidHigh.Count()) + 1));
                     string hideLast = string.Format("A{0}", (head_startRow + ((i + 1) * lowMidHigh.Count()) - 1));
                     if (hide_range == null)
-                        hide_range = dst_sheet.Range[hideOffset, hideLast].EntireRow;
+                        hide_range = dst_sheet.Range[hideFirst, hideLast].EntireRow;
                     else
-                        hide_range = xApp.Union(hide_range, dst_sheet.Range[hideOffset, hideLast].EntireRow);
+                        hide_range = xApp.Union(hide_range, dst_sheet.Range[hideFirst, hideLast].EntireRow);
                 }
             }
             else
@@ -182,23 +182,23 @@ namespace IXTEVIO
                 // 10, rows 11-15 and 17-21 are hidden.
                 for (int i = 0; i < 2; i++)
                 {
-                    string hideOffset = string.Format("A{0}", (head_startRow + (i * (lowMidHigh.Count() * 2)) + 1));
+                    string hideFirst = string.Format("A{0}", (head_startRow + (i * (lowMidHigh.Count() * 2)) + 1));
                     string hideLast = string.Format("A{0}",
                                                     (head_startRow + (i * (lowMidHigh.Count() * 2)) +
                                                      lowMidHigh.Count() * 2 - 1));
                     if (hide_range == null)
-                        hide_range = dst_sheet.Range[hideOffset, hideLast].EntireRow;
+                        hide_range = dst_sheet.Range[hideFirst, hideLast].EntireRow;
                     else
-                        hide_range = xApp.Union(hide_range, dst_sheet.Range[hideOffset, hideLast].EntireRow);
+                        hide_range = xApp.Union(hide_range, dst_sheet.Range[hideFirst, hideLast].EntireRow);
                 }
             }
             for (int i = 0; i < 6; i++)
             {
-                string hideOffset = string.Format("A{0}", (body_startRow + (i * lowMidHigh.Count()) + 1));
+                string hideFirst = string.Format("A{0}", (body_startRow + (i * lowMidHigh.Count()) + 1));
                 string hideLast = string.Format("A{0}", (body_startRow + (i * lowMidHigh.Count()) + lowMidHigh.Count() - 1));
                 // hide_range is already set here, because both head branches run at least once.
                 // The same first-row rule applies to the six body blocks.
-                hide_range = xApp.Union(hide_range, dst_sheet.Range[hideOffset, hideLast].EntireRow);
+                hide_range = xApp.Union(hide_range, dst_sheet.Range[hideFirst, hideLast].EntireRow);
             }
             hide_range.EntireRow.Hidden = true;
         }
@@ -209,7 +209,7 @@ namespace IXTEVIO
         /// </summary>
         private int Get5GNrMaxRow(object[,] data, int col)
         {
-            double tmpval = 0;
+            double maxPower = 0;
             int row = -1;
             try
             {
@@ -220,13 +220,13 @@ namespace IXTEVIO
                     if (i <= 77 || (i % 77 != 4 && i % 77 != 5 && i % 77 != 6 && i % 77 != 7 && i % 77 != 8))
                     {
                         // Non-numeric text counts as 0, as a blank cell does.
-                        double sar = 0.0;
+                        double power = 0.0;
                         if (data[i, col] != null)
-                            double.TryParse(data[i, col].ToString(), out sar);
+                            double.TryParse(data[i, col].ToString(), out power);
                         // The strict comparison keeps the earliest row on a tie.
-                        if (sar > tmpval) 
+                        if (power > maxPower) 
                         {
-                            tmpval = sar;
+                            maxPower = power;
                             row = i;
                         }
                     }
