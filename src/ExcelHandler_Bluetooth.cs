@@ -8,8 +8,8 @@ namespace IXTEVIO
     {
         #region Print
         /// <summary>
-        /// Writes one section of the Bluetooth or Ant+ sheet: section 0 is the conventional section,
-        /// 1 the revision section, 2 Ant+. Each is gated by its bit in wlanConf.appliance. With
+        /// Writes one section of the Bluetooth or Ant+ sheet: section 0 is the conventional
+        /// section, 1 the revision section, 2 Ant+. Each is gated by its bit in wlanConf.appliance. With
         /// bHead the fixed three-row header block is written too. The body goes into the 19-row
         /// block of sensorType, then column E gets the starting values.
         /// </summary>

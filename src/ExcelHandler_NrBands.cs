@@ -282,8 +282,8 @@ namespace IXTEVIO
 
                     int firstCol = colInfo[bandType][i];
                     // src_value comes from Range.Value and is 1-based, so maxRow, blockRow and
-                    // waveformRow are sheet row numbers. Waveform, BandWidth, Modulation and SCS cells must be
-                    // non-empty; empty numeric cells become 0.
+                    // waveformRow are sheet row numbers. Waveform, BandWidth, Modulation and SCS
+                    // cells must be non-empty; empty numeric cells become 0.
                     lowMidHigh[i].Waveform = src_value[waveformRow, firstCol + 4].ToString();
                     lowMidHigh[i].Channel = src_value[blockRow, firstCol + 1] == null ? 0 : double.Parse(src_value[blockRow, firstCol + 1].ToString());
                     lowMidHigh[i].BandWidth = src_value[blockRow, firstCol + 3].ToString();

@@ -262,8 +262,8 @@ namespace IXTEVIO
                         }
                     }
 
-                    // Keeps one body row per position out of each group of three. hiddenRows is never
-                    // null here because both header branches assign it first.
+                    // Keeps one body row per position out of each group of three. hiddenRows is
+                    // never null here because both header branches assign it first.
                     for (int j = 0; j < 6; j++)
                     {
                         saddr = string.Format("A{0}", bodyRow + j * 3 + 1);

@@ -32,8 +32,8 @@ namespace IXTEVIO
                                 string num2 = workbook.Sheets[i].Name.Substring(1);
 
 
-                                // Band numbers compare as integers, so "n9" goes before "n10", where
-                                // a string compare would put "n10" first. int.Parse throws unless
+                                // Band numbers compare as integers, so "n9" goes before "n10",
+                                // where a string compare would put "n10" first. int.Parse throws unless
                                 // everything after the first character is an integer, so every
                                 // such sheet in range needs that form.
                                 if (int.Parse(num1) > int.Parse(num2))

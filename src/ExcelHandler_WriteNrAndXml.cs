@@ -136,8 +136,8 @@ namespace IXTEVIO
                     codeData[2, (int)INFO_ARRAY.INFO_VALUE] = nrBand.TuneCode[0];
                     codeData[3, (int)INFO_ARRAY.INFO_VALUE] = nrBand.TuneCode[1];
                     codeData[4, (int)INFO_ARRAY.INFO_VALUE] = nrBand.TuneCode[2];
-                    // This is five rows, P to Q, matching codeData. The Tune Code label sits only on
-                    // the first of its three rows.
+                    // This is five rows, P to Q, matching codeData. The Tune Code label sits only
+                    // on the first of its three rows.
                     rng = dst_sheet.Range["P" + (head_startRow - 7).ToString(), "Q" + (head_startRow - 3).ToString()];
                 }
                 else
